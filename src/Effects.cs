@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty singleton that gives scene effects a shared instance.
+/// </summary>
+public class Effects : SingletonBehaviour<Effects>
+{
+	
+}

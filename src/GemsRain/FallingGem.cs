@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace GemsRain
+{
+    /// <summary>
+    /// A falling gem; each tap gives 1 gem and removes it.
+    /// </summary>
+    public class FallingGem : MonoBehaviour
+    {
+        public void OnClick_Collect()
+        {
+            SingletonBehaviour<GameManager>.Instance.AddGems(1);
+            Destroy(gameObject);
+        }
+    }
+}

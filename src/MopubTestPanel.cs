@@ -1,0 +1,7 @@
+using Configuration;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MopubTestPanel : MonoBehaviour
+{
+}

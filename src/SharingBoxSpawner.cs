@@ -1,0 +1,106 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Drops a share box on a random free cell once spawning is armed and the device is online.
+/// </summary>
+public class SharingBoxSpawner : MonoBehaviour
+{
+	[SerializeField]
+	private GameObject sharingBoxPrefab;
+
+	private bool spawnBoxIfFreeCellAvailable;
+
+	private bool featureEnabled;
+
+	private bool canCheckConnection = true;
+
+	public void AllowToSpawnWithDelay()
+	{
+		// Arms spawning 8 s after the call.
+		Invoke("AllowToSpawn", 8f);
+	}
+
+	[ContextMenu("AllowToSpawn")]
+	private void AllowToSpawn()
+	{
+		// Arms spawning only while featureEnabled is true.
+		if (featureEnabled)
+		{
+			spawnBoxIfFreeCellAvailable = true;
+		}
+	}
+
+	private void Update()
+	{
+		if (spawnBoxIfFreeCellAvailable && SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+		{
+			Spawn();
+		}
+	}
+
+	private void Spawn()
+	{
+		// Unlike the rate box, there is no "already done" check. The 5 s throttle is the only
+		// gate.
+		if (canCheckConnection)
+		{
+			canCheckConnection = false;
+			Invoke("ResetCanCheckConnectionFlag", 5f);
+			StartCoroutine(CheckInternetConnection(delegate(bool isConnected)
+			{
+				if (isConnected)
+				{
+					// Cleared before placement so Update stops polling. A failed placement retries
+					// after 6 s, once the throttle has reset.
+					spawnBoxIfFreeCellAvailable = false;
+					GameObject gameObject = UnityEngine.Object.Instantiate(sharingBoxPrefab);
+					Transform rndFreeCellTransform = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
+					if (rndFreeCellTransform == null)
+					{
+						Invoke("Spawn", 6f);
+					}
+					else if (!rndFreeCellTransform.GetComponent<Cell>().IsReallyEmpty())
+					{
+						Invoke("Spawn", 6f);
+					}
+					else
+					{
+						gameObject.transform.SetParent(rndFreeCellTransform);
+						rndFreeCellTransform.GetComponent<Cell>().IsEmpty = false;
+						gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 0f);
+						// This prefab is shrunk to 35% when placed on a cell.
+						gameObject.transform.localScale = new Vector3(0.35f, 0.35f, 0.35f);
+						SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.DropBox);
+						SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Drop_Box);
+						// Share must sit on this same GameObject.
+						gameObject.GetComponent<Button>().onClick.AddListener(GetComponent<Share>().OpenSharePanelWithDelay);
+						// Sent in addition to the generic Drop_Box event.
+						SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.ShareBoxDrop);
+					}
+				}
+			}));
+		}
+	}
+
+	private void ResetCanCheckConnectionFlag()
+	{
+		canCheckConnection = true;
+	}
+
+	private IEnumerator CheckInternetConnection(Action<bool> action)
+	{
+		WWW www = new WWW("http://google.com");
+		yield return www;
+		if (www.error != null)
+		{
+			action(false);
+		}
+		else
+		{
+			action(true);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Values follow declaration order; append new entries to keep existing numbers unchanged.
+/// </summary>
+public enum Shine
+{
+    MinionBtn, UpgradesBtn, DressingRoomBtn, BoxIndicator, WelcomeBundleBadge, MessageUs
+}
