@@ -1,0 +1,99 @@
+// Stand-in for UnityEngine's assets and media components: Sprite and Texture2D are names and sizes,
+// Camera keeps its colour, Animator keeps the triggers it was given, AudioSource its pitch and
+// ParticleSystem whether it plays. Nothing is drawn or heard.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Sprite : Object
+    {
+        internal Sprite(string name)
+        {
+            this.name = name;
+        }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite(texture.name);
+        }
+    }
+
+    /// <summary>A data asset; the scene makes it with new.</summary>
+    public class ScriptableObject : Object
+    {
+    }
+
+    public class Texture2D : Object
+    {
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+
+        public int width { get; internal set; }
+
+        public int height { get; internal set; }
+    }
+
+    public class Camera : Behaviour
+    {
+        public Color backgroundColor;
+
+        /// <summary>The first active camera of the scene.</summary>
+        public static Camera main
+        {
+            get { return Object.FindObjectOfType<Camera>(); }
+        }
+
+        public float aspect
+        {
+            get { return (float)Screen.width / Screen.height; }
+        }
+    }
+
+    public class Animator : Behaviour
+    {
+        [NonSerialized] internal readonly List<string> triggers = new List<string>();
+
+        public void SetTrigger(string name)
+        {
+            triggers.Add(name);
+        }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public float pitch = 1f;
+    }
+
+    public class ParticleSystem : Component
+    {
+        internal bool playing = true;
+
+        public bool IsAlive(bool withChildren)
+        {
+            return playing;
+        }
+
+        public void Play(bool withChildren)
+        {
+            playing = true;
+        }
+
+        public void Stop(bool withChildren)
+        {
+            playing = false;
+        }
+
+        public void Clear(bool withChildren)
+        {
+        }
+    }
+
+    public static class Physics
+    {
+        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+    }
+}
