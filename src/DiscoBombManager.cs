@@ -3,7 +3,6 @@ using DiscoRays;
 using Facebook;
 using Features;
 using GameEvents.DiscoBomb;
-using Pinata;
 using Tickets;
 using UnityEngine;
 using UnityEngine.UI;

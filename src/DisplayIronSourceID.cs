@@ -7,7 +7,7 @@ public class DisplayIronSourceID : MonoBehaviour {
 
     public void OnClick_Display()
     {
-        debugTxt.text = "iron source id: " + AdsManager.appKey;
+        debugTxt.text = "mopub id: " + MyMopubManager.Instance.GetBannerID();
     }
 
 }

@@ -35,12 +35,12 @@ public class GDPRManager : MonoBehaviour
 	private AnalyticsManager analyticsManager;
 
 	/// <summary>
-	/// Returns false once "agreed_gdpr" is 1. Otherwise it asks only for regions in gdpr_zones,
-	/// which Array.IndexOf matches exactly and case-sensitively.
+	/// Returns false once "UserAgreedWithGDPR" is 1. Otherwise it asks only for regions in
+	/// gdpr_zones, which Array.IndexOf matches exactly and case-sensitively.
 	/// </summary>
 	private static bool ShouldAskConsent()
 	{
-		int @int = PlayerPrefs.GetInt("agreed_gdpr", 0);
+		int @int = PlayerPrefs.GetInt("UserAgreedWithGDPR", 0);
 		if (@int == 1)
 		{
 			return false;

@@ -18,6 +18,6 @@ public class IronSourceAvailability : MonoBehaviour {
 
     public void OnClick_CheckInterstitialReady()
     {
-        debugText.text = "Interstitial ready: " + AdsManager.Instance.IsInterstitialReady().ToString();
+        debugText.text = "Interstitial ready: " + InterstitialsManager.Instance.IsInterstitialLoaded().ToString();
     }
 }

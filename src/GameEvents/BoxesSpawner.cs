@@ -380,7 +380,7 @@ namespace GameEvents
 					box.GetComponent<Animator>().enabled = false;
 				}
 
-				if (MapSettings.Instance.DeviceType == DeviceType.iPod || MapSettings.Instance.DeviceType == DeviceType.iPhone)
+				if (MapSettings.Instance.DeviceType == DeviceType.Phone || MapSettings.Instance.DeviceType == DeviceType.iPhone)
 				{
 					box.GetComponent<RectTransform>().anchoredPosition = new Vector2(62.264f, -56f);
 					box.transform.localScale = Vector3.one;
@@ -394,7 +394,7 @@ namespace GameEvents
 			}
 			else if (!Configuration.SimpleVersion.Instance.Enabled)
 			{
-				if (MapSettings.Instance.DeviceType == DeviceType.iPod || MapSettings.Instance.DeviceType == DeviceType.iPhone)
+				if (MapSettings.Instance.DeviceType == DeviceType.Phone || MapSettings.Instance.DeviceType == DeviceType.iPhone)
 				{
 					box.GetComponent<RectTransform>().anchoredPosition = new Vector2(65f, -65f);
 					box.transform.localScale = Vector3.one;
@@ -559,7 +559,7 @@ namespace GameEvents
 					newBox.transform.SetParent(cellTransform);
 					SoundManager.Instance.PlaySound(Sounds.DropEventBox);
 
-					if (MapSettings.Instance.DeviceType == DeviceType.iPod || MapSettings.Instance.DeviceType == DeviceType.iPhone)
+					if (MapSettings.Instance.DeviceType == DeviceType.Phone || MapSettings.Instance.DeviceType == DeviceType.iPhone)
 					{
 						newBox.GetComponent<RectTransform>().anchoredPosition = new Vector2(65f, -65f);
 						newBox.transform.localScale = Vector3.one;

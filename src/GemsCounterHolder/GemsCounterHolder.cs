@@ -1,0 +1,4 @@
+// GiftBox imports this namespace but uses nothing from it.
+namespace GemsCounterHolder
+{
+}
