@@ -28,7 +28,7 @@ namespace GameTests
                 Assert.DoesNotContain("panel\n", game.Run("show QuitBackButton"));
                 game.Run("key Escape", "key Escape");
                 Assert.Contains("panel\n", game.Run("show QuitBackButton"));
-                Animator animator = GameSession.Find<QuitBackButton>().GetComponentInChildren<Animator>();
+                Animator animator = (Animator)Host.Scene.Get(GameSession.Find<QuitBackButton>(), "panelAnimator");
                 Assert.Equal(new[] { "Open" }, animator.triggers);
             }
         }

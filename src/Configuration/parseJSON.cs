@@ -9,7 +9,7 @@ namespace Configuration{
         /// Holds only the keys added in the constructor; SetParamether never adds one.
         /// </summary>
         public Dictionary<string, string> Paramethers;
-        public List<ABTest> aBTests;
+        public List<ABTest> aBTests = new List<ABTest>();
         /// <summary>
         /// Every value is kept as a string, so numbers such as "3.6" and "0.5" must later be parsed
         /// by the reader, and flags are the text "true" or "false". Dictionary.Add throws on a
