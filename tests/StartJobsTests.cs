@@ -1,0 +1,102 @@
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace GameTests
+{
+    public class StartJobsTests
+    {
+        /// <summary>Gets the first weapon as a new player does: next, then open the guided crate.</summary>
+        internal static void FirstWeapon(GameSession game)
+        {
+            game.Run("click TutorialManager.OnClick_Next", "wait 1", "click Crate.OnClick_Unbox", "wait 1");
+        }
+
+        [Fact]
+        public void ConfigComesFromTheServerElseTheSavedCopyElseTheDefaults()
+        {
+            using (GameSession game = new GameSession())
+            {
+                string screen = game.Run("wait 1", "show");
+                Assert.Contains("config loaded from server", screen);
+                Assert.Contains("totalCoinsText: \"0\"", screen);
+                Assert.True(File.Exists(Path.Combine(game.DataPath, "save.txt")));
+
+                // Offline, the saved copy (simple version off) keeps the player in "Main".
+                Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
+                game.Restart();
+                game.Run("wait 2");
+                Assert.Equal("Main", SceneManager.GetActiveScene().name);
+            }
+            using (GameSession game = new GameSession(online: false))
+            {
+                // A first launch offline runs on the defaults, which turn the simple version on.
+                game.Run("wait 2");
+                Assert.Equal("Main_SimpleVersion", SceneManager.GetActiveScene().name);
+            }
+        }
+
+        [Fact]
+        public void EveryWeaponProducesItsCoinsEveryTwoSeconds()
+        {
+            using (GameSession game = new GameSession())
+            {
+                FirstWeapon(game);
+                double before = GameManager.Instance.TotalCoins;
+                string screen = game.Run("wait 4", "show UIManager");
+                Assert.Equal(before + 2 * Engine.GameMath.GetCoinsAmountMinionProduce(0), GameManager.Instance.TotalCoins, 3);
+                Assert.Contains("coinsSecText: \"" + Utilities.NiceCurrencyFormat(GameManager.Instance.CoinsSec, 2) + "/s\"", screen);
+                Assert.Equal(Engine.GameMath.GetCoinsAmountMinionProduce(0) / 2, GameManager.Instance.CoinsSec, 3);
+                Assert.Contains("totalCoinsText: \"" + Utilities.NiceCurrencyFormat(GameManager.Instance.TotalCoins, 2) + "\"", screen);
+            }
+        }
+
+        [Fact]
+        public void TheTabletLayoutHidesCell15()
+        {
+            using (GameSession game = new GameSession())
+            {
+                Assert.Equal(DeviceType.Phone, MapSettings.Instance.DeviceType);
+                Assert.Contains("Cell 15", game.Run("show Grid"));
+            }
+            try
+            {
+                Program.SetScreen("1536x2048@264");
+                using (GameSession game = new GameSession())
+                {
+                    Assert.Equal(DeviceType.Tablet, MapSettings.Instance.DeviceType);
+                    Assert.DoesNotContain("Cell 15", game.Run("show Grid"));
+                    Assert.False(Map.Instance.Cells[15].IsEmpty);
+                }
+            }
+            finally
+            {
+                Program.SetScreen("1080x1920@420");
+            }
+        }
+
+        [Fact]
+        public void SoundsAndAnalyticsEventsArePrinted()
+        {
+            using (GameSession game = new GameSession())
+            {
+                TextWriter console = Console.Out;
+                StringWriter printed = new StringWriter();
+                Console.SetOut(printed);
+                try
+                {
+                    FirstWeapon(game);
+                }
+                finally
+                {
+                    Console.SetOut(console);
+                }
+                Assert.Contains("Sound: BoxOpen", printed.ToString());
+                Assert.Contains("Analytics event: Tutorial_2_LetsDoItAgain", printed.ToString());
+            }
+        }
+    }
+}
