@@ -203,7 +203,9 @@ namespace Host
                 Image image = c as Image;
                 Animator animator = c as Animator;
                 if (text != null && text.enabled && text.text != "") parts.Add("\"" + text.text.Replace("\n", " | ") + "\"");
-                if (image != null && image.enabled && image.sprite != null) parts.Add("[" + image.sprite.name + "]");
+                // Unity draws an Image's override sprite in place of its sprite.
+                Sprite sprite = image == null ? null : image.overrideSprite != null ? image.overrideSprite : image.sprite;
+                if (image != null && image.enabled && sprite != null) parts.Add("[" + sprite.name + "]");
                 if (animator != null && animator.triggers.Count > 0) parts.Add("<" + animator.triggers[animator.triggers.Count - 1] + ">");
             }
             output.Append(new string(' ', depth * 2)).Append(go.name).Append(parts.Count > 0 ? ": " : "").Append(string.Join(" ", parts)).Append('\n');
