@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using Host;
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +9,7 @@ namespace GameTests
 {
     public class PlatformJobsTests
     {
-        /// <summary>What the commands return plus what the game logs meanwhile.</summary>
+        /// <summary>What the game logs while the action runs.</summary>
         private static string Printed(Action run)
         {
             TextWriter console = Console.Out;
@@ -127,7 +126,7 @@ namespace GameTests
         {
             using (GameSession game = new GameSession())
             {
-                Rescin rescin = new Rescin { productName = "Fruit", MinionSprites = new[] { new Sprite("fruit 1"), new Sprite("fruit 2"), new Sprite("fruit 3") },
+                Rescin rescin = new Rescin { MinionSprites = new[] { new Sprite("fruit 1"), new Sprite("fruit 2"), new Sprite("fruit 3") },
                     MinionNames = new[] { "1. Apple", "2. Pear", "3. Plum" }.ToList(), TitleImageEnable = true, cameraColor = new Color(0.2f, 0.4f, 0.6f) };
                 foreach (var f in typeof(Rescin).GetFields().Where(f => f.FieldType == typeof(string))) f.SetValue(rescin, f.Name);
                 foreach (var f in typeof(Rescin).GetFields().Where(f => f.FieldType == typeof(Sprite))) f.SetValue(rescin, new Sprite(f.Name));
@@ -139,6 +138,114 @@ namespace GameTests
                 Assert.Contains("Title", screen);
                 Assert.Contains("Cell 3: [CellSpr]", game.Run("show Grid"));
                 Assert.Equal(new Color(0.2f, 0.4f, 0.6f), Camera.main.backgroundColor);
+            }
+        }
+
+        [Fact]
+        public void RewardedVideosSendTenjinMilestonesInTheFirstDayOnly()
+        {
+            using (GameSession game = new GameSession())
+            {
+                string[] video = { "wait 5", "click DoubleCoinsProduction.OnClick_Watch" };
+                string printed = Printed(() => game.Run(video.Concat(video).Concat(video).Concat(new[] { "pause", "resume" }).ToArray()));
+                Assert.Equal(new[] { "1st_rewarded", "3rd_rewarded" }, printed.Split('\n').Where(l => l.StartsWith("Tenjin: SendEvent")).Select(l => l.Substring(18)));
+                Assert.Equal(3, printed.Split('\n').Count(l => l == "Facebook event: rewarded_shown"));
+                Assert.Contains("Analytics event: Video_Total", printed);
+                Assert.EndsWith("Tenjin: Connect YOUR_TENJIN_API_KEY", printed.Trim());
+                Assert.Equal(3, PlayerPrefs.GetInt("VideosWatchedCounter"));
+                PlayerPrefs.SetInt("VideosWatchedCounter", 0);
+                PlayerPrefs.SetString("FirstLaunchTime", DateTime.Now.AddHours(-25).ToBinary().ToString());
+                game.Restart();
+                Assert.DoesNotContain("Tenjin: SendEvent", Printed(() => game.Run(video)));
+                Assert.Equal(1, PlayerPrefs.GetInt("VideosWatchedCounter"));
+            }
+        }
+
+        [Fact]
+        public void DebugCurrencyPanelsShowWhatTheyAdd()
+        {
+            using (GameSession game = new GameSession())
+            {
+                game.Run("click AddCoinsGems.OnClick_AddMillion", "click AddCoinsGems.OnClick_AddGems", "click AddTank.OnClick_AddTank", "click DisplayFPS.OnClick_DisplayFPS", "wait 1");
+                Assert.True(GameSession.Find<GameManager>().TotalCoins >= 1e6);
+                Assert.Equal(100, GameSession.Find<GameManager>().TotalGems);
+                string screen = game.Run("show Debug");
+                Assert.Contains("debugText: \"TANK ADDED! |  TOTAL: 1\"", screen);
+                Assert.Contains("debugText: \"40 FPS\"", screen);
+            }
+        }
+
+        [Fact]
+        public void DebugAdPanelsShowTheNetworksState()
+        {
+            using (GameSession game = new GameSession())
+            {
+                string printed = Printed(() => game.Run("wait 5", "click AdmobVideoAvailability.OnClick_Request", "click ApplovinInitialization.PreLoadInterst", "wait 3",
+                    "click AdmobVideoAvailability.OnClick_Check", "click MoPubTestManager.CheckRewardedVideoStatus", "click IronSourceAvailability.OnClick_Check",
+                    "click DisplayIronSourceID.OnClick_Display", "click ApplovinInitialization.ShowInterst"));
+                Assert.Contains("AppLovin: ShowInterstitial", printed);
+                string screen = game.Run("show Debug");
+                foreach (string text in new[] { "debugText: \"True\"", "debugText: \"video available: True\"", "debugTxt: \"mopub id: YOUR_MOPUB_BANNER_AD_UNIT_ID\"" })
+                    Assert.Contains(text, screen);
+            }
+        }
+
+        [Fact]
+        public void DebugBackendAndCrashPanelsListAndReport()
+        {
+            using (GameSession game = new GameSession())
+            {
+                string printed = Printed(() => game.Run("click ShowListGamesFromBackend.OnClick_ShowList", "click BackendTests.OnClick_AllLinksToGames", "click CrashlyticsTests.Log", "click CrashlyticsTests.SetKeyValue"));
+                Assert.Contains("Crashlytics: Log log entry", printed);
+                Assert.Contains("Crashlytics: SetKeyValue latestMinion = 0", printed);
+                string screen = game.Run("show Debug");
+                Assert.Contains("debugText: \"com.example.game1com.example.game2com.example.game3\"", screen);
+                Assert.Contains("market://details?id=com.example.game3 |  total count: 3\"", screen);
+            }
+        }
+
+        [Fact]
+        public void BotPlaysFastAndBuysTheWeaponUpgradeUntilStopped()
+        {
+            using (GameSession game = new GameSession())
+            {
+                game.Run("click AddCoinsGems.OnClick_AddMillion", "click Bot.OnClick_StartBot", "wait 0.5");
+                Assert.Equal(4f, Time.timeScale);
+                Assert.Equal(0, GameSession.Find<Tickets.Tickets>().GetTicketsCount());
+                Assert.True(GameSession.Find<Upgrades.UpgradesManager>().Upgrades[1].CurrentLevel > 0);
+                game.Run("click Bot.OnClick_EndBot");
+                Assert.Equal(1f, Time.timeScale);
+            }
+        }
+
+        [Fact]
+        public void EffectsPlayAndClearThemselves()
+        {
+            using (GameSession game = new GameSession())
+            {
+                Assert.Contains("yellow: [yellowDot]", game.Run("click TestClass.playButtonClicked", "wait 0.1", "show ParticleEff"));
+                Assert.DoesNotContain("[", game.Run("wait 3", "show ParticleEff"));
+                Assert.DoesNotContain("MasterBundleBuyBtnAnimator: <Start>", game.Run("click BundlesBuyBtnsAnimations.OnClick_PlayBuyButtonsAnimations", "wait 1.2", "show Purchaser"));
+                Assert.Contains("MasterBundleBuyBtnAnimator: <Start>", game.Run("wait 0.4", "show Purchaser"));
+                game.Run("click TutorialManager.OnClick_Next", "wait 1", "click Crate.OnClick_Unbox", "wait 3", "click Crate.OnClick_Unbox", "wait 3", "drag 1 2");
+                Assert.Contains("Fusion(Clone)", game.Run("show Grid"));
+                Assert.DoesNotContain("Fusion", game.Run("click Fusion.RemoveEffect", "show Grid"));
+                Transform cfx = GameObject.Find("CFX").transform;
+                Assert.True(cfx.Find("Spinner").localEulerAngles.z > 90f);
+                Assert.True(cfx.Find("Mover").localPosition.z > 0f && cfx.Find("Drifter").localPosition.z > 0f);
+                Assert.NotEqual(Vector3.zero, cfx.Find("Orbit").localEulerAngles);
+                GameSession.Find<ParticleSystem>().Stop(true);
+                Assert.DoesNotContain("Explosion", game.Run("wait 0.6", "show CFX"));
+            }
+        }
+
+        [Fact]
+        public void BoosterTimersLineUpInTheOrderTheyStarted()
+        {
+            using (GameSession game = new GameSession(online: false))
+            {
+                string row = game.Run("wait 1", "click RoundBoosterHandler.StartCoins", "click RoundBoosterHandler.StartSpeedUp", "show EventsRow");
+                Assert.Equal("EventsRow\n  coinsTimerIndicator\n  speedUpTimerIndicator\n", row);
             }
         }
     }

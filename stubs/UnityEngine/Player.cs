@@ -46,7 +46,9 @@ namespace UnityEngine
         /// </summary>
         internal static void Reset(string dataPath)
         {
-            foreach (GameObject root in roots.ToArray()) DestroyNow(root, false);
+            // The last launch's objects get OnDisable as Unity sends it when the app closes, so none
+            // stays subscribed to an SDK's static events.
+            foreach (GameObject root in roots.ToArray()) DestroyNow(root, true);
             roots.Clear();
             invocations.Clear();
             coroutines.Clear();
