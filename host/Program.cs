@@ -20,9 +20,10 @@ namespace Host
     {
         public static int Main(string[] args)
         {
-            if (args.Length == 2 && args[0] == "--config-server")
+            if ((args.Length == 2 || args.Length == 3) && args[0] == "--config-server")
             {
-                ConfigServer server = new ConfigServer(int.Parse(args[1]));
+                // An optional third argument serves that document in place of the sample one.
+                ConfigServer server = new ConfigServer(int.Parse(args[1]), args.Length == 3 ? args[2] : ConfigServer.DocumentPath);
                 server.Start();
                 Console.WriteLine("config server on 127.0.0.1:" + server.Port);
                 Thread.Sleep(Timeout.Infinite);

@@ -1,7 +1,7 @@
 // Stand-in for the game's remote config server: a small HTTP server on this machine only. Reached as
 // the HTTP proxy (http_proxy), it answers a request for any ".json" path with the sample config
-// document beside this file (config.json) and every other GET, such as a connectivity check, with an
-// empty 200.
+// document beside this file (config.json), or another one it is given, and every other GET, such
+// as a connectivity check, with an empty 200.
 using System;
 using System.IO;
 using System.Net;
@@ -21,11 +21,18 @@ public class ConfigServer
     public static readonly string DocumentPath = Path.Combine(AppContext.BaseDirectory, "stubs", "ConfigServer", "config.json");
 
     private readonly TcpListener listener;
+    private readonly string documentPath;
 
     /// <param name="port">The port to listen on, or 0 for any free one.</param>
-    public ConfigServer(int port)
+    public ConfigServer(int port) : this(port, DocumentPath)
+    {
+    }
+
+    /// <param name="documentPath">The document to serve in place of the sample one.</param>
+    public ConfigServer(int port, string documentPath)
     {
         listener = new TcpListener(IPAddress.Loopback, port);
+        this.documentPath = documentPath;
     }
 
     /// <summary>
@@ -67,7 +74,7 @@ public class ConfigServer
     /// Reads the request line and headers, then replies and closes the connection. The request
     /// target may be an absolute URI, as a proxy gets it, or a path; a query is ignored.
     /// </summary>
-    private static void Answer(TcpClient client)
+    private void Answer(TcpClient client)
     {
         using (client)
         {
@@ -81,7 +88,7 @@ public class ConfigServer
 
             string target = requestLine[1].Split('?')[0];
             bool isConfig = target.EndsWith(".json", StringComparison.Ordinal);
-            byte[] body = isConfig ? File.ReadAllBytes(DocumentPath) : new byte[0];
+            byte[] body = isConfig ? File.ReadAllBytes(documentPath) : new byte[0];
             string head = "HTTP/1.1 200 OK\r\n"
                 + (isConfig ? "Content-Type: application/json; charset=utf-8\r\n" : "")
                 + "Content-Length: " + body.Length + "\r\n"
