@@ -46,7 +46,9 @@ namespace UnityEngine
         /// </summary>
         internal static void Reset(string dataPath)
         {
-            foreach (GameObject root in roots.ToArray()) DestroyNow(root, false);
+            // The last launch's objects go as on closing the app: OnDisable and OnDestroy, which
+            // unsubscribe them from the SDKs' static events.
+            foreach (GameObject root in roots.ToArray()) DestroyNow(root, true);
             roots.Clear();
             invocations.Clear();
             coroutines.Clear();
