@@ -89,6 +89,9 @@ namespace Configuration
                     if (SceneManager.GetActiveScene().name != "Main_SimpleVersion")
                         SceneManager.LoadScene("Main_SimpleVersion");
                 }
+                else
+                    // In the simple scene itself, the mode's panels are switched on.
+                    simpleVersion.Activate();
             }
             else
             {
