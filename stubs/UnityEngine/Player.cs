@@ -46,8 +46,8 @@ namespace UnityEngine
         /// </summary>
         internal static void Reset(string dataPath)
         {
-            // The last launch's objects get OnDisable as Unity sends it when the app closes, so none
-            // stays subscribed to an SDK's static events.
+            // The last launch's objects go as on closing the app: OnDisable and OnDestroy, which
+            // unsubscribe them from the SDKs' static events.
             foreach (GameObject root in roots.ToArray()) DestroyNow(root, true);
             roots.Clear();
             invocations.Clear();
