@@ -42,11 +42,12 @@ namespace UnityEngine
 
         /// <summary>
         /// Starts the player afresh, as a new launch of the app: everything that exists is dropped,
-        /// time starts at 0 and PlayerPrefs are read from the data path.
+        /// time starts at 0 and PlayerPrefs are read from the data path. The old objects get their
+        /// OnDisable and OnDestroy, as Unity sends them on quit, so their static event handlers go.
         /// </summary>
         internal static void Reset(string dataPath)
         {
-            foreach (GameObject root in roots.ToArray()) DestroyNow(root, false);
+            foreach (GameObject root in roots.ToArray()) DestroyNow(root, true);
             roots.Clear();
             invocations.Clear();
             coroutines.Clear();
