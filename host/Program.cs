@@ -85,7 +85,7 @@ namespace Host
                     Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
                     return "";
                 case "show":
-                    return Show(words.Length > 1 ? words[1] : null);
+                    return Show(words.Length > 1 ? string.Join(" ", words.Skip(1)) : null);
                 case "pause":
                     Player.Broadcast("OnApplicationPause", true);
                     return "";
