@@ -21,6 +21,7 @@ public class Shop : SingletonBehaviour<Shop>
     
     void Start () 
     {
+        Init();
     }
 
     public void OnClick_Shop()
@@ -87,6 +88,7 @@ public class Shop : SingletonBehaviour<Shop>
 
     private void SetupItem(MinionItem item, int index)
     {
+        item.Unlock(index, SingletonBehaviour<MinionsManager>.Instance.Names[index - 1], SingletonBehaviour<MinionsManager>.Instance.Sprites[index - 1], Prices[index - 1]);
     }
 
     public void UnlockItem(int index)
