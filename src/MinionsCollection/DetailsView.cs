@@ -52,15 +52,15 @@ namespace MinionsCollection
         {
             baseProductionText.text = Utilities.NiceCurrencyFormat(item.GetBaseProduction(), 2);
             
-            // A stored value of 0 is read as "never saved", so the current last unlocked unit is
-            // used instead.
+            // The stored value counts the tiers reached; 0 is read as "never saved", so the
+            // current run's tiers are counted instead.
             int lastUnlocked = PlayerPrefs.GetInt("HighestMinionLevelEvenReached");
             if (lastUnlocked == 0)
             {
-                lastUnlocked = MinionsManager.Instance.LastUnlockedMinion;
+                lastUnlocked = MinionsManager.Instance.LastUnlockedMinion + 1;
             }
 
-            buttonNext.SetActive(item.GetIndex() < lastUnlocked);
+            buttonNext.SetActive(item.GetIndex() < lastUnlocked - 1);
             buttonPrevious.SetActive(item.GetIndex() > 0);
 
             double baseProd = item.GetBaseProduction();

@@ -28,6 +28,7 @@ namespace MinionsCollection
         public void Setup(int number, int baseWExp)
         {
             unlocked = true;
+            wExpCost = baseWExp;
             Number.text = (number + 1).ToString();
             Weapon.sprite = MinionsManager.Instance.Sprites[number];
             baseProduction = GameMath.GetCoinsAmountMinionProduce(number);

@@ -24,6 +24,10 @@ namespace MinionsCollection
         /// Each rarity level adds this share of the base production: 0.5 makes rarity 6 produce 4x.
         /// </summary>
         [SerializeField] private double produceFactorPerRarity = 0.5;
+        /// <summary>
+        /// W-Exp a rarity upgrade costs; one new weapon pays one.
+        /// </summary>
+        [SerializeField] private int wExpCost = 1;
 
         private int wExp;
         private int unlockedCount;
@@ -54,19 +58,21 @@ namespace MinionsCollection
 
         /// <summary>
         /// Sets up items 0 to count - 1 that are not set up yet. Item has no rarity setter, so a
-        /// saved rarity is restored by upgrading that many times, which costs nothing here since
-        /// Item's cost stays 0.
+        /// saved rarity is restored by upgrading that many times, and the W-Exp those upgrades
+        /// take is given back.
         /// </summary>
         public void UnlockItems(int count)
         {
             for (int i = unlockedCount; i < count && i < items.Count; i++)
             {
-                items[i].Setup(i, 0);
+                items[i].Setup(i, wExpCost);
                 int savedRarity = PlayerPrefs.GetInt("CollectionRarity_" + i);
+                int wExpBefore = wExp;
                 while (items[i].GetRarityLevel() < savedRarity)
                 {
                     items[i].UpgradeRarity();
                 }
+                AddWEpx(wExpBefore - wExp);
                 unlockedCount = i + 1;
             }
         }

@@ -66,9 +66,9 @@ namespace Prestige
         }
 
         /// <summary>
-        /// Ends the run: the weapons, coins, coin upgrades and discovered tiers are reset, and the
-        /// gold stays. GoldPrestigeWasActivated is only ever written as 1, because MinionsManager
-        /// also checks it with HasKey.
+        /// Ends the run: the weapons, crates, coins, coin upgrades and discovered tiers are reset,
+        /// and the gold stays. GoldPrestigeWasActivated is only ever written as 1, because
+        /// MinionsManager also checks it with HasKey.
         /// </summary>
         private void ApplyPrestige(int gold)
         {
@@ -88,6 +88,12 @@ namespace Prestige
                 }
             }
             minions.Clear();
+            // Crates still on the board hold weapons of the old run's tier.
+            foreach (Crate crate in FindObjectsOfType<Crate>())
+            {
+                crate.transform.parent.GetComponent<Cell>().IsEmpty = true;
+                Destroy(crate.gameObject);
+            }
             MinionsManager.Instance.LastUnlockedMinion = 0;
 
             GameManager.Instance.AddCoins(-GameManager.Instance.TotalCoins);

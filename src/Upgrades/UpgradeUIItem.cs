@@ -62,6 +62,9 @@ namespace Upgrades
                 SetColorToBuyButton();
             }
 
+            // Tappable again below MAX, e.g. after a prestige has reset the level.
+            buyButtonImg.raycastTarget = true;
+
             // Level 0 formats BasePrice directly; the loop below would give the same value.
             if (upgrade.CurrentLevel == 0)
             {
