@@ -41,12 +41,13 @@ namespace UnityEngine
         internal static readonly List<string> exceptions = new List<string>();
 
         /// <summary>
-        /// Starts the player afresh, as a new launch of the app: everything that exists is dropped,
-        /// time starts at 0 and PlayerPrefs are read from the data path.
+        /// Starts the player afresh, as a new launch of the app: everything that exists is
+        /// destroyed with OnDisable and OnDestroy, as Unity does when an app quits (so handlers on
+        /// static events are removed), time starts at 0 and PlayerPrefs are read from the data path.
         /// </summary>
         internal static void Reset(string dataPath)
         {
-            foreach (GameObject root in roots.ToArray()) DestroyNow(root, false);
+            foreach (GameObject root in roots.ToArray()) DestroyNow(root, true);
             roots.Clear();
             invocations.Clear();
             coroutines.Clear();
