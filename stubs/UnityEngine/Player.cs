@@ -41,14 +41,12 @@ namespace UnityEngine
         internal static readonly List<string> exceptions = new List<string>();
 
         /// <summary>
-        /// Starts the player afresh, as a new launch of the app: everything that exists is dropped,
-        /// time starts at 0 and PlayerPrefs are read from the data path. The old objects get their
-        /// OnDisable and OnDestroy, as Unity sends them on quit, so their static event handlers go.
+        /// Starts the player afresh, as a new launch of the app: everything that exists is
+        /// destroyed with OnDisable and OnDestroy, as Unity does when an app quits (so handlers on
+        /// static events are removed), time starts at 0 and PlayerPrefs are read from the data path.
         /// </summary>
         internal static void Reset(string dataPath)
         {
-            // The last launch's objects go as on closing the app: OnDisable and OnDestroy, which
-            // unsubscribe them from the SDKs' static events.
             foreach (GameObject root in roots.ToArray()) DestroyNow(root, true);
             roots.Clear();
             invocations.Clear();
