@@ -134,7 +134,7 @@ namespace GameTests
                 Assert.True(Map.Instance.Cells[1].IsEmpty);
                 Assert.Contains("Number: \"2\"", game.Run("show Cell 2"));
                 Assert.Contains("coinsSecText: \"5.6/s\"", game.Run("show UIManager"));
-                Assert.Contains("Name: \"Weapon 2\"", game.Run("show NewMinionDiscovered"));
+                Assert.Contains("Name: \"2. Weapon 2\"", game.Run("show NewMinionDiscovered"));
                 game.Run("wait 1.5", "click MinionsManager.OnClick_NewMinionDiscovered", "wait 1");
                 Assert.Equal("", game.Run("show NewMinionDiscovered"));
                 Assert.Equal("RepeatedlyTapDoDrop", Step());
@@ -183,7 +183,7 @@ namespace GameTests
                 game.Run("wait 2.1");
                 OpenCrates(game);
                 Merge(game, 2);
-                Assert.Contains("Name: \"Weapon 4\"", game.Run("show NewMinionDiscovered"));
+                Assert.Contains("Name: \"4. Weapon 4\"", game.Run("show NewMinionDiscovered"));
                 game.Run("wait 1.5", "click MinionsManager.OnClick_NewMinionDiscovered");
                 Assert.True((bool)Scene.Get(GameSession.Find<GameEvents.DiscoBomb.DiscoBombSpawner>(), "timerStarted"));
                 Assert.True((bool)Scene.Get(GameSession.Find<GameEvents.BoxesSpawner>(), "activated"));
@@ -264,7 +264,7 @@ namespace GameTests
                 Assert.Equal("", game.Run("show ShopHUD"));
                 game.Run("click Shop.OnClick_Shop");
                 string row = game.Run("show MinionItem 1");
-                Assert.Contains("MinionNameText: \"Weapon 1\"", row);
+                Assert.Contains("MinionNameText: \"1. Weapon 1\"", row);
                 Assert.Contains("PriceText: \"115\"", row);
                 Assert.Contains("BuyBtnGO", row);
                 game.Run("click AddCoinsGems.OnClick_AddMillion");
