@@ -63,8 +63,8 @@ namespace Host
         /// <summary>Runs one command and returns what it prints.</summary>
         public static string Execute(string line)
         {
-            int hash = line.IndexOf('#');
-            string[] words = (hash >= 0 ? line.Substring(0, hash) : line).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            // A comment starts at a '#' that opens the line or follows a blank, so "Type#n" is no comment.
+            string[] words = System.Text.RegularExpressions.Regex.Replace(line, @"(^|\s)#.*", "").Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return "";
             switch (words[0])
             {

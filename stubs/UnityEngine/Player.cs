@@ -46,7 +46,9 @@ namespace UnityEngine
         /// </summary>
         internal static void Reset(string dataPath)
         {
-            foreach (GameObject root in roots.ToArray()) DestroyNow(root, false);
+            // The last launch's objects go as Unity destroys them when the app closes (OnDisable,
+            // OnDestroy), so none stays subscribed to a static event (the SDKs' callbacks).
+            foreach (GameObject root in roots.ToArray()) DestroyNow(root, true);
             roots.Clear();
             invocations.Clear();
             coroutines.Clear();

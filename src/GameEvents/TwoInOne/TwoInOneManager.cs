@@ -5,7 +5,7 @@ using UnityEngine;
 namespace GameEvents.TwoInOne
 {
     /// <summary>
-    /// Gives the tickets once the reward effect closes.
+    /// Gives the tickets after the tickets-box video (or the free claim).
     /// </summary>
     public class TwoInOneManager : MonoBehaviour
     {
@@ -28,6 +28,7 @@ namespace GameEvents.TwoInOne
         [ContextMenu("On Video Watched")]
         public void OnVideoWatched()
         {
+            onVideoEffectClose();
         }
 
         public void OnVideoEffectClosed()

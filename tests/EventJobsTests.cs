@@ -1,0 +1,193 @@
+using System.Collections.Generic;
+using System.Linq;
+using GameEvents;
+using GameEvents.DiscoBomb;
+using GameEvents.WeaponBox;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace GameTests
+{
+    public class EventJobsTests
+    {
+        // A player with a tank (so the box timers start) and the tutorial's two weapons; the timers read these fields.
+        private static GameSession Start(float weapons = 1000f, float disco = 1000f, params EventType[] boxes)
+        {
+            GameSession game = new GameSession();
+            game.Run("click AddTank.OnClick_AddTank", "click TutorialManager.OnClick_Next", "wait 1");
+            BoxesSpawner spawner = GameSession.Find<BoxesSpawner>();
+            spawner.SpawnBoxMinSec = spawner.SpawnBoxMaxSec = boxes.Length > 0 ? 3f : 1000f;
+            Scene.Set(spawner, "boxPrefabs", new[] { "coinsBox", "magnetBox", "speedBoostBox" }.Select(f => (GameEvent)Scene.Get(spawner, f)).Where(b => boxes.Contains(b.EventType)).ToList());
+            GameSession.Find<WeaponsBoxSpawner>().FirstDropTime = weapons;
+            GameSession.Find<DiscoBombSpawner>().Frequency = disco;
+            game.Run("click Crate.OnClick_Unbox", "wait 1", "click Crate.OnClick_Unbox", "wait 2");
+            return game;
+        }
+
+        private static GameEventObject Box(EventType type)
+        {
+            return Object.FindObjectsOfType<GameEventObject>().FirstOrDefault(b => b.GetComponent<GameEvent>().EventType == type);
+        }
+
+        private static int Tickets()
+        {
+            return GameSession.Find<Tickets.Tickets>().GetTicketsCount();
+        }
+
+        private static string Produce()
+        {
+            return Object.FindObjectOfType<Minion>().transform.parent.GetComponentInChildren<CoinsProduce>().GetComponent<UnityEngine.UI.Text>().text;
+        }
+
+        [Fact]
+        public void CoinsBoxPaysTwoHoursOfIncomeForAVideo()
+        {
+            using (GameSession game = Start(boxes: EventType.CoinsBox))
+            {
+                game.Run("wait 5");
+                Assert.Equal("GlowingCellSprite", Box(EventType.CoinsBox).transform.parent.GetComponent<UnityEngine.UI.Image>().sprite.name);
+                Assert.Contains("\"YOU GOT 840 COINS BOOST! Nice!\"", game.Run("click GameEventObject.OnClick_Unbox", "show Effects"));
+                double coins = GameManager.Instance.TotalCoins;
+                game.Run("click VideoWatchedEffect#1.OnClick_CloseEffect", "wait 1");
+                Assert.InRange(GameManager.Instance.TotalCoins - coins, 840, 850);
+                Assert.Null(Box(EventType.CoinsBox));
+            }
+        }
+
+        [Fact]
+        public void SpeedBoxWaitsForNormalTimeAndAnUntappedBoxExpires()
+        {
+            using (GameSession game = Start(boxes: EventType.SpeedBoostBox))
+            {
+                GameSession.Find<GameEvents.GameEvents>().DestroyBoxTimer = 4f;
+                game.Run("click FastGame.OnClick_IncreaseGameSpeed", "wait 20");
+                Assert.Null(Box(EventType.SpeedBoostBox));
+                game.Run("wait 12");
+                Cell cell = Box(EventType.SpeedBoostBox).GetComponentInParent<Cell>();
+                Assert.False(cell.IsEmpty);
+                game.Run("wait 5");
+                Assert.Null(Box(EventType.SpeedBoostBox));
+                Assert.True(cell.IsEmpty);
+                Assert.Equal("NormalCellSprite", cell.GetComponent<UnityEngine.UI.Image>().sprite.name);
+            }
+        }
+
+        [Fact]
+        public void SpeedBoostDoublesGameSpeedFor120Seconds()
+        {
+            using (GameSession game = Start())
+            {
+                game.Run("click BoxesSpawner.Test_DropX2TimeBox", "click GameEventObject.OnClick_Unbox");
+                Assert.Contains("YOU GOT 120 SECONDS X2 BOOST!", game.Run("show Effects"));
+                game.Run("click VideoWatchedEffect#1.OnClick_CloseEffect", "wait 59");
+                Assert.Equal(2f, Time.timeScale);
+                game.Run("wait 2");
+                Assert.Equal(1f, Time.timeScale);
+            }
+        }
+
+        [Fact]
+        public void FirstWeaponBoxOpensTheFreePanelAndTicketsBuyItOnlyFromTwo()
+        {
+            using (GameSession game = Start(weapons: 3f))
+            {
+                WeaponBoxManager.Instance.WeaponsToSpawn = 2;
+                game.Run("wait 5", "click GameEventObject.OnClick_Unbox");
+                Assert.Contains("title: \"WeaponBox\"", game.Run("show GameEvents"));
+                Assert.Contains("freePart", game.Run("show GameEvents"));
+                Assert.Equal(0, Tickets());
+                game.Run("click GameEvents.OnClick_GetForTickets");
+                Assert.DoesNotContain("  panel", game.Run("show Effects"));
+                game.Run("drag 2 1", "wait 2", "click MinionsManager.OnClick_NewMinionDiscovered");
+                Assert.Equal(2, Tickets());
+                game.Run("click GameEvents.OnClick_GetForTickets");
+                Assert.Equal(0, Tickets());
+                Assert.DoesNotContain("  panel\n", game.Run("show GameEvents"));
+                Assert.Contains("+18 NEW WEAPONS DROPPING NOW", game.Run("show Effects"));
+                game.Run("click VideoWatchedEffect#1.OnClick_CloseEffect", "wait 3");
+                Assert.Equal(3, Object.FindObjectsOfType<Minion>().Length);
+                Assert.Equal(1, PlayerPrefs.GetInt("WeaponBoxUsedBefore"));
+            }
+        }
+
+        [Fact]
+        public void WeaponBoxesDropForFreeThenForAVideoAndEverySecondPaidOneIsGolden()
+        {
+            using (GameSession game = Start(weapons: 3f))
+            {
+                WeaponBoxManager.Instance.WeaponsToSpawn = 1;
+                GameSession.Find<WeaponsBoxSpawner>().Frequency = 3f;
+                GameSession.Find<GameEvents.WeaponBox.Golden.GoldenBoxManager>().Frequency = 2;
+                game.Run("drag 2 1", "wait 2", "click MinionsManager.OnClick_NewMinionDiscovered", "click GameEventObject.OnClick_Unbox", "click GameEvents.OnClick_GetForFree");
+                Assert.Contains("+1 NEW WEAPONS", game.Run("show Effects"));
+                game.Run("click VideoWatchedEffect#1.OnClick_CloseEffect", "wait 6", "click GameEventObject.OnClick_Unbox");
+                Assert.Contains("+18 NEW WEAPONS", game.Run("show Effects"));
+                game.Run("click VideoWatchedEffect#1.OnClick_CloseEffect", "wait 6");
+                Assert.Equal(new[] { 0, 0, 1 }, Object.FindObjectsOfType<Minion>().Select(m => m.Index).OrderBy(i => i));
+                GameEventObject golden = Box(EventType.WeaponBox);
+                Assert.Equal("GoldenBoxSprite", golden.GetComponent<UnityEngine.UI.Image>().sprite.name);
+                Assert.Contains("\"0/2\"", game.Run("click GameEventObject.OnClick_Unbox", "show watchedVideosCounterText"));
+                Assert.Contains("\"1/2\"", game.Run("click GoldenBoxManager.OnClick_WatchVideo", "show watchedVideosCounterText"));
+                Assert.NotNull(Box(EventType.WeaponBox));
+                Assert.Contains("+1 NEW EPIC WEAPONS", game.Run("wait 2", "click GoldenBoxManager.OnClick_WatchVideo", "show Effects"));
+                game.Run("click VideoWatchedEffect#1.OnClick_CloseEffect", "wait 3");
+                Assert.Null(Box(EventType.WeaponBox));
+                Assert.Contains(3, Object.FindObjectsOfType<Minion>().Select(m => m.Index));
+            }
+        }
+
+        [Fact]
+        public void DiscoBombDoublesProfitWhileItLastsThenGoesBack()
+        {
+            using (GameSession game = Start(disco: 2f))
+            {
+                DiscoBombManager.Instance.Duration = 3f;
+                game.Run("wait 6");
+                string normal = Produce();
+                game.Run("click GameEventObject.OnClick_Unbox");
+                Assert.Contains("x2 PROFIT BOOST  | for 3 seconds!", game.Run("show Effects"));
+                game.Run("click VideoWatchedEffect#1.OnClick_CloseEffect", "wait 1.5");
+                Assert.Equal(2f, Time.timeScale);
+                Assert.Contains("rays", game.Run("show DiscoRays"));
+                Assert.Equal("+" + 2 * double.Parse(normal.Substring(1)), Produce());
+                game.Run("wait 2");
+                Assert.Equal(1f, Time.timeScale);
+                game.Run("wait 2.5");
+                Assert.Equal(normal, Produce());
+                Assert.DoesNotContain("rays", game.Run("show DiscoRays"));
+            }
+        }
+
+        [Fact]
+        public void MagnetBoxMergesEqualWeaponsWhileItLasts()
+        {
+            using (GameSession game = Start(boxes: EventType.MagnetBox))
+            {
+                game.Run("wait 5", "click GameEventObject.OnClick_Unbox");
+                Assert.Contains("MAGNET IS WORKING FOR 3 MIN NOW! Hurray!", game.Run("show Effects"));
+                game.Run("click VideoWatchedEffect#1.OnClick_CloseEffect", "wait 2");
+                Assert.Equal(new[] { 1 }, Object.FindObjectsOfType<Minion>().Select(m => m.Index));
+                Assert.True(GameSession.Find<Tickets.MagnetMerge>().IsActivated());
+            }
+        }
+
+        [Fact]
+        public void MagnetForTicketsIsRefusedWithoutThemAndStopsAfterItsTime()
+        {
+            using (GameSession game = Start())
+            {
+                Tickets.MagnetMerge magnet = GameSession.Find<Tickets.MagnetMerge>();
+                Scene.Set(magnet, "secondsForTickets", 3);
+                game.Run("click MagnetMerge.OnClick_Activate");
+                Assert.False(magnet.IsActivated());
+                game.Run("drag 2 1", "wait 2", "click MinionsManager.OnClick_NewMinionDiscovered");
+                game.Run("click MagnetMerge.OnClick_Activate");
+                Assert.Equal(1, Tickets());
+                Assert.True(magnet.IsActivated());
+                game.Run("wait 4");
+                Assert.False(magnet.IsActivated());
+            }
+        }
+    }
+}
