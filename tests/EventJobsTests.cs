@@ -18,7 +18,7 @@ namespace GameTests
             game.Run("click AddTank.OnClick_AddTank", "click TutorialManager.OnClick_Next", "wait 1");
             BoxesSpawner spawner = GameSession.Find<BoxesSpawner>();
             spawner.SpawnBoxMinSec = spawner.SpawnBoxMaxSec = boxes.Length > 0 ? 3f : 1000f;
-            Scene.Set(spawner, "boxPrefabs", new[] { "coinsBox", "magnetBox", "speedBoostBox" }.Select(f => (GameEvent)Scene.Get(spawner, f)).Where(b => boxes.Contains(b.EventType)).ToList());
+            if (boxes.Length > 0) Scene.Set(spawner, "boxPrefabs", new[] { "coinsBox", "magnetBox", "speedBoostBox" }.Select(f => (GameEvent)Scene.Get(spawner, f)).Where(b => boxes.Contains(b.EventType)).ToList());
             GameSession.Find<WeaponsBoxSpawner>().FirstDropTime = weapons;
             GameSession.Find<DiscoBombSpawner>().Frequency = disco;
             game.Run("click Crate.OnClick_Unbox", "wait 1", "click Crate.OnClick_Unbox", "wait 2");
@@ -88,6 +88,20 @@ namespace GameTests
         }
 
         [Fact]
+        public void TicketsBoxGivesTwoTicketsAndComesBackOnlyWhenNoneAreLeft()
+        {
+            using (GameSession game = Start())
+            {
+                game.Run("click BoxesSpawner.Test_DropDiscoBomb", "click GameEventObject.OnClick_Unbox", "wait 2");
+                Assert.Equal(2, Tickets());
+                game.Run("wait 91");
+                Assert.Null(Box(EventType.TicketsBox));
+                game.Run("click MagnetMerge.OnClick_Activate", "click MagnetMerge.OnClick_Activate", "wait 1");
+                Assert.NotNull(Box(EventType.TicketsBox));
+            }
+        }
+
+        [Fact]
         public void FirstWeaponBoxOpensTheFreePanelAndTicketsBuyItOnlyFromTwo()
         {
             using (GameSession game = Start(weapons: 3f))
@@ -145,6 +159,7 @@ namespace GameTests
                 DiscoBombManager.Instance.Duration = 3f;
                 game.Run("wait 6");
                 string normal = Produce();
+                Assert.DoesNotContain("rays", game.Run("show DiscoRays"));
                 game.Run("click GameEventObject.OnClick_Unbox");
                 Assert.Contains("x2 PROFIT BOOST  | for 3 seconds!", game.Run("show Effects"));
                 game.Run("click VideoWatchedEffect#1.OnClick_CloseEffect", "wait 1.5");
