@@ -47,10 +47,12 @@ namespace GameTests
             {
                 game.Run("wait 5");
                 Assert.Equal("GlowingCellSprite", Box(EventType.CoinsBox).transform.parent.GetComponent<UnityEngine.UI.Image>().sprite.name);
-                Assert.Contains("\"YOU GOT 840 COINS BOOST! Nice!\"", game.Run("click GameEventObject.OnClick_Unbox", "show Effects"));
+                // Two weapons of 3.5 a tick, the star's factor, for 120 ticks.
+                double reward = 840 * Prestige.StarsPrestige.Instance.GetXFactor();
+                Assert.Contains("\"YOU GOT " + Utilities.NiceCurrencyFormat(reward, 2) + " COINS BOOST! Nice!\"", game.Run("click GameEventObject.OnClick_Unbox", "show Effects"));
                 double coins = GameManager.Instance.TotalCoins;
                 game.Run("click VideoWatchedEffect#1.OnClick_CloseEffect", "wait 1");
-                Assert.InRange(GameManager.Instance.TotalCoins - coins, 840, 850);
+                Assert.InRange(GameManager.Instance.TotalCoins - coins, reward, reward + 20);
                 Assert.Null(Box(EventType.CoinsBox));
             }
         }

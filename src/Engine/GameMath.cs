@@ -15,6 +15,9 @@ namespace Engine
 			//fill up the list
 			double value = WeaponStartValue;
 
+			// GameManager.Start calls this again on every scene load; a second fill would append
+			// and halve the higher tiers once more.
+			minionsProduceList.Clear();
 			minionsProduceList.Add(value);
 			// Adds 505 values after the start value, giving indices 0 to 505, each 3.2 times the
 			// one before it.
