@@ -55,6 +55,22 @@ namespace GameTests
         }
 
         [Fact]
+        public void TheRunIsKeptAcrossARestartAndGoesOnRising()
+        {
+            using (GameSession game = new GameSession())
+            {
+                FirstWeapon(game);
+                game.Run("wait 2");
+                double coins = GameManager.Instance.TotalCoins;
+                game.Restart();
+                Assert.Contains("totalCoinsText: \"" + Utilities.NiceCurrencyFormat(coins, 2) + "\"", game.Run("show UIManager"));
+                Assert.Contains("Minion(Clone): [weapon 1]", game.Run("wait 1", "show Cell 1"));
+                game.Run("wait 4");
+                Assert.True(GameManager.Instance.TotalCoins > coins);
+            }
+        }
+
+        [Fact]
         public void TheTabletLayoutHidesCell15()
         {
             using (GameSession game = new GameSession())

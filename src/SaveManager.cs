@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
+/// <summary>
+/// Keeps the run across launches: the coins, the gems, the highest tier and the weapons on the
+/// grid are saved when the app goes to the background or quits, and come back at the next start,
+/// the weapons through MinionsManager.LoadMinionsOnStart.
+/// </summary>
+public class SaveManager : MonoBehaviour
+{
+    [SerializeField] private GameManager gameManager;
+    [SerializeField] private MinionsManager minionsManager;
+
+    private void Awake()
+    {
+        // Restored before any Start, so the shop and the totals set themselves up from them.
+        gameManager.TotalCoins = ReadDouble("TotalCoins");
+        gameManager.TotalGems = ReadDouble("TotalGems");
+        minionsManager.LastUnlockedMinion = PlayerPrefs.GetInt("LastUnlockedMinion");
+    }
+
+    private void Start()
+    {
+        // Saved as "tier:cell" pairs, one a weapon.
+        List<int> indexes = new List<int>();
+        List<int> cellsIndexes = new List<int>();
+        foreach (string pair in PlayerPrefs.GetString("Minions").Split(';'))
+        {
+            if (pair == "") continue;
+            string[] values = pair.Split(':');
+            indexes.Add(int.Parse(values[0]));
+            cellsIndexes.Add(int.Parse(values[1]));
+        }
+        minionsManager.LoadMinionsOnStart(indexes, cellsIndexes);
+    }
+
+    private void OnApplicationPause(bool pauseStatus)
+    {
+        if (pauseStatus)
+        {
+            Save();
+        }
+    }
+
+    private void OnApplicationQuit()
+    {
+        Save();
+    }
+
+    private void Save()
+    {
+        PlayerPrefs.SetString("TotalCoins", gameManager.TotalCoins.ToString("R", CultureInfo.InvariantCulture));
+        PlayerPrefs.SetString("TotalGems", gameManager.TotalGems.ToString("R", CultureInfo.InvariantCulture));
+        PlayerPrefs.SetInt("LastUnlockedMinion", minionsManager.LastUnlockedMinion);
+
+        List<string> minions = new List<string>();
+        foreach (Minion minion in FindObjectsOfType<Minion>())
+        {
+            minions.Add(minion.Index + ":" + minion.GetCell().CellIndex);
+        }
+        PlayerPrefs.SetString("Minions", string.Join(";", minions));
+    }
+
+    private static double ReadDouble(string key)
+    {
+        string saved = PlayerPrefs.GetString(key);
+        return saved == "" ? 0 : double.Parse(saved, CultureInfo.InvariantCulture);
+    }
+}
