@@ -63,8 +63,9 @@ namespace Host
         /// <summary>Runs one command and returns what it prints.</summary>
         public static string Execute(string line)
         {
-            int hash = line.IndexOf('#');
-            string[] words = (hash >= 0 ? line.Substring(0, hash) : line).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            // A comment starts at a '#' that begins a word; "Type#n.Method" keeps its index.
+            System.Text.RegularExpressions.Match hash = System.Text.RegularExpressions.Regex.Match(line, @"(?<!\S)#");
+            string[] words = (hash.Success ? line.Substring(0, hash.Index) : line).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return "";
             switch (words[0])
             {
