@@ -82,6 +82,10 @@ public class AdsManager : MonoBehaviour
                 WelcomeBack.Instance.OnVideoWatched();
                 break;
 
+            case VideoType.GetMinionFromShop:
+                WatchToGetMinionFromShop.Instance.OnVideoWatched();
+                break;
+
             case VideoType.DoublePinata:
                 Pinata.VideoWatched();
                 break;

@@ -1,0 +1,284 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+namespace GameTests
+{
+    public class MonetizationJobsTests
+    {
+        // What the game logs (ads, billing) meanwhile.
+        private sealed class Log : IDisposable
+        {
+            private readonly TextWriter console = Console.Out;
+            private readonly StringWriter log = new StringWriter();
+
+            public Log() { Console.SetOut(log); }
+            public override string ToString() { return log.ToString(); }
+            public void Dispose() { Console.SetOut(console); }
+        }
+
+        // Launches share this process: the last one's ad-event subscribers and store go, as in a new process.
+        private static void NewProcess()
+        {
+            foreach (FieldInfo f in typeof(MoPubManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+                f.SetValue(null, null);
+            foreach (FieldInfo f in typeof(Purchaser).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) f.SetValue(null, null);
+        }
+
+        private static GameSession Launch(bool online = true)
+        {
+            NewProcess();
+            return new GameSession(online);
+        }
+
+        private static void Restart(GameSession game)
+        {
+            NewProcess();
+            game.Restart();
+        }
+
+        // A player back after the tutorial (the save says it is finished), a video loaded.
+        private static GameSession Returning()
+        {
+            GameSession game = Launch();
+            PlayerPrefs.SetInt("TutorialFinished", 1);
+            Restart(game);
+            game.Run("wait 3");
+            return game;
+        }
+
+        private static GameManager Game { get { return GameSession.Find<GameManager>(); } }
+
+        [Fact]
+        public void AVideoPaysItsFeatureAndTheVideoButtonFollowsTheLoadedVideo()
+        {
+            using (Log log = new Log())
+            using (GameSession game = Returning())
+            {
+                Assert.Contains("ButtonAnimator: [x2 button]", game.Run("show DoubleCoinsProduction"));
+                game.Run("click DoubleCoinsProduction.OnClick_OpenHUD", "click DoubleCoinsProduction.OnClick_Watch", "wait 0.1");
+                Assert.Contains("OnRewardedVideoReceivedRewardEvent", log.ToString());
+                string shown = game.Run("show DoubleCoinsProduction");
+                Assert.Contains("TimerText: \"01:59\"", shown);
+                Assert.Contains("ButtonAnimator: [x2 button gray]", shown);
+                Assert.Contains("ButtonAnimator: [x2 button]", game.Run("wait 2.5", "show DoubleCoinsProduction"));
+
+                // The shop row's watch button drops that row's weapon.
+                int crates = UnityEngine.Object.FindObjectsOfType<Crate>().Length;
+                game.Run("click Shop.OnClick_Shop", "click MinionItem#2.OnClick_WatchVideo", "wait 0.1");
+                Assert.Contains("Video_GetMinionFromShop", log.ToString());
+                Assert.True(UnityEngine.Object.FindObjectsOfType<Crate>().Length > crates);
+            }
+        }
+
+        [Fact]
+        public void WithNoVideoLoadedTheBadgeShowsAndNothingIsPaid()
+        {
+            using (Log log = new Log())
+            using (GameSession game = Launch())
+            {
+                game.Run("click VideoNotAvailableBadge.OnClick_AnyVideoButton", "click DoubleCoinsProduction.OnClick_Watch", "wait 0.1");
+                Assert.Contains("VIDEO_NOT_AVAILABLE", log.ToString());
+                string shown = game.Run("show Effects", "show DoubleCoinsProduction");
+                Assert.Contains("\n  badge\n", shown);
+                Assert.Contains("BoostText: \"00:00\"", shown);
+                Assert.Contains("[x2 button gray]", shown);
+
+                game.Run("wait 3", "click VideoNotAvailableBadge.OnClick_AnyVideoButton", "click DoubleCoinsProduction.OnClick_Watch", "wait 0.1");
+                shown = game.Run("show Effects", "show DoubleCoinsProduction");
+                Assert.DoesNotContain("\n  badge\n", shown);
+                Assert.DoesNotContain("BoostText: \"00:00\"", shown);
+            }
+        }
+
+        [Fact]
+        public void AnInterstitialFollowsAClosedPanelOnlyOnceItsTimeHasCome()
+        {
+            using (GameSession game = Returning())
+            {
+                InterstitialsManager interstitials = GameSession.Find<InterstitialsManager>();
+                interstitials.duration = 20;
+                // A video puts the next interstitial a whole duration away.
+                game.Run("click DoubleCoinsProduction.OnClick_Watch", "wait 1");
+                using (Log log = new Log())
+                {
+                    game.Run("click InterstitialsManager.OnClick_CloseUpgradesPanel", "wait 1");
+                    Assert.DoesNotContain("ShowInterstitialAd", log.ToString());
+                }
+                using (Log log = new Log())
+                {
+                    game.Run("wait 20", "click InterstitialsManager.OnClick_CloseLevelUpPanel", "wait 1");
+                    Assert.Contains("OnInterstitialShownEvent", log.ToString());
+                }
+                Assert.Contains("bundleButton: [removeAdsButtonSpr]", game.Run("show Ads"));
+                Assert.Equal(1, PlayerPrefs.GetInt("InterstitialWasShown"));
+                interstitials.interstitials_level_up = false;
+                using (Log log = new Log())
+                {
+                    game.Run("wait 5", "click InterstitialsManager.OnClick_CloseUpgradesPanel", "wait 20", "click InterstitialsManager.OnClick_CloseLevelUpPanel", "wait 1");
+                    Assert.DoesNotContain("ShowInterstitialAd", log.ToString());
+                    game.Run("click InterstitialsManager.OnClick_CloseUpgradesPanel", "wait 1");
+                    Assert.Contains("ShowInterstitialAd", log.ToString());
+                }
+            }
+        }
+
+        [Fact]
+        public void WelcomeBackPaysTheTimeAwayAndTriplesItForAVideo()
+        {
+            using (GameSession game = Returning())
+            {
+                game.Run("wait 20", "click Crate.OnClick_Unbox", "click Crate.OnClick_Unbox", "wait 2");
+                Func<double, string> away = hours =>
+                {
+                    game.Run("pause");
+                    PlayerPrefs.SetString("QuitTime", DateTime.Now.AddHours(-hours).ToBinary().ToString());
+                    return game.Run("resume", "wait 4", "show WelcomeBack");
+                };
+                string shown = away(5);
+                Assert.Contains("TimePeriodText: \"5h ", shown);
+                // Half the weapons' production for at most the gems upgrade's 2 hours, 10% of it at offline production level 0, doubled.
+                double earned = UnityEngine.Object.FindObjectsOfType<Minion>().Sum(m => m.GetProduceCoinsValue()) / 2 * 7200 / 100 * 10 * 2;
+                Assert.Contains("CoinsAmountText: \"" + earned.NiceCurrencyFormat(2) + "\"", shown);
+                Assert.Contains("TripleCoinsAmountText: \"" + (3 * earned).NiceCurrencyFormat(2) + "\"", shown);
+                double coins = Game.TotalCoins;
+                game.Run("click WelcomeBack.OnClick_PlayCoinEffect", "wait 2");
+                Assert.InRange(Game.TotalCoins - coins, earned, earned + 200);
+
+                // Less than 3 minutes away brings no new panel.
+                Assert.Contains("TimePeriodText: \"5h ", away(0.04));
+
+                away(5);
+                earned = (double)Host.Scene.Get(GameSession.Find<WelcomeBack>(), "earnedCoins");
+                coins = Game.TotalCoins;
+                Assert.Contains("DoubleTripleText2: \"X3\"", game.Run("click WelcomeBack.OnClick_Double", "wait 1", "show WelcomeBack"));
+                game.Run("click WelcomeBack.OnClick_PlayTripleCoinEffect", "wait 2");
+                Assert.InRange(Game.TotalCoins - coins, 3 * earned, 3 * earned + 200);
+            }
+        }
+
+        [Fact]
+        public void DoubleCoinsLastsAcrossARestartAndExtendsForAVideo()
+        {
+            using (GameSession game = Returning())
+            {
+                game.Run("click DoubleCoinsProduction.OnClick_Watch", "wait 1");
+                Assert.True(DoubleCoinsProduction.Instance.IsActivated());
+                // A second video would pass the 2 hours: the boost stays at 2 hours.
+                game.Run("wait 2", "click DoubleCoinsProduction.OnClick_Watch", "wait 1");
+                Assert.Contains("TimerText: \"01:59\"", game.Run("show DoubleCoinsProduction"));
+
+                // Back with 20 seconds of boost left: the extend offer shows them; its video adds 10 minutes.
+                PlayerPrefs.SetString("TimeToDoubleEffectEnd", DateTime.Now.AddSeconds(20).ToBinary().ToString());
+                Restart(game);
+                string shown = game.Run("wait 3", "show Tickets");
+                Assert.Contains("secondsLeftText: \"1", shown);
+                Assert.True(DoubleCoinsProduction.Instance.IsActivated());
+                game.Run("click ExtendBonusForVideo.OnClick_Watch", "wait 1");
+                Assert.Contains("TimerText: \"00:10\"", game.Run("show DoubleCoinsProduction"));
+                Assert.False(((GameObject)Host.Scene.Get(GameSession.Find<Tickets.ExtendBonusForVideo>(), "panel")).activeSelf);
+            }
+        }
+
+        [Fact]
+        public void LockedCellsOfTheSimpleSceneOpenForVideos()
+        {
+            using (GameSession game = Launch(false))
+            {
+                game.Run("wait 3", "click UnlockCellForVideo.OnClick_Watch 1", "wait 0.1");
+                Assert.Contains("messageText: \"SUCCESS | 1/2\"", game.Run("show Effects"));
+                game.Run("click VideoWatchedEffect#1.OnClick_CloseEffect", "wait 3", "click DoubleCoinsProduction.OnClick_Watch", "wait 0.1");
+                string cells = game.Run("show Grid");
+                Assert.DoesNotContain("Locked", cells.Substring(cells.IndexOf("Cell 16"), cells.IndexOf("Cell 18") - cells.IndexOf("Cell 16")));
+                Assert.Contains("Videos: \"2/5\"", cells);
+                Assert.True(Host.Scene.Cells[17].GetComponent<Cell>().IsEmpty);
+
+                Assert.Equal(2, PlayerPrefs.GetInt("LockedCell_3_Videos"));
+            }
+        }
+
+        [Fact]
+        public void PurchasesAreAnsweredUnpaidAndGrantNothing()
+        {
+            using (Log log = new Log())
+            using (GameSession game = Returning())
+            {
+                game.Run("click IAPButton.PurchaseProduct", "click IAPButton#1.PurchaseProduct", "click Purchaser.BuyProductID pack1", "wait 1",
+                    "click Purchaser.BuyProductID pack4", "click Purchaser.RestorePurchases");
+                Assert.Contains(Application.identifier + ".pack2 not paid", log.ToString());
+                Assert.Contains(Application.identifier + ".pack3 not paid", log.ToString());
+                Assert.Contains("OnPurchaseFailed: FAIL. Product: '" + Application.identifier + ".pack1', PurchaseFailureReason: PaymentDeclined", log.ToString());
+                Assert.Contains("product is null!!!", log.ToString());
+                Assert.Contains("RestorePurchases FAIL. Not supported on this platform. Current = Android", log.ToString());
+                Assert.Equal(0, Game.TotalGems);
+                Assert.Equal(0, Game.TotalGold);
+                Assert.Equal(0, PlayerPrefs.GetInt("RemoveAds"));
+                Assert.Contains("CreateBanner", log.ToString());
+                Assert.DoesNotContain("ShowBanner", log.ToString());
+                Assert.DoesNotContain("successHUD", game.Run("show Purchaser"));
+            }
+        }
+
+        [Fact]
+        public void APaidBundleDeliversWhatItShowsAndEndsTheAds()
+        {
+            using (GameSession game = Returning())
+            {
+                using (Log log = new Log())
+                {
+                    int tickets = GameSession.Find<Tickets.Tickets>().GetTicketsCount();
+                    TestStore.AnswerPaid = true;
+                    try
+                    {
+                        game.Run("click SpecialOffer.OnClick_OpenSelectOfferPanel", "click IAPButton.PurchaseProduct", "wait 1");
+                        Assert.Contains("titleText: \"GAMER BUNDLE PURCHASED SUCCESSFULLY!\"", game.Run("show SpecialOffer"));
+                        Assert.Equal(500, Game.TotalGems);
+                        Assert.Equal(tickets + 150, GameSession.Find<Tickets.Tickets>().GetTicketsCount());
+                        Assert.Equal(25000, Game.TotalGold);
+                        game.Run("click IAPButton#1.PurchaseProduct", "wait 1");
+                        Assert.Equal(3000, Game.TotalGems);
+                        Assert.Equal(125000, Game.TotalGold);
+                        game.Run("click Purchaser.BuyProductID pack1", "click Purchaser.BuyProductID pack1", "wait 1");
+                    }
+                    finally
+                    {
+                        TestStore.AnswerPaid = false;
+                    }
+                    Assert.Single(log.ToString().Split('\n'), l => l.Contains("pack1 processed"));
+                    Assert.Contains("Congratulations! Starter Bundle purchased succesful.", game.Run("show Purchaser"));
+                    Assert.Equal(1, PlayerPrefs.GetInt("StarterBundle"));
+                    Assert.Equal(1, PlayerPrefs.GetInt("RemoveAds"));
+                    Assert.Contains("ShowBanner YOUR_MOPUB_BANNER_AD_UNIT_ID False", log.ToString());
+                }
+                using (Log log = new Log())
+                {
+                    // Ads stay off on the next launch.
+                    Restart(game);
+                    GameSession.Find<InterstitialsManager>().duration = 1;
+                    game.Run("wait 3", "click DoubleCoinsProduction.OnClick_Watch", "wait 3", "click InterstitialsManager.OnClick_CloseLevelUpPanel", "wait 1");
+                    Assert.DoesNotContain("CreateBanner", log.ToString());
+                    Assert.DoesNotContain("ShowInterstitialAd", log.ToString());
+                }
+            }
+        }
+
+        [Fact]
+        public void TheBuyButtonsBounceInTurn()
+        {
+            using (GameSession game = Returning())
+            {
+                game.Run("click BundlesBuyBtnsAnimations.OnClick_PlayBuyButtonsAnimations", "wait 0.6");
+                string shown = game.Run("show Purchaser");
+                Assert.Contains("StarterBundleBuyBtnAnimator: <Start>", shown);
+                Assert.DoesNotContain("GamerBundleBuyBtnAnimator: <Start>", shown);
+                shown = game.Run("wait 1", "show Purchaser");
+                Assert.Contains("GamerBundleBuyBtnAnimator: <Start>", shown);
+                Assert.Contains("MasterBundleBuyBtnAnimator: <Start>", shown);
+            }
+        }
+    }
+}
