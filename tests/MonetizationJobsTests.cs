@@ -67,7 +67,7 @@ namespace GameTests
                 Assert.Contains("ButtonAnimator: [x2 button gray]", shown);
                 Assert.Contains("ButtonAnimator: [x2 button]", game.Run("wait 2.5", "show DoubleCoinsProduction"));
 
-                // The shop row's watch button drops that row's weapon.
+                // The shop row's watch button pays out a weapon crate.
                 int crates = UnityEngine.Object.FindObjectsOfType<Crate>().Length;
                 game.Run("click Shop.OnClick_Shop", "click MinionItem#2.OnClick_WatchVideo", "wait 0.1");
                 Assert.Contains("Video_GetMinionFromShop", log.ToString());
