@@ -155,9 +155,6 @@ public class AdsManager : MonoBehaviour
             case VideoType.FlyingItem:
                 reward.OnVideoWatched();
                 break;
-            case VideoType.GetMinionFromShop:
-                SingletonBehaviour<WatchToGetMinionFromShop>.Instance.OnVideoWatched();
-                break;
         }
         // Every other video counts toward the unlock-cell feature; its own video is left out so it
         // does not count twice.
