@@ -63,7 +63,9 @@ namespace Host
         /// <summary>Runs one command and returns what it prints.</summary>
         public static string Execute(string line)
         {
-            int hash = line.IndexOf('#');
+            // A comment starts at a '#' that begins a word; "Type#n.Method" keeps its index.
+            System.Text.RegularExpressions.Match comment = System.Text.RegularExpressions.Regex.Match(line, @"(^|\s)#");
+            int hash = comment.Success ? comment.Index : -1;
             string[] words = (hash >= 0 ? line.Substring(0, hash) : line).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return "";
             switch (words[0])

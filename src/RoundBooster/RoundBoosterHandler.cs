@@ -69,6 +69,7 @@ namespace RoundBooster
             // Speed-up scales the whole game clock by 2.5, so every scaled timer runs faster while
             // it is on.
             Time.timeScale = (float)2.5;
+            FrenzyActivated = true;
            if(Configuration.SimpleVersion.Instance.Enabled)
             {
                 speedUpTimerIndicator.SetActive(true);
@@ -120,6 +121,7 @@ namespace RoundBooster
             // Resets to 1 rather than a saved value, so any other timeScale change made meanwhile
             // is lost.
             Time.timeScale = (float)1;
+            FrenzyActivated = false;
             if (Configuration.SimpleVersion.Instance.Enabled)
             {
                 speedUpTimerIndicator.SetActive(false);
