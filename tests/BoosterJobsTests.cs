@@ -46,5 +46,47 @@ namespace GameTests
                 Assert.Contains("X-COINS STORM IN 02:5", game.Run("show GemsRain"));
             }
         }
+
+        [Fact]
+        public void FlyingItemFliesFromTier2AndPaysFiveMinutesOfCoinsForAVideo()
+        {
+            using (GameSession game = new GameSession(false))
+            {
+                Reach(game, 2, 1);
+                game.Run("wait 41");
+                Assert.Contains("FlyingItem", game.Run("show Canvas"));
+                double perSecond = GameSession.Find<Minion>() == null ? 0 : Object.FindObjectsOfType<Minion>().Sum(m => m.GetProduceCoinsValue()) / 2;
+                double before = GameManager.Instance.TotalCoins;
+                game.Run("click Reward.OnClick_Item");
+                Assert.InRange(GameManager.Instance.TotalCoins - before, perSecond * 299.99, perSecond * 302);
+                Assert.DoesNotContain("FlyingItem\n", game.Run("show Canvas"));
+                // The next flight comes 40 s later; an untapped item leaves after its 20 s flight.
+                Assert.Contains("FlyingItem\n", game.Run("wait 41", "show Canvas"));
+                Assert.DoesNotContain("FlyingItem\n", game.Run("wait 21", "show Canvas"));
+            }
+        }
+
+        [Fact]
+        public void PinataBreaksAtTheSeventhTapForTenGemsAndDoubleSpeed()
+        {
+            using (GameSession game = new GameSession())
+            {
+                game.Run("click Pinata.OnTap_Pinata", "wait 180");
+                for (int i = 0; i < 6; i++) game.Run("click Pinata.OnTap_Pinata");
+                Assert.Contains("pinataImage: [pinata 7]", game.Run("show Pinata"));
+                Assert.DoesNotContain("card1", game.Run("click Pinata.OnTap_Pinata", "show Pinata"));
+                game.Run("click Pinata.OnClick_TapToContinue", "wait 2");
+                Assert.Contains("\"0\"", Gems(game));
+                Assert.Contains("card1: [xCoins10Spr]", game.Run("show Pinata"));
+                game.Run("click Pinata.OnClick_TapToContinue", "wait 1");
+                Assert.Contains("\"10\"", Gems(game));
+                Assert.Equal(2f, Time.timeScale);
+                Assert.Contains("Piñata x2: 18", game.Run("show Pinata"));
+                game.Run("wait 20");
+                Assert.Equal(1f, Time.timeScale);
+                Assert.Equal(1, PlayerPrefs.GetInt("StormsEnded"));
+                Assert.Contains("Piñata time 0", game.Run("wait 2", "show Pinata"));
+            }
+        }
     }
 }

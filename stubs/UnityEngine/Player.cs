@@ -46,7 +46,9 @@ namespace UnityEngine
         /// </summary>
         internal static void Reset(string dataPath)
         {
-            foreach (GameObject root in roots.ToArray()) DestroyNow(root, false);
+            // The last launch's objects get OnDisable and OnDestroy, as Unity sends them when the app
+            // closes, so handlers they added to static SDK events don't fire in this launch.
+            foreach (GameObject root in roots.ToArray()) DestroyNow(root, true);
             roots.Clear();
             invocations.Clear();
             coroutines.Clear();
