@@ -64,6 +64,7 @@ public class CratesManager : SingletonBehaviour<CratesManager>
 		// The minionIndex argument is overwritten by the BetterBoxes upgrade level, so callers'
 		// values have no effect here.
 		minionIndex = UpgradesManager.Instance.Upgrades[(int)BoostNames.BetterBoxes].CurrentLevel;
+		crate.GetComponent<Crate>().MinionIndex = minionIndex;
 
 		// The crate starts 60 units up and drops to the cell centre over half a second.
 		crate.GetComponent<RectTransform>().DOAnchorPosY(0, 0.5f);

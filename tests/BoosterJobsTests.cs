@@ -17,7 +17,7 @@ namespace GameTests
             {
                 game.Run("click Clicker.OnClick_Tap", "wait 1");
                 while (GameSession.Find<Crate>() != null) game.Run("click Crate.OnClick_Unbox", "wait 0.5");
-                var pair = MinionsManager.Instance.Minions.Where(m => m != null && m.CanDrag && m.transform.parent.GetComponent<Cell>() != null)
+                var pair = Object.FindObjectsOfType<Minion>().Where(m => m != null && m.CanDrag && m.transform.parent.GetComponent<Cell>() != null)
                     .GroupBy(m => m.Index).FirstOrDefault(g => g.Count() > 1);
                 if (pair == null) continue;
                 Minion[] two = pair.Take(2).ToArray();
@@ -86,6 +86,108 @@ namespace GameTests
                 Assert.Equal(1f, Time.timeScale);
                 Assert.Equal(1, PlayerPrefs.GetInt("StormsEnded"));
                 Assert.Contains("Piñata time 0", game.Run("wait 2", "show Pinata"));
+            }
+        }
+
+        [Fact]
+        public void PinataHeadDropsInTheSimpleVersionAndAVideoDoublesTheReward()
+        {
+            using (GameSession game = new GameSession(false))
+            {
+                game.Run("wait 3", "click TutorialManager.OnClick_Next", "wait 1", "click Crate.OnClick_Unbox", "wait 180");
+                Assert.Contains("PinataHead(Clone)", game.Run("show Grid"));
+                game.Run("click PinataHeadBox.OnClick_Unbox", "wait 1");
+                Assert.DoesNotContain("PinataHead(Clone)", game.Run("show Grid"));
+                for (int i = 0; i < 7; i++) game.Run("click Pinata.OnTap_Pinata");
+                game.Run("wait 3", "click Pinata.OnClick_WatchVideoToDoublePinata", "wait 1");
+                Assert.Contains("\"20\"", Gems(game));
+                Assert.Equal(2f, Time.timeScale);
+                Assert.Contains("Pi\u00f1ata x2: 3", game.Run("show Pinata"));
+                Assert.Equal(2f, game.Run("wait 38") == "" ? Time.timeScale : 0);
+                Assert.Equal(1f, game.Run("wait 3") == "" ? Time.timeScale : 0);
+            }
+        }
+
+        [Fact]
+        public void RateBoxDropsThirtySecondsAfterTier5AndOpensTheRatePanel()
+        {
+            using (GameSession game = new GameSession())
+            {
+                Reach(game, 5, 4);
+                game.Run("wait 31");
+                GameObject box = GameObject.Find("RateMeBox(Clone)");
+                Assert.False(box.transform.parent.GetComponent<Cell>().IsEmpty);
+                box.GetComponent<Button>().onClick.Invoke();
+                Assert.Contains("<Open>", game.Run("show Panel"));
+                game.Run("click RateMe.OnClick_Rate");
+                Assert.Equal(1, PlayerPrefs.GetInt("RatePressed"));
+            }
+        }
+
+        [Fact]
+        public void StickyFingerBoxTakesAFreeCellAndTheShareRewardPaysFiveMinutes()
+        {
+            using (GameSession game = new GameSession())
+            {
+                game.Run("click TutorialManager.OnClick_Next", "wait 1", "click Crate.OnClick_Unbox", "wait 3", "click StickyFinger.BoxSpawner.AllowToSpawn", "wait 1");
+                Cell cell = GameObject.Find("StickyFingerBox(Clone)").transform.parent.GetComponent<Cell>();
+                Assert.False(cell.IsEmpty);
+                Assert.NotEqual(1, cell.CellIndex);
+                double reward = GameManager.Instance.CoinsSec * 300, coins = GameManager.Instance.TotalCoins;
+                Assert.True(reward > 0);
+                game.Run("click Share.OpenSharePanelWithDelay", "wait 5");
+                Assert.DoesNotContain("rewardPanel", game.Run("show Sharing"));
+                game.Run("wait 1", "click ShareReward.OnClick_GetReward", "wait 1");
+                Assert.InRange(GameManager.Instance.TotalCoins - coins, reward, reward + GameManager.Instance.CoinsSec * 9);
+            }
+        }
+
+        [Fact]
+        public void RoundBoostersComeInTurnSpeedCoinsMagnetEachForItsTime()
+        {
+            using (GameSession game = new GameSession(false))
+            {
+                Reach(game, 3, 2);
+                RoundBooster.RoundBoosterHandler handler = RoundBooster.RoundBoosterHandler.Instance;
+                Assert.Contains("\"SPEED X2\"", game.Run("wait 41", "show RoundBooster"));
+                game.Run("click RoundBoosterManager.OnClick_WatchVideo", "wait 1");
+                Assert.True(handler.FrenzyActivated);
+                Assert.Equal(2.5f, Time.timeScale);
+                game.Run("wait 44");
+                Assert.False(handler.FrenzyActivated);
+                Assert.Equal(1f, Time.timeScale);
+                Assert.Contains("\"COINS\"", game.Run("show RoundBooster"));
+                // An offer not taken in 10 s goes, and the next one is timed.
+                game.Run("wait 11", "click RoundBoosterManager.OnClick_WatchVideo");
+                Assert.False(handler.CoinsBoosterActivated);
+                Assert.Contains("\"MAGNET\"", game.Run("wait 40", "show RoundBooster"));
+                game.Run("click RoundBoosterManager.OnClick_WatchVideo", "wait 1");
+                Tickets.MagnetMerge magnet = GameSession.Find<Tickets.MagnetMerge>();
+                Assert.True(magnet.IsActivated());
+                Assert.False(game.Run("wait 46") == "" && magnet.IsActivated());
+            }
+        }
+
+        [Fact]
+        public void TicketsAreEarnedForTiersAndVideosAndSpentOnlyWhenEnough()
+        {
+            using (GameSession game = new GameSession())
+            {
+                Reach(game, 3, 2);
+                Assert.Contains("ticketsText: \"4\"", game.Run("show Tickets"));
+                game.Run("wait 2", "click GameEventObject.OnClick_Unbox", "click GameEvents.OnClick_GetForTickets", "wait 1");
+                Assert.Contains("+18 NEW WEAPONS", game.Run("show"));
+                for (int i = 0; i < 3; i++) game.Run("click TicketForVideo.OnClick_Watch", "wait 1");
+                Assert.Contains("ticketsText: \"5\"", game.Run("show Tickets"));
+                double coins = GameManager.Instance.TotalCoins;
+                game.Run("click FastForwardTime.OnClick_Activate");
+                Assert.True(GameManager.Instance.TotalCoins - coins > GameManager.Instance.CoinsSec * 3600);
+                game.Run("click FastForwardTime.OnClick_Activate", "click MagnetMerge.OnClick_Activate", "click DropWeaponBox.OnClick_Activate", "click FasterWeaponDrop.OnClick_Activate", "click GameEvents.OnClick_GetForTickets");
+                Assert.Contains("ticketsText: \"0\"", game.Run("show Tickets"));
+                Assert.False(GameSession.Find<Tickets.MagnetMerge>().IsActivated() || GameSession.Find<Tickets.FasterWeaponDrop>().IsActivated());
+                game.Run("click TicketForVideo.OnClick_Watch", "wait 1", "click FasterWeaponDrop.OnClick_Activate");
+                Assert.True(GameSession.Find<Tickets.FasterWeaponDrop>().IsActivated());
+                Assert.Equal(0, PlayerPrefs.GetInt("TicketsCount"));
             }
         }
     }
