@@ -34,16 +34,6 @@ namespace GameTests
             game.Run("wait 2");
         }
 
-        private static string Printed(Action action)
-        {
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            try { action(); }
-            finally { Console.SetOut(console); }
-            return output.ToString();
-        }
-
         private static string Saved(GameSession game)
         {
             return File.ReadAllText(Path.Combine(game.DataPath, "save.txt"));
@@ -181,13 +171,13 @@ namespace GameTests
             using (GameSession game = new GameSession())
             {
                 game.Run("wait 1");
-                string paused = Printed(() => game.Run("pause"));
+                string paused = GameSession.Printed(() => game.Run("pause"));
                 Assert.Contains("Notifications: scheduled 3:", paused);
                 Assert.DoesNotContain("scheduled 4", paused);
-                Assert.DoesNotContain("scheduled", Printed(() => game.Run("resume")));
+                Assert.DoesNotContain("scheduled", GameSession.Printed(() => game.Run("resume")));
 
-                Assert.Contains("Notifications: CancelAll, 3 cancelled\nNotifications: scheduled 1:", Printed(() => game.Restart()));
-                Assert.Contains("Notifications: CancelAll, 3 cancelled", Printed(() => game.Run("wait 1")));
+                Assert.Contains("Notifications: CancelAll, 3 cancelled\nNotifications: scheduled 1:", GameSession.Printed(() => game.Restart()));
+                Assert.Contains("Notifications: CancelAll, 3 cancelled", GameSession.Printed(() => game.Run("wait 1")));
             }
         }
 
@@ -198,15 +188,15 @@ namespace GameTests
             {
                 game.Run("wait 1", "click Settings.OnClick_Notifications");
                 Assert.Contains("notificationsText: \"OFF\"", game.Run("show Settings"));
-                Assert.DoesNotContain("scheduled", Printed(() => game.Run("pause", "resume")));
+                Assert.DoesNotContain("scheduled", GameSession.Printed(() => game.Run("pause", "resume")));
 
                 game.Run("click Settings.OnClick_Notifications", "click PushTestNotification.OnClick_PushTestNotification");
-                string test = Printed(() => game.Run("pause", "resume"));
+                string test = GameSession.Printed(() => game.Run("pause", "resume"));
                 Assert.Contains("scheduled 1:", test);
                 Assert.Contains("Test notification - Notifications work!", test);
                 Assert.DoesNotContain("scheduled 2", test);
 
-                string next = Printed(() => game.Run("pause", "resume"));
+                string next = GameSession.Printed(() => game.Run("pause", "resume"));
                 Assert.Contains("CancelAll, 1 cancelled", next);
                 Assert.Contains("scheduled 3:", next);
             }

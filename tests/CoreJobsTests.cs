@@ -39,16 +39,6 @@ namespace GameTests
             game.Run("drag " + cells[0] + " " + cells[1], "wait 0.5");
         }
 
-        // What the game prints (sounds, analytics) while the commands run.
-        static string Printed(GameSession game, params string[] commands)
-        {
-            TextWriter console = Console.Out;
-            StringWriter printed = new StringWriter();
-            Console.SetOut(printed);
-            try { game.Run(commands); }
-            finally { Console.SetOut(console); }
-            return printed.ToString();
-        }
 
         static string Step()
         {
@@ -111,13 +101,13 @@ namespace GameTests
                 Assert.All(Map.Instance.Cells, c => Assert.NotNull(c.Item));
                 Assert.Contains("fullIndicator", game.Run("show Clicker"));
                 int crates = CrateCount();
-                Assert.DoesNotContain("Drop_Box", Printed(game, "wait 3"));
+                Assert.DoesNotContain("Drop_Box", GameSession.Printed(() => game.Run("wait 3")));
                 Assert.Equal(crates, CrateCount());
                 // A merge frees a cell and restarts the dropper.
                 OpenCrates(game);
                 Merge(game, 2);
                 Assert.DoesNotContain("fullIndicator", game.Run("show Clicker"));
-                Assert.Contains("Drop_Box", Printed(game, "wait 1.1"));
+                Assert.Contains("Drop_Box", GameSession.Printed(() => game.Run("wait 1.1")));
                 Assert.Equal(1, CrateCount());
             }
         }
@@ -244,7 +234,7 @@ namespace GameTests
                 game.Run("click Shop.OnClick_Shop", "click TutorialManager.OnClick_OpenShop");
                 Assert.Equal("UseYourCoins", Step());
                 Assert.True(GameManager.Instance.TotalCoins >= 115);
-                string bought = Printed(game, "click MinionItem.OnClick_Buy");
+                string bought = GameSession.Printed(() => game.Run("click MinionItem.OnClick_Buy"));
                 Assert.Contains("Tutorial_8_Finished", bought);
                 Assert.Contains("Drop_Box", bought);
                 Assert.Equal(1, PlayerPrefs.GetInt("TutorialFinished"));
@@ -252,7 +242,7 @@ namespace GameTests
                 game.Restart();
                 Assert.Contains("Finished", game.Run("show TutorialManager"));
                 Assert.Equal("Finished", Step());
-                Assert.Contains("Drop_Box", Printed(game, "wait 7"));
+                Assert.Contains("Drop_Box", GameSession.Printed(() => game.Run("wait 7")));
             }
         }
 
@@ -290,7 +280,7 @@ namespace GameTests
                 // The watch button shows after a buy once a video is loaded.
                 game.Run("wait 3", "click AddCoinsGems.OnClick_AddMillion", "click MinionItem.OnClick_Buy");
                 Assert.Contains("WatchBtnGO", game.Run("show MinionItem 1"));
-                string video = Printed(game, "click MinionItem.OnClick_WatchVideo", "wait 1");
+                string video = GameSession.Printed(() => game.Run("click MinionItem.OnClick_WatchVideo", "wait 1"));
                 Assert.Contains("Video_GetMinionFromShop", video);
                 Assert.Equal(2, CrateCount());
             }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -29,6 +30,13 @@ namespace GameTests
         {
             this.online = online;
             Environment.SetEnvironmentVariable("http_proxy", online ? "http://127.0.0.1:" + server.Value.Port : "http://127.0.0.1:9");
+            Launch();
+        }
+
+        /// <summary>A launch is a new process: Purchaser's store, kept in statics, starts unset.</summary>
+        private void Launch()
+        {
+            foreach (FieldInfo f in typeof(Purchaser).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) f.SetValue(null, null);
             Program.Start(DataPath);
         }
 
@@ -42,7 +50,24 @@ namespace GameTests
         public void Restart()
         {
             Program.Quit();
-            Program.Start(DataPath);
+            Launch();
+        }
+
+        /// <summary>What the game prints (sounds, analytics, SDK calls) while the action runs.</summary>
+        public static string Printed(Action action)
+        {
+            TextWriter console = Console.Out;
+            StringWriter printed = new StringWriter();
+            Console.SetOut(printed);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return printed.ToString();
         }
 
         public static T Find<T>() where T : UnityEngine.Object

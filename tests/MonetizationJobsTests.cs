@@ -21,32 +21,12 @@ namespace GameTests
             public void Dispose() { Console.SetOut(console); }
         }
 
-        // Launches share this process: the last one's ad-event subscribers and store go, as in a new process.
-        private static void NewProcess()
-        {
-            foreach (FieldInfo f in typeof(MoPubManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-                f.SetValue(null, null);
-            foreach (FieldInfo f in typeof(Purchaser).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) f.SetValue(null, null);
-        }
-
-        private static GameSession Launch(bool online = true)
-        {
-            NewProcess();
-            return new GameSession(online);
-        }
-
-        private static void Restart(GameSession game)
-        {
-            NewProcess();
-            game.Restart();
-        }
-
         // A player back after the tutorial (the save says it is finished), a video loaded.
         private static GameSession Returning()
         {
-            GameSession game = Launch();
+            GameSession game = new GameSession();
             PlayerPrefs.SetInt("TutorialFinished", 1);
-            Restart(game);
+            game.Restart();
             game.Run("wait 3");
             return game;
         }
@@ -79,7 +59,7 @@ namespace GameTests
         public void WithNoVideoLoadedTheBadgeShowsAndNothingIsPaid()
         {
             using (Log log = new Log())
-            using (GameSession game = Launch())
+            using (GameSession game = new GameSession())
             {
                 game.Run("click VideoNotAvailableBadge.OnClick_AnyVideoButton", "click DoubleCoinsProduction.OnClick_Watch", "wait 0.1");
                 Assert.Contains("VIDEO_NOT_AVAILABLE", log.ToString());
@@ -174,7 +154,7 @@ namespace GameTests
 
                 // Back with 20 seconds of boost left: the extend offer shows them; its video adds 10 minutes.
                 PlayerPrefs.SetString("TimeToDoubleEffectEnd", DateTime.Now.AddSeconds(20).ToBinary().ToString());
-                Restart(game);
+                game.Restart();
                 string shown = game.Run("wait 3", "show Tickets");
                 Assert.Contains("secondsLeftText: \"1", shown);
                 Assert.True(DoubleCoinsProduction.Instance.IsActivated());
@@ -187,7 +167,7 @@ namespace GameTests
         [Fact]
         public void LockedCellsOfTheSimpleSceneOpenForVideos()
         {
-            using (GameSession game = Launch(false))
+            using (GameSession game = new GameSession(false))
             {
                 game.Run("wait 3", "click UnlockCellForVideo.OnClick_Watch 1", "wait 0.1");
                 Assert.Contains("messageText: \"SUCCESS | 1/2\"", game.Run("show Effects"));
@@ -257,7 +237,7 @@ namespace GameTests
                 using (Log log = new Log())
                 {
                     // Ads stay off on the next launch.
-                    Restart(game);
+                    game.Restart();
                     GameSession.Find<InterstitialsManager>().duration = 1;
                     game.Run("wait 3", "click DoubleCoinsProduction.OnClick_Watch", "wait 3", "click InterstitialsManager.OnClick_CloseLevelUpPanel", "wait 1");
                     Assert.DoesNotContain("CreateBanner", log.ToString());

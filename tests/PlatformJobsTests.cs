@@ -9,16 +9,6 @@ namespace GameTests
 {
     public class PlatformJobsTests
     {
-        /// <summary>What the game logs while the action runs.</summary>
-        private static string Printed(Action run)
-        {
-            TextWriter console = Console.Out;
-            StringWriter printed = new StringWriter();
-            Console.SetOut(printed);
-            try { run(); return printed.ToString(); }
-            finally { Console.SetOut(console); }
-        }
-
         private static void InCulture(string name, Action run)
         {
             CultureInfo culture = CultureInfo.CurrentCulture, ui = CultureInfo.CurrentUICulture;
@@ -37,7 +27,7 @@ namespace GameTests
                     Assert.Contains("title: \"Wichtige Aktualisierungen der Richtlinien\"", game.Run("show GDPRManager"));
                     Assert.Equal(0f, Time.timeScale);
                     Assert.DoesNotContain("TapObject", game.Run("click AddCoinsGems.OnClick_AddGems", "show ScreenTap"));
-                    string printed = Printed(() => game.Run("click GDPRManager.OnClick_LinkToRules", "click GDPRManager.OnClick_OK"));
+                    string printed = GameSession.Printed(() => game.Run("click GDPRManager.OnClick_LinkToRules", "click GDPRManager.OnClick_OK"));
                     Assert.Contains("OpenURL: http://studio.example/en/privacy_policy", printed);
                     Assert.Contains("MoPub: PartnerApi.GrantConsent", printed);
                     Assert.DoesNotContain("panel", game.Run("show GDPRManager"));
@@ -76,7 +66,7 @@ namespace GameTests
                 Assert.Contains("Panel: <Open>", game.Run("click RateMe.DisplayPanel", "show RateMe"));
                 Assert.DoesNotContain("CloseButton", game.Run("show RateMe"));
                 Assert.Contains("CloseButton: <Open>", game.Run("wait 1", "show RateMe"));
-                Assert.Contains("OpenURL: market://details?id=com.example.game", Printed(() => game.Run("click RateMe.OnClick_Rate")));
+                Assert.Contains("OpenURL: market://details?id=com.example.game", GameSession.Printed(() => game.Run("click RateMe.OnClick_Rate")));
                 Assert.Equal(1, PlayerPrefs.GetInt("RatePressed"));
             }
         }
@@ -86,7 +76,7 @@ namespace GameTests
         {
             using (GameSession game = new GameSession())
             {
-                Assert.DoesNotContain("OpenURL", Printed(() => game.Run("click RateMe.OnClick_Never")));
+                Assert.DoesNotContain("OpenURL", GameSession.Printed(() => game.Run("click RateMe.OnClick_Never")));
                 game.Restart();
                 game.Run("click RateMeBoxSpawner.AllowToSpawnWithDelay", "wait 31");
                 Assert.DoesNotContain("RateMeBox", game.Run("show Grid"));
@@ -130,7 +120,7 @@ namespace GameTests
                     MinionNames = new[] { "1. Apple", "2. Pear", "3. Plum" }.ToList(), TitleImageEnable = true, cameraColor = new Color(0.2f, 0.4f, 0.6f) };
                 foreach (var f in typeof(Rescin).GetFields().Where(f => f.FieldType == typeof(string))) f.SetValue(rescin, f.Name);
                 foreach (var f in typeof(Rescin).GetFields().Where(f => f.FieldType == typeof(Sprite))) f.SetValue(rescin, new Sprite(f.Name));
-                Assert.Contains("APPLY productName", Printed(() => GameSession.Find<RescinsManager>().ApplyRescin(rescin)));
+                Assert.Contains("APPLY productName", GameSession.Printed(() => GameSession.Find<RescinsManager>().ApplyRescin(rescin)));
                 string screen = game.Run("show RescinsManager");
                 Assert.Contains("BackgroundImg: [BackgroundSpr]", screen);
                 Assert.Contains("WelcomeText: \"WelcomeText\"", screen);
@@ -147,7 +137,7 @@ namespace GameTests
             using (GameSession game = new GameSession())
             {
                 string[] video = { "wait 5", "click DoubleCoinsProduction.OnClick_Watch" };
-                string printed = Printed(() => game.Run(video.Concat(video).Concat(video).Concat(new[] { "pause", "resume" }).ToArray()));
+                string printed = GameSession.Printed(() => game.Run(video.Concat(video).Concat(video).Concat(new[] { "pause", "resume" }).ToArray()));
                 Assert.Equal(new[] { "1st_rewarded", "3rd_rewarded" }, printed.Split('\n').Where(l => l.StartsWith("Tenjin: SendEvent")).Select(l => l.Substring(18)));
                 Assert.Equal(3, printed.Split('\n').Count(l => l == "Facebook event: rewarded_shown"));
                 Assert.Contains("Analytics event: Video_Total", printed);
@@ -156,7 +146,7 @@ namespace GameTests
                 PlayerPrefs.SetInt("VideosWatchedCounter", 0);
                 PlayerPrefs.SetString("FirstLaunchTime", DateTime.Now.AddHours(-25).ToBinary().ToString());
                 game.Restart();
-                Assert.DoesNotContain("Tenjin: SendEvent", Printed(() => game.Run(video)));
+                Assert.DoesNotContain("Tenjin: SendEvent", GameSession.Printed(() => game.Run(video)));
                 Assert.Equal(1, PlayerPrefs.GetInt("VideosWatchedCounter"));
             }
         }
@@ -180,7 +170,7 @@ namespace GameTests
         {
             using (GameSession game = new GameSession())
             {
-                string printed = Printed(() => game.Run("wait 5", "click AdmobVideoAvailability.OnClick_Request", "click ApplovinInitialization.PreLoadInterst", "wait 3",
+                string printed = GameSession.Printed(() => game.Run("wait 5", "click AdmobVideoAvailability.OnClick_Request", "click ApplovinInitialization.PreLoadInterst", "wait 3",
                     "click AdmobVideoAvailability.OnClick_Check", "click MoPubTestManager.CheckRewardedVideoStatus", "click IronSourceAvailability.OnClick_Check",
                     "click DisplayIronSourceID.OnClick_Display", "click ApplovinInitialization.ShowInterst"));
                 Assert.Contains("AppLovin: ShowInterstitial", printed);
@@ -195,7 +185,7 @@ namespace GameTests
         {
             using (GameSession game = new GameSession())
             {
-                string printed = Printed(() => game.Run("click ShowListGamesFromBackend.OnClick_ShowList", "click BackendTests.OnClick_AllLinksToGames", "click CrashlyticsTests.Log", "click CrashlyticsTests.SetKeyValue"));
+                string printed = GameSession.Printed(() => game.Run("click ShowListGamesFromBackend.OnClick_ShowList", "click BackendTests.OnClick_AllLinksToGames", "click CrashlyticsTests.Log", "click CrashlyticsTests.SetKeyValue"));
                 Assert.Contains("Crashlytics: Log log entry", printed);
                 Assert.Contains("Crashlytics: SetKeyValue latestMinion = 0", printed);
                 string screen = game.Run("show Debug");

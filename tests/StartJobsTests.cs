@@ -99,19 +99,9 @@ namespace GameTests
         {
             using (GameSession game = new GameSession())
             {
-                TextWriter console = Console.Out;
-                StringWriter printed = new StringWriter();
-                Console.SetOut(printed);
-                try
-                {
-                    FirstWeapon(game);
-                }
-                finally
-                {
-                    Console.SetOut(console);
-                }
-                Assert.Contains("Sound: BoxOpen", printed.ToString());
-                Assert.Contains("Analytics event: Tutorial_2_LetsDoItAgain", printed.ToString());
+                string printed = GameSession.Printed(() => FirstWeapon(game));
+                Assert.Contains("Sound: BoxOpen", printed);
+                Assert.Contains("Analytics event: Tutorial_2_LetsDoItAgain", printed);
             }
         }
     }
