@@ -430,8 +430,8 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
             {
                 TapToContinueAnim.gameObject.SetActive(true);
                 TapToContinueAnim.SetTrigger("Start");
-                _canTapToContinue = true;
             }
+            _canTapToContinue = true;
             
             discoveredCloseButton.SetActive(true);
             // If the player doesn't tap, the panel closes by itself after 5 s. Tapping cancels

@@ -203,10 +203,14 @@ namespace GameTests
                 Assert.Equal("", game.Run("show NewMinionDiscovered"));
                 game.Run("wait 2.1");
                 OpenCrates(game);
+                int tickets = GameSession.Find<Tickets.Tickets>().GetTicketsCount();
                 Merge(game, 0);
                 Merge(game, 1);
                 Assert.Equal(2, MinionsManager.Instance.LastUnlockedMinion);
                 Assert.Equal("", game.Run("show NewMinionDiscovered"));
+                // A hidden reveal still runs its follow-ups after 5 s: the new tier's tickets.
+                game.Run("wait 7");
+                Assert.True(GameSession.Find<Tickets.Tickets>().GetTicketsCount() > tickets);
             }
         }
 
