@@ -3,14 +3,15 @@ using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// Keeps the run across launches: the coins, the gems, the highest tier and the weapons on the
-/// grid are saved when the app goes to the background or quits, and come back at the next start,
-/// the weapons through MinionsManager.LoadMinionsOnStart.
+/// Keeps the run across launches: the coins, the gems, the highest tier, the level and the weapons
+/// on the grid are saved when the app goes to the background or quits, and come back at the next
+/// start, the weapons through MinionsManager.LoadMinionsOnStart.
 /// </summary>
 public class SaveManager : MonoBehaviour
 {
     [SerializeField] private GameManager gameManager;
     [SerializeField] private MinionsManager minionsManager;
+    [SerializeField] private Levels.LevelsManager levelsManager;
 
     private void Awake()
     {
@@ -18,6 +19,8 @@ public class SaveManager : MonoBehaviour
         gameManager.TotalCoins = ReadDouble("TotalCoins");
         gameManager.TotalGems = ReadDouble("TotalGems");
         minionsManager.LastUnlockedMinion = PlayerPrefs.GetInt("LastUnlockedMinion");
+        levelsManager.SetCurrentLevel(PlayerPrefs.GetInt("Level"));
+        levelsManager.SetCurrentPoints(ReadDouble("LevelPoints"));
     }
 
     private void Start()
@@ -53,6 +56,8 @@ public class SaveManager : MonoBehaviour
         PlayerPrefs.SetString("TotalCoins", gameManager.TotalCoins.ToString("R", CultureInfo.InvariantCulture));
         PlayerPrefs.SetString("TotalGems", gameManager.TotalGems.ToString("R", CultureInfo.InvariantCulture));
         PlayerPrefs.SetInt("LastUnlockedMinion", minionsManager.LastUnlockedMinion);
+        PlayerPrefs.SetInt("Level", levelsManager.GetCurrentLevel());
+        PlayerPrefs.SetString("LevelPoints", levelsManager.GetCurrentPoints().ToString("R", CultureInfo.InvariantCulture));
 
         List<string> minions = new List<string>();
         foreach (Minion minion in FindObjectsOfType<Minion>())

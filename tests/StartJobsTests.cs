@@ -61,8 +61,9 @@ namespace GameTests
             {
                 FirstWeapon(game);
                 game.Run("wait 2");
-                double coins = GameManager.Instance.TotalCoins;
+                double coins = GameManager.Instance.TotalCoins, points = Levels.LevelsManager.Instance.GetCurrentPoints();
                 game.Restart();
+                Assert.Equal(points, Levels.LevelsManager.Instance.GetCurrentPoints());
                 Assert.Contains("totalCoinsText: \"" + Utilities.NiceCurrencyFormat(coins, 2) + "\"", game.Run("show UIManager"));
                 Assert.Contains("Minion(Clone): [weapon 1]", game.Run("wait 1", "show Cell 1"));
                 game.Run("wait 4");
