@@ -3,9 +3,9 @@ using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// Keeps the run across launches: the coins, the gems, the highest tier, the level and the weapons
-/// on the grid are saved when the app goes to the background or quits, and come back at the next
-/// start, the weapons through MinionsManager.LoadMinionsOnStart.
+/// Keeps the run across launches: the coins, gems, gold and stars, the highest tier, the level and
+/// the weapons on the grid are saved when the app goes to the background or quits, and come back at
+/// the next start, the weapons through MinionsManager.LoadMinionsOnStart.
 /// </summary>
 public class SaveManager : MonoBehaviour
 {
@@ -18,6 +18,8 @@ public class SaveManager : MonoBehaviour
         // Restored before any Start, so the shop and the totals set themselves up from them.
         gameManager.TotalCoins = ReadDouble("TotalCoins");
         gameManager.TotalGems = ReadDouble("TotalGems");
+        gameManager.TotalGold = PlayerPrefs.GetInt("TotalGold");
+        gameManager.TotalStars = PlayerPrefs.GetInt("TotalStars");
         minionsManager.LastUnlockedMinion = PlayerPrefs.GetInt("LastUnlockedMinion");
         levelsManager.SetCurrentLevel(PlayerPrefs.GetInt("Level"));
         levelsManager.SetCurrentPoints(ReadDouble("LevelPoints"));
@@ -55,10 +57,15 @@ public class SaveManager : MonoBehaviour
     {
         PlayerPrefs.SetString("TotalCoins", gameManager.TotalCoins.ToString("R", CultureInfo.InvariantCulture));
         PlayerPrefs.SetString("TotalGems", gameManager.TotalGems.ToString("R", CultureInfo.InvariantCulture));
+        PlayerPrefs.SetInt("TotalGold", gameManager.TotalGold);
+        PlayerPrefs.SetInt("TotalStars", gameManager.TotalStars);
         PlayerPrefs.SetInt("LastUnlockedMinion", minionsManager.LastUnlockedMinion);
         PlayerPrefs.SetInt("Level", levelsManager.GetCurrentLevel());
         PlayerPrefs.SetString("LevelPoints", levelsManager.GetCurrentPoints().ToString("R", CultureInfo.InvariantCulture));
 
+        // The grid is kept once the tutorial is finished: an unfinished one starts again, on an
+        // empty grid, and pins its crates to cells 1 and 2.
+        if (TutorialManager.Instance.currentStep != TutorialStep.Finished) return;
         List<string> minions = new List<string>();
         foreach (Minion minion in FindObjectsOfType<Minion>())
         {

@@ -37,7 +37,18 @@ namespace GameTests
         private void Launch()
         {
             foreach (FieldInfo f in typeof(Purchaser).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) f.SetValue(null, null);
+            // The same draws every run, so a test takes the same path each time.
+            UnityEngine.Random.InitState(7);
             Program.Start(DataPath);
+        }
+
+        /// <summary>A player back after the tutorial: the save says it is finished.</summary>
+        public static GameSession Returning()
+        {
+            GameSession game = new GameSession();
+            PlayerPrefs.SetInt("TutorialFinished", 1);
+            game.Restart();
+            return game;
         }
 
         /// <summary>Runs host commands and returns what they print.</summary>

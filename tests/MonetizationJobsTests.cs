@@ -24,9 +24,7 @@ namespace GameTests
         // A player back after the tutorial (the save says it is finished), a video loaded.
         private static GameSession Returning()
         {
-            GameSession game = new GameSession();
-            PlayerPrefs.SetInt("TutorialFinished", 1);
-            game.Restart();
+            GameSession game = GameSession.Returning();
             game.Run("wait 3");
             return game;
         }

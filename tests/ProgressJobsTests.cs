@@ -12,9 +12,7 @@ namespace GameTests
         // A returning player: the tutorial is done, the board empty.
         private static GameSession Returning()
         {
-            GameSession game = new GameSession();
-            PlayerPrefs.SetInt("TutorialFinished", 1);
-            game.Restart();
+            GameSession game = GameSession.Returning();
             game.Run("wait 1");
             Chances(0f);
             return game;
@@ -223,7 +221,6 @@ namespace GameTests
                 Assert.DoesNotContain("Crate(Clone)", grid);
                 Assert.Contains("totalCoinsText: \"0\"", game.Run("show UIManager"));
                 Assert.Contains("levelText: \"1/30\"", Row(game, "BETTER WEAPON DROP"));
-                Assert.Equal(1000, PlayerPrefs.GetInt("TotalGold"));
                 DropAndOpen(game);
                 // A tier-1 weapon makes 3.5; 1000 gold add 1000%, a star doubles it.
                 Assert.Contains("CoinsProduce: \"+38.5\"", game.Run("show Grid"));

@@ -57,17 +57,25 @@ namespace GameTests
         [Fact]
         public void TheRunIsKeptAcrossARestartAndGoesOnRising()
         {
-            using (GameSession game = new GameSession())
+            using (GameSession game = GameSession.Returning())
             {
-                FirstWeapon(game);
-                game.Run("wait 2");
+                // The run is saved once the tutorial is finished; the crate dropper brings a weapon.
+                game.Run("wait 7", "click Crate.OnClick_Unbox", "wait 2");
                 double coins = GameManager.Instance.TotalCoins, points = Levels.LevelsManager.Instance.GetCurrentPoints();
                 game.Restart();
                 Assert.Equal(points, Levels.LevelsManager.Instance.GetCurrentPoints());
                 Assert.Contains("totalCoinsText: \"" + Utilities.NiceCurrencyFormat(coins, 2) + "\"", game.Run("show UIManager"));
-                Assert.Contains("Minion(Clone): [weapon 1]", game.Run("wait 1", "show Cell 1"));
+                Assert.Contains("Minion(Clone): [weapon 1]", game.Run("wait 1", "show Grid"));
                 game.Run("wait 4");
                 Assert.True(GameManager.Instance.TotalCoins > coins);
+            }
+            using (GameSession game = new GameSession())
+            {
+                // Quit during the tutorial: it starts again on an empty grid, its crates land.
+                FirstWeapon(game);
+                game.Restart();
+                FirstWeapon(game);
+                Assert.Equal(TutorialStep.LetsDoItAgain, TutorialManager.Instance.currentStep);
             }
         }
 

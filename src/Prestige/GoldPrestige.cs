@@ -6,7 +6,7 @@ namespace Prestige
     /// <summary>
     /// Gold (gun parts) prestige. From minionToUnlockPrestige on, the player can restart the run for
     /// goldForPrestige gold, or for twice that after the PrestigeBoost video. Each gold point adds
-    /// 1% to every weapon's base income. TotalGold is kept in PlayerPrefs under "TotalGold".
+    /// 1% to every weapon's base income.
     /// </summary>
     public class GoldPrestige : MonoBehaviour
     {
@@ -18,7 +18,6 @@ namespace Prestige
 
         private void Start()
         {
-            GameManager.Instance.TotalGold = PlayerPrefs.GetInt("TotalGold");
             goldText.text = goldForPrestige.ToString();
             boostedGoldText.text = (goldForPrestige * 2).ToString();
             // LastUnlockedMinion is read at 3 s, as BoxesSpawner does, so a loaded run shows the
@@ -73,7 +72,6 @@ namespace Prestige
         private void ApplyPrestige(int gold)
         {
             GameManager.Instance.TotalGold += gold;
-            SaveGold();
             PlayerPrefs.SetInt("GoldPrestigeWasActivated", 1);
 
             var minions = MinionsManager.Instance.Minions;
@@ -104,28 +102,6 @@ namespace Prestige
 
             prestigeButton.SetActive(false);
             AnalyticsManager.Instance.SendEvent(AnalyticsEvent.ApplyPrestige);
-        }
-
-        private void OnApplicationPause(bool pauseStatus)
-        {
-            if (pauseStatus)
-            {
-                SaveGold();
-            }
-        }
-
-        private void OnApplicationQuit()
-        {
-            SaveGold();
-        }
-
-        /// <summary>
-        /// Gold also comes from bundles and debug buttons, so it is saved when the app goes away
-        /// as well as on a prestige.
-        /// </summary>
-        private void SaveGold()
-        {
-            PlayerPrefs.SetInt("TotalGold", GameManager.Instance.TotalGold);
         }
     }
 }

@@ -5,8 +5,7 @@ namespace Prestige
 {
     /// <summary>
     /// Stars are tanks. Each tank in the list holds the income factor that applies with that many
-    /// stars, so the list count is the most stars a player can have. TotalStars is kept in
-    /// PlayerPrefs under "TotalStars".
+    /// stars, so the list count is the most stars a player can have.
     /// </summary>
     public class StarsPrestige : MonoBehaviour
     {
@@ -17,11 +16,6 @@ namespace Prestige
         private void Awake()
         {
             Instance = this;
-        }
-
-        private void Start()
-        {
-            GameManager.Instance.TotalStars = PlayerPrefs.GetInt("TotalStars");
         }
 
         /// <summary>
@@ -41,28 +35,6 @@ namespace Prestige
         public int GetTanksListCount()
         {
             return tanks.Count;
-        }
-
-        private void OnApplicationPause(bool pauseStatus)
-        {
-            if (pauseStatus)
-            {
-                SaveStars();
-            }
-        }
-
-        private void OnApplicationQuit()
-        {
-            SaveStars();
-        }
-
-        /// <summary>
-        /// Stars are granted in several places (bundles, debug buttons), so they are saved when the
-        /// app goes away rather than on each change.
-        /// </summary>
-        private void SaveStars()
-        {
-            PlayerPrefs.SetInt("TotalStars", GameManager.Instance.TotalStars);
         }
     }
 }

@@ -39,7 +39,12 @@ namespace UnityEngine
     /// </summary>
     public static class Random
     {
-        private static readonly System.Random generator = new System.Random();
+        private static System.Random generator = new System.Random();
+
+        public static void InitState(int seed)
+        {
+            generator = new System.Random(seed);
+        }
 
         /// <summary>
         /// A number in 0..1, both ends included.
