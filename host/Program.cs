@@ -36,8 +36,14 @@ namespace Host
             string line;
             while (!Player.quitRequested && (line = Console.ReadLine()) != null)
             {
-                string output = Execute(line);
-                if (output.Length > 0) Console.Write(output);
+                try
+                {
+                    Console.Write(Execute(line));
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("error: " + line + ": " + e.Message);
+                }
             }
             Quit();
             return 0;
@@ -120,11 +126,18 @@ namespace Host
 
         /// <summary>
         /// A tap on a button: calls the public method on the n-th active instance of the component
-        /// ("Type.Method" or "Type#n.Method"), its arguments converted to the parameter types.
+        /// ("Type.Method" or "Type#n.Method"), its arguments converted to the parameter types; or,
+        /// given an object's name, runs its Button's onClick listeners.
         /// </summary>
         public static void Click(string target, string[] args)
         {
             int dot = target.LastIndexOf('.');
+            if (dot < 0)
+            {
+                // An object's name: a tap on its Button runs the button's listeners.
+                Player.FindActive<Button>().First(b => b.gameObject.name == target).onClick.Invoke();
+                return;
+            }
             string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
             int index = 0;
             int sharp = typeName.IndexOf('#');
@@ -159,7 +172,7 @@ namespace Host
         /// </summary>
         public static void Drag(int from, int to)
         {
-            GameObject source = Scene.Cells[from], target = Scene.Cells[to];
+            GameObject source = Map.Instance.Cells[from].gameObject, target = Map.Instance.Cells[to].gameObject;
             IBeginDragHandler handler = Player.Components<IBeginDragHandler>(source, false).LastOrDefault();
             if (handler == null) return;
             GameObject dragged = ((Component)handler).gameObject;

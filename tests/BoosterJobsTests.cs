@@ -103,13 +103,15 @@ namespace GameTests
                 Assert.Contains("\"20\"", Gems(game));
                 Assert.Equal(2f, Time.timeScale);
                 Assert.Contains("Pi\u00f1ata x2: 3", game.Run("show Pinata"));
-                Assert.Equal(2f, game.Run("wait 38") == "" ? Time.timeScale : 0);
-                Assert.Equal(1f, game.Run("wait 3") == "" ? Time.timeScale : 0);
+                game.Run("wait 38");
+                Assert.Equal(2f, Time.timeScale);
+                game.Run("wait 3");
+                Assert.Equal(1f, Time.timeScale);
             }
         }
 
         [Fact]
-        public void RateBoxDropsThirtySecondsAfterTier5AndOpensTheRatePanel()
+        public void RateBoxDropsThirtySecondsAfterTier5AndRateOpensTheStore()
         {
             using (GameSession game = new GameSession())
             {
@@ -117,9 +119,9 @@ namespace GameTests
                 game.Run("wait 31");
                 GameObject box = GameObject.Find("RateMeBox(Clone)");
                 Assert.False(box.transform.parent.GetComponent<Cell>().IsEmpty);
-                box.GetComponent<Button>().onClick.Invoke();
-                Assert.Contains("<Open>", game.Run("show Panel"));
-                game.Run("click RateMe.OnClick_Rate");
+                Assert.Contains("Panel: <Open>", game.Run("click RateMeBox(Clone)", "show RateMe"));
+                Assert.Contains("CloseButton: <Open>", game.Run("wait 1", "show RateMe"));
+                Assert.Contains("OpenURL: market://details?id=com.example.game", GameSession.Printed(() => game.Run("click RateMe.OnClick_Rate")));
                 Assert.Equal(1, PlayerPrefs.GetInt("RatePressed"));
             }
         }
@@ -164,7 +166,8 @@ namespace GameTests
                 game.Run("click RoundBoosterManager.OnClick_WatchVideo", "wait 1");
                 Tickets.MagnetMerge magnet = GameSession.Find<Tickets.MagnetMerge>();
                 Assert.True(magnet.IsActivated());
-                Assert.False(game.Run("wait 46") == "" && magnet.IsActivated());
+                game.Run("wait 46");
+                Assert.False(magnet.IsActivated());
             }
         }
 

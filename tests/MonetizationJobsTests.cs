@@ -173,7 +173,7 @@ namespace GameTests
                 string cells = game.Run("show Grid");
                 Assert.DoesNotContain("Locked", cells.Substring(cells.IndexOf("Cell 16"), cells.IndexOf("Cell 18") - cells.IndexOf("Cell 16")));
                 Assert.Contains("Videos: \"2/5\"", cells);
-                Assert.True(Host.Scene.Cells[17].GetComponent<Cell>().IsEmpty);
+                Assert.True(Map.Instance.Cells[17].IsEmpty);
 
                 Assert.Equal(2, PlayerPrefs.GetInt("LockedCell_3_Videos"));
             }

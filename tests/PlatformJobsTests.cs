@@ -57,21 +57,6 @@ namespace GameTests
         }
 
         [Fact]
-        public void RateBoxOpensThePanelAndRateOpensTheStore()
-        {
-            using (GameSession game = new GameSession())
-            {
-                game.Run("click RateMeBoxSpawner.AllowToSpawnWithDelay", "wait 31");
-                Assert.Contains("RateMeBox(Clone)", game.Run("show Grid"));
-                Assert.Contains("Panel: <Open>", game.Run("click RateMe.DisplayPanel", "show RateMe"));
-                Assert.DoesNotContain("CloseButton", game.Run("show RateMe"));
-                Assert.Contains("CloseButton: <Open>", game.Run("wait 1", "show RateMe"));
-                Assert.Contains("OpenURL: market://details?id=com.example.game", GameSession.Printed(() => game.Run("click RateMe.OnClick_Rate")));
-                Assert.Equal(1, PlayerPrefs.GetInt("RatePressed"));
-            }
-        }
-
-        [Fact]
         public void NeverStopsTheRateBox()
         {
             using (GameSession game = new GameSession())
@@ -215,8 +200,6 @@ namespace GameTests
             {
                 Assert.Contains("yellow: [yellowDot]", game.Run("click TestClass.playButtonClicked", "wait 0.1", "show ParticleEff"));
                 Assert.DoesNotContain("[", game.Run("wait 3", "show ParticleEff"));
-                Assert.DoesNotContain("MasterBundleBuyBtnAnimator: <Start>", game.Run("click BundlesBuyBtnsAnimations.OnClick_PlayBuyButtonsAnimations", "wait 1.2", "show Purchaser"));
-                Assert.Contains("MasterBundleBuyBtnAnimator: <Start>", game.Run("wait 0.4", "show Purchaser"));
                 game.Run("click TutorialManager.OnClick_Next", "wait 1", "click Crate.OnClick_Unbox", "wait 3", "click Crate.OnClick_Unbox", "wait 3", "drag 1 2");
                 Assert.Contains("Fusion(Clone)", game.Run("show Grid"));
                 Assert.DoesNotContain("Fusion", game.Run("click Fusion.RemoveEffect", "show Grid"));

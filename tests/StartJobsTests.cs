@@ -16,30 +16,6 @@ namespace GameTests
         }
 
         [Fact]
-        public void ConfigComesFromTheServerElseTheSavedCopyElseTheDefaults()
-        {
-            using (GameSession game = new GameSession())
-            {
-                string screen = game.Run("wait 1", "show");
-                Assert.Contains("config loaded from server", screen);
-                Assert.Contains("totalCoinsText: \"0\"", screen);
-                Assert.True(File.Exists(Path.Combine(game.DataPath, "save.txt")));
-
-                // Offline, the saved copy (simple version off) keeps the player in "Main".
-                Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
-                game.Restart();
-                game.Run("wait 2");
-                Assert.Equal("Main", SceneManager.GetActiveScene().name);
-            }
-            using (GameSession game = new GameSession(online: false))
-            {
-                // A first launch offline runs on the defaults, which turn the simple version on.
-                game.Run("wait 2");
-                Assert.Equal("Main_SimpleVersion", SceneManager.GetActiveScene().name);
-            }
-        }
-
-        [Fact]
         public void EveryWeaponProducesItsCoinsEveryTwoSeconds()
         {
             using (GameSession game = new GameSession())

@@ -264,7 +264,16 @@ namespace DG.Tweening.Core
             for (int i = 0; i < playing.Count; i++)
             {
                 Tween tween = playing[i];
-                tween.GoTo(tween.position + Time.deltaTime);
+                try
+                {
+                    tween.GoTo(tween.position + Time.deltaTime);
+                }
+                catch (System.Exception e)
+                {
+                    // As in DOTween's safe mode: the error is logged and the tween ends.
+                    Player.LogException(e);
+                    tween.killed = true;
+                }
                 if (tween.completed || tween.killed)
                 {
                     tweens.Remove(tween);

@@ -77,7 +77,7 @@ namespace UnityEngine.Purchasing
     /// For tests only: when true, the store answers each purchase as paid. False (unpaid) unless a
     /// test sets it; a test that sets it sets it back.
     /// </summary>
-    public static class TestStore
+    internal static class TestStore
     {
         public static bool AnswerPaid;
     }

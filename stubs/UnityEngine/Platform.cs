@@ -151,7 +151,6 @@ namespace UnityEngine
         private sealed class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -174,13 +173,12 @@ namespace UnityEngine
 
         public static bool HasKey(string key)
         {
-            return store.ints.ContainsKey(key) || store.floats.ContainsKey(key) || store.strings.ContainsKey(key);
+            return store.ints.ContainsKey(key) || store.strings.ContainsKey(key);
         }
 
-        public static void DeleteKey(string key)
+        private static void DeleteKey(string key)
         {
             store.ints.Remove(key);
-            store.floats.Remove(key);
             store.strings.Remove(key);
         }
 
@@ -199,18 +197,6 @@ namespace UnityEngine
         {
             DeleteKey(key);
             store.ints[key] = value;
-        }
-
-        public static float GetFloat(string key)
-        {
-            float value;
-            return store.floats.TryGetValue(key, out value) ? value : 0f;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            DeleteKey(key);
-            store.floats[key] = value;
         }
 
         public static string GetString(string key)
@@ -232,11 +218,6 @@ namespace UnityEngine
         {
             Console.WriteLine(message);
         }
-
-        public static void LogException(Exception exception)
-        {
-            Player.LogException(exception);
-        }
     }
 
     /// <summary>A real HTTP GET; a coroutine that yields it resumes once the reply (or the failure) is in.</summary>
@@ -249,15 +230,7 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             request = Get(url);
-        }
-
-        public string url { get; private set; }
-
-        public bool isDone
-        {
-            get { return request.IsCompleted; }
         }
 
         public string error
@@ -269,7 +242,7 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes
+        private byte[] bytes
         {
             get { return Complete() && failure == null ? request.Result : new byte[0]; }
         }
@@ -279,7 +252,7 @@ namespace UnityEngine
             get { return System.Text.Encoding.UTF8.GetString(bytes); }
         }
 
-        /// <summary>Reads the size of a PNG or JPEG reply into the texture; there are no pixels to keep.</summary>
+        /// <summary>Reads the size of a PNG reply into the texture; there are no pixels to keep.</summary>
         public void LoadImageIntoTexture(Texture2D texture)
         {
             byte[] data = bytes;

@@ -88,11 +88,6 @@ namespace UnityEngine
             siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
         }
 
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
         /// <summary>Finds a direct child by name.</summary>
         public Transform Find(string n)
         {
