@@ -245,6 +245,22 @@ namespace GameTests
         }
 
         [Fact]
+        public void TheLimitedOfferRunsA24HourWindowOnceTier5IsReached()
+        {
+            using (GameSession game = GameSession.Returning())
+            {
+                Assert.DoesNotContain("TimerText: ", game.Run("wait 4", "show Purchaser"));
+                MinionsManager.Instance.LastUnlockedMinion = 4;
+                game.Restart();
+                Assert.Contains("TimerText: \"23:59\"", game.Run("wait 4", "show Purchaser"));
+                string end = PlayerPrefs.GetString("LimitedOfferEndTime");
+                game.Restart();
+                Assert.Contains("LimitedOfferButtonGO", game.Run("wait 4", "show Purchaser"));
+                Assert.Equal(end, PlayerPrefs.GetString("LimitedOfferEndTime"));
+            }
+        }
+
+        [Fact]
         public void TheBuyButtonsBounceInTurn()
         {
             using (GameSession game = Returning())
