@@ -245,14 +245,16 @@ namespace GameTests
         }
 
         [Fact]
-        public void TheLimitedOfferRunsA24HourWindowOnceTier5IsReached()
+        public void FromTier5TheLimitedOfferRunsA24HourWindowAndTheStarterBundleShows()
         {
             using (GameSession game = GameSession.Returning())
             {
                 Assert.DoesNotContain("TimerText: ", game.Run("wait 4", "show Purchaser"));
+                Assert.DoesNotContain("GET INSTANT", game.Run("click StarterBundleButton.OnShopOpen", "show Purchaser"));
                 MinionsManager.Instance.LastUnlockedMinion = 4;
                 game.Restart();
                 Assert.Contains("TimerText: \"23:59\"", game.Run("wait 4", "show Purchaser"));
+                Assert.Contains("coinsAmountText: \"GET INSTANT", game.Run("click StarterBundleButton.OnShopOpen", "show Purchaser"));
                 string end = PlayerPrefs.GetString("LimitedOfferEndTime");
                 game.Restart();
                 Assert.Contains("LimitedOfferButtonGO", game.Run("wait 4", "show Purchaser"));
