@@ -94,7 +94,8 @@ namespace GameTests
         {
             using (GameSession game = Start())
             {
-                game.Run("click BoxesSpawner.Test_DropDiscoBomb", "click GameEventObject.OnClick_Unbox", "wait 2");
+                Assert.Contains("\"YOU GOT 2 TICKETS!\"", game.Run("click BoxesSpawner.Test_DropDiscoBomb", "click GameEventObject.OnClick_Unbox", "show Effects"));
+                game.Run("click VideoWatchedEffect#1.OnClick_CloseEffect", "wait 2");
                 Assert.Equal(2, Tickets());
                 game.Run("wait 91");
                 Assert.Null(Box(EventType.TicketsBox));

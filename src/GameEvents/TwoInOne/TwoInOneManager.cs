@@ -5,7 +5,7 @@ using UnityEngine;
 namespace GameEvents.TwoInOne
 {
     /// <summary>
-    /// Gives the tickets after the tickets-box video (or the free claim).
+    /// Gives the tickets once the reward effect closes.
     /// </summary>
     public class TwoInOneManager : MonoBehaviour
     {
@@ -28,7 +28,7 @@ namespace GameEvents.TwoInOne
         [ContextMenu("On Video Watched")]
         public void OnVideoWatched()
         {
-            onVideoEffectClose();
+            VideoWatchedEffect.Instance.ShowEffect("YOU GOT 2 TICKETS!", null, onVideoEffectClose);
         }
 
         public void OnVideoEffectClosed()
