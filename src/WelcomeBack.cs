@@ -189,7 +189,7 @@ public class WelcomeBack : SingletonBehaviour<WelcomeBack>
         GetComponent<WelcomeBackABTestEarnings>().OnShowPanel();
     }
 
-    private double WeaponProduceCPS()
+    public double WeaponProduceCPS()
     {
         double sum = 0;
         Minion[] minion = FindObjectsOfType<Minion>();

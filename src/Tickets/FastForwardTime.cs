@@ -18,7 +18,8 @@ namespace Tickets
             if (tickets.GetTicketsCount() >= TicketsCost)
             {
                 tickets.DecreaseTicketsCount(TicketsCost);
-                GameManager.Instance.AddCoins(GetCoinsPerSecond() * hoursToSkip * 60 * 60);
+                // The weapons' output of one 2 s tick, every bonus applied, halved to a rate per second.
+                GameManager.Instance.AddCoins(WelcomeBack.Instance.WeaponProduceCPS() / 2 * hoursToSkip * 60 * 60);
                 AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Tickets_Used_FastForwardTime);
                 SoundManager.Instance.PlaySound(Sounds.CoinProduce);
             }
@@ -26,21 +27,6 @@ namespace Tickets
             {
                 SoundManager.Instance.PlaySound(Sounds.NotEnough);
             }
-        }
-
-        /// <summary>
-        /// Each weapon's last output is one 2 s tick with every bonus applied, so half of it is the
-        /// rate per second, as in WelcomeBack.
-        /// </summary>
-        private double GetCoinsPerSecond()
-        {
-            double sum = 0;
-            Minion[] minions = FindObjectsOfType<Minion>();
-            for (int i = 0; i < minions.Length; i++)
-            {
-                sum += minions[i].GetProduceCoinsValue();
-            }
-            return sum / 2;
         }
     }
 }

@@ -20,24 +20,10 @@ namespace Features.FlyingItem
 
         public void OnVideoWatched()
         {
-            GameManager.Instance.AddCoins(GetCoinsPerSecond() * rewardSeconds);
+            // The weapons' output of one 2 s tick, every bonus applied, halved to a rate per second.
+            GameManager.Instance.AddCoins(WelcomeBack.Instance.WeaponProduceCPS() / 2 * rewardSeconds);
             AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Video_FlyingItem);
             SoundManager.Instance.PlaySound(Sounds.CoinProduce);
-        }
-
-        /// <summary>
-        /// Each weapon's last output is one 2 s tick with every bonus applied, so half of it is the
-        /// rate per second, as in WelcomeBack.
-        /// </summary>
-        private double GetCoinsPerSecond()
-        {
-            double sum = 0;
-            Minion[] minions = FindObjectsOfType<Minion>();
-            for (int i = 0; i < minions.Length; i++)
-            {
-                sum += minions[i].GetProduceCoinsValue();
-            }
-            return sum / 2;
         }
     }
 }
