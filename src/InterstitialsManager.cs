@@ -36,8 +36,8 @@ public class InterstitialsManager : MonoBehaviour
 
     void Start()
     {
-        // The first ad also waits a full duration.
-        currTimer = duration;
+        // The first ad waits firstTimeDelay; later ones a full duration.
+        currTimer = firstTimeDelay;
 
         Invoke("LoadInterstitial", 5.0f);
 
@@ -105,7 +105,7 @@ public class InterstitialsManager : MonoBehaviour
 
     public void ResetTimer()
     {
-        currTimer = duration;
+        currTimer = firstTimeDelay;
     }
 
     //X.OnClick

@@ -54,6 +54,8 @@ namespace GameTests
                 Assert.Contains("config saved to file", config);
                 Assert.Contains("interstitials_frequency: 300", config);
                 Assert.Contains("weapons_delivery_weapons_count: 18", config);
+                Assert.Contains("x2timeboost_bonus: True", config);
+                Assert.True(GameSession.Find<GameEvents.BoxesSpawner>().Contains(GameEvents.EventType.SpeedBoostBox));
                 Assert.Equal(Sample, Saved(game));
                 // simple_version_enabled false overrides the default true: the game stays in Main.
                 Assert.Equal("Main", SceneManager.GetActiveScene().name);

@@ -136,7 +136,8 @@ namespace GameTests
                 WeaponBoxManager.Instance.WeaponsToSpawn = 1;
                 GameSession.Find<WeaponsBoxSpawner>().Frequency = 3f;
                 GameSession.Find<GameEvents.WeaponBox.Golden.GoldenBoxManager>().Frequency = 2;
-                game.Run("drag 2 1", "wait 2", "click MinionsManager.OnClick_NewMinionDiscovered", "click GameEventObject.OnClick_Unbox", "click GameEvents.OnClick_GetForFree");
+                game.Run("drag 2 1", "wait 2", "click MinionsManager.OnClick_NewMinionDiscovered", "click GameEventObject.OnClick_Unbox", "click EventFreeButton");
+                Assert.DoesNotContain("  panel\n", game.Run("show GameEvents"));
                 Assert.Contains("+1 NEW WEAPONS", game.Run("show Effects"));
                 game.Run("click VideoWatchedEffect#1.OnClick_CloseEffect", "wait 6", "click GameEventObject.OnClick_Unbox");
                 Assert.Contains("+18 NEW WEAPONS", game.Run("show Effects"));

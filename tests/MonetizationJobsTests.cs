@@ -79,6 +79,14 @@ namespace GameTests
             using (GameSession game = Returning())
             {
                 InterstitialsManager interstitials = GameSession.Find<InterstitialsManager>();
+                // The first one waits the config's first-time delay (120 s), not its frequency (300 s).
+                using (Log log = new Log())
+                {
+                    game.Run("wait 110", "click InterstitialsManager.OnClick_CloseUpgradesPanel", "wait 1");
+                    Assert.DoesNotContain("ShowInterstitialAd", log.ToString());
+                    game.Run("wait 12", "click InterstitialsManager.OnClick_CloseUpgradesPanel", "wait 1");
+                    Assert.Contains("ShowInterstitialAd", log.ToString());
+                }
                 interstitials.duration = 20;
                 // A video puts the next interstitial a whole duration away.
                 game.Run("click DoubleCoinsProduction.OnClick_Watch", "wait 1");

@@ -158,6 +158,10 @@ namespace Configuration
             {
                 config.SetParamether("instant_bonus_coins", Data["DefaultValues"]["instant_bonus_coins"].ToString());
             }
+            if (jsonString.Contains("x2timeboost_bonus"))
+            {
+                config.SetParamether("x2timeboost_bonus", Data["DefaultValues"]["x2timeboost_bonus"].ToString());
+            }
             // "level_up" also occurs inside "interstitials_level_up" and
             // "interstitials_first_level_up", so this guard passes whenever either of those keys
             // is in the text.
@@ -423,6 +427,10 @@ namespace Configuration
                     if (Data["ABTests"][i]["values"].Keys.Contains("instant_bonus_coins"))
                     {
                         paramethers.Add("instant_bonus_coins", Data["ABTests"][i]["values"]["instant_bonus_coins"].ToString());
+                    }
+                    if (Data["ABTests"][i]["values"].Keys.Contains("x2timeboost_bonus"))
+                    {
+                        paramethers.Add("x2timeboost_bonus", Data["ABTests"][i]["values"]["x2timeboost_bonus"].ToString());
                     }
                     if (Data["ABTests"][i]["values"].Keys.Contains("level_up"))
                     {
