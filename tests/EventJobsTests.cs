@@ -129,6 +129,17 @@ namespace GameTests
         }
 
         [Fact]
+        public void ClosingTheFreeWeaponBoxPanelHidesItAndStillGivesTheWeapons()
+        {
+            using (GameSession game = Start(weapons: 3f))
+            {
+                game.Run("wait 5", "click GameEventObject.OnClick_Unbox", "click EventCloseButton");
+                Assert.DoesNotContain("  panel\n", game.Run("show GameEvents"));
+                Assert.Contains("+18 NEW WEAPONS", game.Run("show Effects"));
+            }
+        }
+
+        [Fact]
         public void WeaponBoxesDropForFreeThenForAVideoAndEverySecondPaidOneIsGolden()
         {
             using (GameSession game = Start(weapons: 3f))
