@@ -10,6 +10,17 @@ using Xunit;
 
 namespace GameTests
 {
+    /// <summary>What the game prints (sounds, analytics, SDK calls) while this is open.</summary>
+    public sealed class Log : IDisposable
+    {
+        private readonly TextWriter console = Console.Out;
+        private readonly StringWriter log = new StringWriter();
+
+        public Log() { Console.SetOut(log); }
+        public override string ToString() { return log.ToString(); }
+        public void Dispose() { Console.SetOut(console); }
+    }
+
     /// <summary>
     /// One launch of the game through the host, on a fresh PERSISTENT_DATA_PATH. Web requests go
     /// through the config stand-in server on this machine; offline, to a closed port on it.
@@ -67,18 +78,11 @@ namespace GameTests
         /// <summary>What the game prints (sounds, analytics, SDK calls) while the action runs.</summary>
         public static string Printed(Action action)
         {
-            TextWriter console = Console.Out;
-            StringWriter printed = new StringWriter();
-            Console.SetOut(printed);
-            try
+            using (Log log = new Log())
             {
                 action();
+                return log.ToString();
             }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            return printed.ToString();
         }
 
         public static T Find<T>() where T : UnityEngine.Object

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -10,17 +9,6 @@ namespace GameTests
 {
     public class MonetizationJobsTests
     {
-        // What the game logs (ads, billing) meanwhile.
-        private sealed class Log : IDisposable
-        {
-            private readonly TextWriter console = Console.Out;
-            private readonly StringWriter log = new StringWriter();
-
-            public Log() { Console.SetOut(log); }
-            public override string ToString() { return log.ToString(); }
-            public void Dispose() { Console.SetOut(console); }
-        }
-
         // A player back after the tutorial (the save says it is finished), a video loaded.
         private static GameSession Returning()
         {
