@@ -114,7 +114,7 @@ public class Map : SingletonBehaviour<Map>
 	{
 		for (int i = 0; i < Cells.Count; i++)
 		{
-			if (Cells[i].IsEmpty)
+			if (Cells[i].IsEmpty && Cells[i].IsReallyEmpty())
 			{
 				return true;
 			}

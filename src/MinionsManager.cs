@@ -197,7 +197,11 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
         }
 
         StartCoroutine(SpawnMinion(cell, cellTransform, index, delay, onStart));
-        StartCoroutine(SpawnSecondMinionIfAvailable(index, delay));
+        // Weapons restored at start-up get no doubled-weapon roll, as they get no extra tier.
+        if (onStart == false)
+        {
+            StartCoroutine(SpawnSecondMinionIfAvailable(index, delay));
+        }
     }
     
     

@@ -366,6 +366,7 @@ public class Purchaser : MonoBehaviour , IStoreListener
 
 	public void OnClick_DisplayOfferWithDelay()
 	{
+		Invoke ("DisplayOfferWithDelay", 1f);
 	}
 
 	void DisplayOfferWithDelay()

@@ -59,13 +59,14 @@ public class SaveManager : MonoBehaviour
         PlayerPrefs.SetString("TotalGems", gameManager.TotalGems.ToString("R", CultureInfo.InvariantCulture));
         PlayerPrefs.SetInt("TotalGold", gameManager.TotalGold);
         PlayerPrefs.SetInt("TotalStars", gameManager.TotalStars);
-        PlayerPrefs.SetInt("LastUnlockedMinion", minionsManager.LastUnlockedMinion);
         PlayerPrefs.SetInt("Level", levelsManager.GetCurrentLevel());
         PlayerPrefs.SetString("LevelPoints", levelsManager.GetCurrentPoints().ToString("R", CultureInfo.InvariantCulture));
 
-        // The grid is kept once the tutorial is finished: an unfinished one starts again, on an
-        // empty grid, and pins its crates to cells 1 and 2.
+        // The grid and the highest tier are kept once the tutorial is finished: an unfinished one
+        // starts again, on an empty grid, pins its crates to cells 1 and 2 and waits for its merge
+        // to be a new tier.
         if (TutorialManager.Instance.currentStep != TutorialStep.Finished) return;
+        PlayerPrefs.SetInt("LastUnlockedMinion", minionsManager.LastUnlockedMinion);
         List<string> minions = new List<string>();
         foreach (Minion minion in FindObjectsOfType<Minion>())
         {

@@ -138,7 +138,7 @@ namespace GameTests
                 Relaunch(game, Doc("\"simple_version_enabled\": false", "\"simple_version_enabled\": true"));
                 Assert.Equal("Main_SimpleVersion", SceneManager.GetActiveScene().name);
                 Assert.Equal(1, PlayerPrefs.GetInt("SimpleVersion"));
-                Assert.Equal("SimpleVersion\n  level\n  topCoins\n  coinsBoostX2\n  collection\n  upgrade\n  speed\n  profit\n  upgradeDetails\n  speedDetails\n  profitDetails\n  settings\n", game.Run("show SimpleVersion"));
+                Assert.Equal("SimpleVersion\n  level\n  topCoins\n  coinsBoostX2\n  collection\n  upgrade\n  speed\n  profit\n  upgradeDetails\n  speedDetails\n  profitDetails\n  settings\n  top\n", game.Run("show SimpleVersion"));
 
                 Relaunch(game, Sample);
                 Assert.Equal("Main_SimpleVersion", SceneManager.GetActiveScene().name);

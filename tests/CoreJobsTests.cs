@@ -75,9 +75,9 @@ namespace GameTests
             using (GameSession game = new GameSession())
             {
                 Assert.Contains("Welcome", game.Run("show TutorialManager"));
-                game.Run("click TutorialManager.OnClick_Next", "wait 1");
+                game.Run("click NextButton", "wait 1");
                 Assert.Contains("Crate(Clone)", game.Run("show Cell 1"));
-                game.Run("click Crate.OnClick_Unbox", "wait 1");
+                game.Run("click Crate(Clone)", "wait 1");
                 Assert.Equal(0, Tier(1));
                 Assert.Contains("Minion(Clone): [weapon 1]", game.Run("show Cell 1"));
                 Assert.Contains("Crate(Clone)", game.Run("show Cell 2"));
@@ -85,6 +85,37 @@ namespace GameTests
                 Assert.Equal(new[] { 1, 2 }, Cells(0));
                 Assert.Equal(0, CrateCount());
                 Assert.Equal("IdenticalCanBeMerged", Step());
+            }
+        }
+
+        [Fact]
+        public void ATutorialLeftAfterItsMergeIsPlayedAgainPastTheMerge()
+        {
+            using (GameSession game = new GameSession())
+            {
+                TwoTutorialWeapons(game);
+                game.Run("drag 1 2", "wait 1.5", "click MinionsManager.OnClick_NewMinionDiscovered");
+                game.Restart();
+                TwoTutorialWeapons(game);
+                game.Run("drag 1 2", "wait 1.5", "click MinionsManager.OnClick_NewMinionDiscovered");
+                Assert.Equal("RepeatedlyTapDoDrop", Step());
+            }
+        }
+
+        [Fact]
+        public void SavedWeaponsComeBackInTheirCellsWithoutDoubledWeapons()
+        {
+            using (GameSession game = new GameSession())
+            {
+                Program.Quit();
+                PlayerPrefs.SetInt("TutorialFinished", 1);
+                PlayerPrefs.SetInt("UpgradeDoubledBoxes", 10);
+                PlayerPrefs.SetString("Minions", "0:0;1:1;2:13");
+                PlayerPrefs.Save();
+                Program.Start(game.DataPath);
+                Scene.Set(GameSession.Find<Upgrades.DoubledBoxes>(), "chancePerLevel", 100f);
+                game.Run("wait 2");
+                Assert.Equal(new[] { 0, 1, -1, -1, -1, -1, -1, -1, -1, -1, -1, -1, -1, 2, -1, -1 }, Enumerable.Range(0, 16).Select(Tier));
             }
         }
 

@@ -41,6 +41,20 @@ namespace GameTests
         }
 
         [Fact]
+        public void ACrateInTheCellOfABoxOnItsWayOutLeavesNoCellToAskFor()
+        {
+            using (GameSession game = Start(boxes: EventType.CoinsBox))
+            {
+                for (int i = 0; i < 13; i++) game.Run("click CratesManager.SpawnCrate 0 False");
+                game.Run("wait 5", "click GameEventObject.OnClick_Unbox", "click CratesManager.SpawnCrate 0 False", "wait 0.5");
+                Assert.False(Map.Instance.IsFreeCellAvailable());
+                game.Run("click CratesManager.SpawnCrate 0 False");
+                Assert.Equal(14, Object.FindObjectsOfType<Crate>().Count(c => c.transform.parent != null));
+                Assert.Equal(14, Object.FindObjectsOfType<Crate>().Length);
+            }
+        }
+
+        [Fact]
         public void CoinsBoxPaysTwoHoursOfIncomeForAVideo()
         {
             using (GameSession game = Start(boxes: EventType.CoinsBox))

@@ -120,7 +120,7 @@ namespace GameTests
                 Assert.Contains("CoinsAmountText: \"" + earned.NiceCurrencyFormat(2) + "\"", shown);
                 Assert.Contains("TripleCoinsAmountText: \"" + (3 * earned).NiceCurrencyFormat(2) + "\"", shown);
                 double coins = Game.TotalCoins;
-                game.Run("click WelcomeBack.OnClick_PlayCoinEffect", "wait 2");
+                Assert.DoesNotContain("  Panel", game.Run("wait 1", "click CloseButton", "wait 2", "show WelcomeBack"));
                 Assert.InRange(Game.TotalCoins - coins, earned, earned + 200);
 
                 // Less than 3 minutes away brings no new panel.
@@ -130,7 +130,7 @@ namespace GameTests
                 earned = (double)Host.Scene.Get(GameSession.Find<WelcomeBack>(), "earnedCoins");
                 coins = Game.TotalCoins;
                 Assert.Contains("DoubleTripleText2: \"X3\"", game.Run("click WelcomeBack.OnClick_Double", "wait 1", "show WelcomeBack"));
-                game.Run("click WelcomeBack.OnClick_PlayTripleCoinEffect", "wait 2");
+                Assert.DoesNotContain("DoubledPanel", game.Run("click TripleCollectButton", "wait 2", "show WelcomeBack"));
                 Assert.InRange(Game.TotalCoins - coins, 3 * earned, 3 * earned + 200);
             }
         }
@@ -255,6 +255,9 @@ namespace GameTests
                 game.Restart();
                 Assert.Contains("LimitedOfferButtonGO", game.Run("wait 4", "show Purchaser"));
                 Assert.Equal(end, PlayerPrefs.GetString("LimitedOfferEndTime"));
+                string offer = game.Run("click LimitedOfferButtonGO", "wait 1", "show Purchaser");
+                Assert.Contains("LimitedOfferHUDAnimator: <Open>", offer);
+                Assert.Contains("pack1Text: \"$0.01\"", offer);
             }
         }
 

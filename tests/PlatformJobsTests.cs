@@ -199,16 +199,16 @@ namespace GameTests
             using (GameSession game = new GameSession())
             {
                 Assert.Contains("yellow: [yellowDot]", game.Run("click TestClass.playButtonClicked", "wait 0.1", "show ParticleEff"));
+                Assert.Contains("Sparks", game.Run("show CFX"));
                 Assert.DoesNotContain("[", game.Run("wait 3", "show ParticleEff"));
                 game.Run("click TutorialManager.OnClick_Next", "wait 1", "click Crate.OnClick_Unbox", "wait 3", "click Crate.OnClick_Unbox", "wait 3", "drag 1 2");
                 Assert.Contains("Fusion(Clone)", game.Run("show Grid"));
-                Assert.DoesNotContain("Fusion", game.Run("click Fusion.RemoveEffect", "show Grid"));
+                Assert.DoesNotContain("Fusion", game.Run("wait 1.1", "show Grid"));
                 Transform cfx = GameObject.Find("CFX").transform;
                 Assert.True(cfx.Find("Spinner").localEulerAngles.z > 90f);
                 Assert.True(cfx.Find("Mover").localPosition.z > 0f && cfx.Find("Drifter").localPosition.z > 0f);
                 Assert.NotEqual(Vector3.zero, cfx.Find("Orbit").localEulerAngles);
-                GameSession.Find<ParticleSystem>().Stop(true);
-                Assert.DoesNotContain("Explosion", game.Run("wait 0.6", "show CFX"));
+                Assert.DoesNotContain("Explosion", game.Run("show CFX"));
             }
         }
 

@@ -40,8 +40,8 @@ namespace Configuration
         [SerializeField]
         UnlockCellForVideo unlockCellForVideo;
         /// <summary>
-        /// This object is left out of Activate and shown later through ShowTop, so that it appears
-        /// last.
+        /// This object is left out of the panels Activate lists and shown through ShowTop once they
+        /// are on, so that it appears last.
         /// </summary>
         [SerializeField]
         GameObject top;         // for show this object at last 
@@ -78,6 +78,7 @@ namespace Configuration
             LevelsManager.Instance.EnableLevels();
             // auto activate unlock for rv 
             unlockCellForVideo.OnSimpleVersionInit();
+            ShowTop();
         }
 
         void DisableExtendBonusForVideo()

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's assets and media components: Sprite and Texture2D are names and sizes,
-// Camera keeps its colour, Animator keeps the triggers it was given, AudioSource its pitch and
-// ParticleSystem whether it plays. Nothing is drawn or heard.
+// Camera keeps its colour, Animator keeps the triggers it was given and sends its clip's end event,
+// AudioSource its pitch and ParticleSystem whether it plays (until its duration, when it doesn't
+// loop). Nothing is drawn or heard.
 using System;
 using System.Collections.Generic;
 
@@ -56,6 +57,14 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         [NonSerialized] internal readonly List<string> triggers = new List<string>();
+        /// <summary>
+        /// The default state's clip as the scene's controller holds it: its length, and the function
+        /// its end event (AnimationEvent.functionName) sends to the object's scripts once it has
+        /// played in scaled time. Empty: no event.
+        /// </summary>
+        public float clipLength;
+        public string clipEndEvent = "";
+        [NonSerialized] internal float clipTime;
 
         public void SetTrigger(string name)
         {
@@ -71,15 +80,20 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         internal bool playing = true;
+        /// <summary>The main module's values: a system that doesn't loop dies after its duration.</summary>
+        public bool loop = true;
+        public float duration = 5f;
+        [NonSerialized] internal double startedAt = Player.time;
 
         public bool IsAlive(bool withChildren)
         {
-            return playing;
+            return playing && (loop || Player.time - startedAt < duration);
         }
 
         public void Play(bool withChildren)
         {
             playing = true;
+            startedAt = Player.time;
         }
 
         public void Stop(bool withChildren)

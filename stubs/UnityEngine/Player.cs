@@ -105,7 +105,7 @@ namespace UnityEngine
             pendingScene = name;
         }
 
-        /// <summary>One frame: Start of new behaviours, due Invokes, Update, coroutines, Destroy.</summary>
+        /// <summary>One frame: Start of new behaviours, due Invokes, Update, animation events, coroutines, Destroy.</summary>
         internal static void Frame()
         {
             if (pendingScene != null)
@@ -133,6 +133,16 @@ namespace UnityEngine
             foreach (MonoBehaviour b in behaviours)
             {
                 if (b.started && b.enabledFlag && !b.destroyed && b.owner.activeInHierarchy) Call(b, "Update");
+            }
+            foreach (Animator a in new List<Animator>(FindActive<Animator>()))
+            {
+                if (a.clipEndEvent == "" || !a.enabledFlag || a.clipTime >= a.clipLength) continue;
+                a.clipTime += Time.deltaTime;
+                if (a.clipTime < a.clipLength) continue;
+                foreach (Component c in a.owner.components.ToArray())
+                {
+                    if (c is MonoBehaviour && !c.destroyed) Call((MonoBehaviour)c, a.clipEndEvent);
+                }
             }
             RunCoroutines();
             RunDestroys();

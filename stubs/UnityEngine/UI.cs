@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events and
-// UnityEngine.Serialization: the UI components keep their values (Text its string, Image its sprite,
+// Stand-in for UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events,
+// UnityEngine.Serialization and the editor's UnityEditor.Events: the UI components keep their values (Text its string, Image its sprite,
 // the very instance assigned); a Button's onClick listeners run when the host clicks it; the drag
 // and drop interfaces are dispatched by the host as Unity's EventSystem does.
 using System;
@@ -32,11 +32,12 @@ namespace UnityEngine.UI
 
     public class Button : Behaviour
     {
+        [Serializable]
         public class ButtonClickedEvent : UnityEvent
         {
         }
 
-        [NonSerialized] public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
         public bool interactable = true;
     }
 
@@ -62,9 +63,13 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
+    [Serializable]
     public class UnityEvent
     {
         private readonly List<UnityAction> listeners = new List<UnityAction>();
+        // The calls a scene file holds, an object and its method's name: a clone's copy calls the clone.
+        internal List<Object> persistentTargets = new List<Object>();
+        internal List<string> persistentMethods = new List<string>();
 
         public void AddListener(UnityAction call)
         {
@@ -73,7 +78,21 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            for (int i = 0; i < persistentTargets.Count; i++) persistentTargets[i].GetType().GetMethod(persistentMethods[i]).Invoke(persistentTargets[i], null);
             foreach (UnityAction call in listeners.ToArray()) call();
+        }
+    }
+}
+
+namespace UnityEditor.Events
+{
+    /// <summary>The editor's way of adding a call to a scene file's event; the host's scene uses it for prefabs.</summary>
+    public static class UnityEventTools
+    {
+        public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call)
+        {
+            unityEvent.persistentTargets.Add((UnityEngine.Object)call.Target);
+            unityEvent.persistentMethods.Add(call.Method.Name);
         }
     }
 }
