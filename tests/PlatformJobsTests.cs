@@ -79,7 +79,7 @@ namespace GameTests
                 Assert.DoesNotContain("buttonInSettings", game.Run("wait 2.1", "show WhatsNew"));
                 PlayerPrefs.SetString("WhatsNewLastVersion", "0.9");
                 game.Restart();
-                Assert.Contains("buttonInSettings", game.Run("wait 2.1", "click WhatsNew.OnClick_OpenPanel", "show WhatsNew"));
+                Assert.Contains("WhatsNewPanel", game.Run("wait 2.1", "click buttonInSettings", "show WhatsNew"));
                 game.Restart();
                 Assert.Contains("buttonInSettings", game.Run("wait 2.1", "show WhatsNew"));
             }
