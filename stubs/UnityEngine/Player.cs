@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -119,7 +120,9 @@ namespace UnityEngine
             time += frameTime * Time.timeScale;
             unscaledTime += frameTime;
 
-            List<MonoBehaviour> behaviours = new List<MonoBehaviour>(FindActive<MonoBehaviour>());
+            // One walk of the scene a frame: the scripts, and the animators that send a clip's end event.
+            List<Behaviour> active = new List<Behaviour>(FindActive<Behaviour>());
+            List<MonoBehaviour> behaviours = active.OfType<MonoBehaviour>().ToList();
             foreach (MonoBehaviour b in behaviours)
             {
                 if (!b.started && b.enabledFlag && !b.destroyed && b.owner.activeInHierarchy)
@@ -134,9 +137,9 @@ namespace UnityEngine
             {
                 if (b.started && b.enabledFlag && !b.destroyed && b.owner.activeInHierarchy) Call(b, "Update");
             }
-            foreach (Animator a in new List<Animator>(FindActive<Animator>()))
+            foreach (Animator a in active.OfType<Animator>())
             {
-                if (a.clipEndEvent == "" || !a.enabledFlag || a.clipTime >= a.clipLength) continue;
+                if (a.clipEndEvent == "" || !a.enabledFlag || a.destroyed || !a.owner.activeInHierarchy || a.clipTime >= a.clipLength) continue;
                 a.clipTime += Time.deltaTime;
                 if (a.clipTime < a.clipLength) continue;
                 foreach (Component c in a.owner.components.ToArray())
