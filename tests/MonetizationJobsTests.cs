@@ -121,7 +121,10 @@ namespace GameTests
                 Assert.Contains("TripleCoinsAmountText: \"" + (3 * earned).NiceCurrencyFormat(2) + "\"", shown);
                 double coins = Game.TotalCoins;
                 Assert.DoesNotContain("  Panel", game.Run("wait 1", "click CloseButton", "wait 2", "show WelcomeBack"));
+                // The collect button went with its panel, and a second later the special offer showed its bundles.
+                Assert.Throws<InvalidOperationException>(() => game.Run("click CloseButton"));
                 Assert.InRange(Game.TotalCoins - coins, earned, earned + 200);
+                Assert.Contains("selectOfferPanel", game.Run("show SpecialOffer"));
 
                 // Less than 3 minutes away brings no new panel.
                 Assert.Contains("TimePeriodText: \"5h ", away(0.04));
@@ -131,6 +134,7 @@ namespace GameTests
                 coins = Game.TotalCoins;
                 Assert.Contains("DoubleTripleText2: \"X3\"", game.Run("click WelcomeBack.OnClick_Double", "wait 1", "show WelcomeBack"));
                 Assert.DoesNotContain("DoubledPanel", game.Run("click TripleCollectButton", "wait 2", "show WelcomeBack"));
+                Assert.Throws<InvalidOperationException>(() => game.Run("click CloseButton"));
                 Assert.InRange(Game.TotalCoins - coins, 3 * earned, 3 * earned + 200);
             }
         }
@@ -181,7 +185,8 @@ namespace GameTests
             using (Log log = new Log())
             using (GameSession game = Returning())
             {
-                game.Run("click IAPButton.PurchaseProduct", "click IAPButton#1.PurchaseProduct", "click Purchaser.BuyProductID pack1", "wait 1",
+                game.Run("click SpecialOffer.OnClick_CloseWelcomeBackPanel", "wait 1.1", "click GamerButton", "click MasterButton",
+                    "click IAPButton.PurchaseProduct", "click IAPButton#1.PurchaseProduct", "click Purchaser.BuyProductID pack1", "wait 1",
                     "click Purchaser.BuyProductID pack4", "click Purchaser.RestorePurchases");
                 Assert.Contains(Application.identifier + ".pack2 not paid", log.ToString());
                 Assert.Contains(Application.identifier + ".pack3 not paid", log.ToString());
@@ -202,18 +207,27 @@ namespace GameTests
         {
             using (GameSession game = Returning())
             {
+                // From tier 6 the special offer's button opens the bundle choice, and a bundle's button its panel.
+                GameSession.Find<MinionsManager>().LastUnlockedMinion = 6;
+                game.Restart();
+                string shown = game.Run("wait 2", "click ButtonOnScene", "click GamerButton", "show SpecialOffer");
+                Assert.Contains("gamerXCoinsText: \"500\"", shown);
+                Assert.Contains("XCoinsText: \"500 X-Coins\"", shown);
                 using (Log log = new Log())
                 {
                     int tickets = GameSession.Find<Tickets.Tickets>().GetTicketsCount();
                     TestStore.AnswerPaid = true;
                     try
                     {
-                        game.Run("click SpecialOffer.OnClick_OpenSelectOfferPanel", "click IAPButton.PurchaseProduct", "wait 1");
-                        Assert.Contains("titleText: \"GAMER BUNDLE PURCHASED SUCCESSFULLY!\"", game.Run("show SpecialOffer"));
+                        game.Run("click IAPButton.PurchaseProduct", "wait 1");
+                        shown = game.Run("show SpecialOffer");
+                        Assert.Contains("titleText: \"GAMER BUNDLE PURCHASED SUCCESSFULLY!\"", shown);
+                        Assert.DoesNotContain("gamerPanel", shown);
                         Assert.Equal(500, Game.TotalGems);
                         Assert.Equal(tickets + 150, GameSession.Find<Tickets.Tickets>().GetTicketsCount());
                         Assert.Equal(25000, Game.TotalGold);
-                        game.Run("click IAPButton#1.PurchaseProduct", "wait 1");
+                        Assert.DoesNotContain("successPanel", game.Run("click SuccessCloseButton", "show SpecialOffer"));
+                        game.Run("click MasterButton", "click IAPButton.PurchaseProduct", "wait 1");
                         Assert.Equal(3000, Game.TotalGems);
                         Assert.Equal(125000, Game.TotalGold);
                         game.Run("click Purchaser.BuyProductID pack1", "click Purchaser.BuyProductID pack1", "wait 1");
