@@ -110,7 +110,7 @@ public class CoinsBox : SingletonBehaviour<CoinsBox>
         _coinsReward = GameManager.Instance.CoinsSec * 40;
         CoinsAmountText.text = "You received " + Utilities.NiceCurrencyFormat(_coinsReward, 2) + " coins. Would you like to <color=#ffa500ff>triple</color> them to <color=#ffa500ff>" + Utilities.NiceCurrencyFormat(_coinsReward * 3, 2) + "</color>?";
         GameManager.Instance.AddCoins(_coinsReward);
-        WatchButtonGO.SetActive(false);
+        WatchButtonGO.SetActive(true);
     }
 
     public void OnClick_Watch()

@@ -74,14 +74,18 @@ public class DoubleCoinsProduction : SingletonBehaviour<DoubleCoinsProduction>
                 AvatarEffectEnabled.SetActive(true);
                 AvatarEffectDisabled.SetActive(false);
                 StopBounceEffect();
-                // The bounce first fires after 5 s, then every 30 s, until DoubleProductionStart
-                // cancels it.
-                InvokeRepeating("StartBounceEffect", 5, 30);
             }
             else
             {
                 StopBounceEffect();
             }
+        }
+
+        // With no boost running, the bounce first fires after 5 s, then every 30 s, until
+        // DoubleProductionStart cancels it.
+        if (!isActivated)
+        {
+            InvokeRepeating("StartBounceEffect", 5, 30);
         }
     }
     #endregion

@@ -109,6 +109,7 @@ public class Purchaser : MonoBehaviour , IStoreListener
 		if(IsInitialized()  && !_isPricesLocalized)
 		{
 			InitLocalizePrices();
+			UpdateLocalizedPrices();
 
 		}
 
@@ -282,19 +283,22 @@ public class Purchaser : MonoBehaviour , IStoreListener
 
 	public void UpdateLocalizedPrices()
 	{
-		if (pack1Price != string.Empty)
+		if (!string.IsNullOrEmpty(pack1Price))
 		{
 			pack1Text.text = pack1Price; 
 
 		}
 		else
 		{
-			InitLocalizePrices ();
+			if (IsInitialized())
+			{
+				InitLocalizePrices ();
+			}
 
 			pack1Text.text = "$1.99"; 
 		}
 
-		if (pack2Price != string.Empty)
+		if (!string.IsNullOrEmpty(pack2Price))
 		{
 			pack2Text.text = pack2Price; 
 		}
@@ -303,7 +307,7 @@ public class Purchaser : MonoBehaviour , IStoreListener
 			pack2Text.text = "$5.99"; 
 		}
 
-		if (pack3Price != string.Empty)
+		if (!string.IsNullOrEmpty(pack3Price))
 		{
 			pack3Text.text = pack3Price; 
 		}

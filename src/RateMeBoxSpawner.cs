@@ -70,13 +70,20 @@ public class RateMeBoxSpawner : MonoBehaviour
 						}
 						else
 						{
+							Destroy(gameObject);
 							Invoke("Spawn", 6f);
 						}
 					}
 					else
 					{
+						Destroy(gameObject);
 						Invoke("Spawn", 6f);
 					}
+				}
+				else
+				{
+					// Offline, Update polls again, also after a failed placement cleared the flag.
+					spawnBoxIfFreeCellAvailable = true;
 				}
 			}));
 		}

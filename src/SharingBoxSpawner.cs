@@ -60,10 +60,12 @@ public class SharingBoxSpawner : MonoBehaviour
 					Transform rndFreeCellTransform = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
 					if (rndFreeCellTransform == null)
 					{
+						Destroy(gameObject);
 						Invoke("Spawn", 6f);
 					}
 					else if (!rndFreeCellTransform.GetComponent<Cell>().IsReallyEmpty())
 					{
+						Destroy(gameObject);
 						Invoke("Spawn", 6f);
 					}
 					else
@@ -80,6 +82,11 @@ public class SharingBoxSpawner : MonoBehaviour
 						// Sent in addition to the generic Drop_Box event.
 						SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.ShareBoxDrop);
 					}
+				}
+				else
+				{
+					// Offline, Update polls again, also after a failed placement cleared the flag.
+					spawnBoxIfFreeCellAvailable = true;
 				}
 			}));
 		}

@@ -148,6 +148,7 @@ public class WelcomeBack : SingletonBehaviour<WelcomeBack>
 
         float maxOfflinePeriodSec = SingletonBehaviour<UpgradesManager>.Instance.Upgrades[9].GetComponent<Upgrades.For_Gems.OfflineProduction>().GetCurrentOfflinePeriod();
         if (welcomeBackTimeSec > maxOfflinePeriodSec) welcomeBackTimeSec = (int)maxOfflinePeriodSec;
+        if (doubleProdTimeSec > welcomeBackTimeSec) doubleProdTimeSec = welcomeBackTimeSec;
 
         Panel.GetComponentInChildren<Animator>().SetTrigger("Open");
 

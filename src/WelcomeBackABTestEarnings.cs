@@ -14,8 +14,10 @@ public class WelcomeBackABTestEarnings : MonoBehaviour
 
     public int GetCoinsMultiplier()
     {
-        // Fixed at 3, matching the X3 label and the tripled preview text in WelcomeBack.
-        return 3;
+        // Fixed at 3, matching the X3 label and the tripled preview text in WelcomeBack. Kept for
+        // the A/B events below.
+        currentMultiplier = 3;
+        return currentMultiplier;
     }
 
     void AllowCanGetCoins()

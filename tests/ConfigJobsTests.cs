@@ -79,8 +79,10 @@ namespace GameTests
                 Assert.Equal(90, Frequency());
 
                 Relaunch(game, "{ \"DefaultValues\": { \"interstitials_frequency\": 45 ");
-                Assert.NotEmpty(Player.exceptions);
-                Assert.DoesNotContain("config saved to file", game.Run("show Config"));
+                string config = game.Run("show Config");
+                Assert.DoesNotContain("config saved to file", config);
+                Assert.Contains("config loaded from file", config);
+                Assert.Equal(90, Frequency());
                 Assert.Equal(doc, Saved(game));
 
                 Relaunch(game, null);
@@ -108,6 +110,25 @@ namespace GameTests
                 Assert.Contains("versionText: \"" + cohort + "\"", config);
                 Assert.Equal(cohort, PlayerPrefs.GetString("ABTEST"));
                 Assert.Equal(cohort == "cohort_b" ? 240 : 300, Frequency());
+            }
+        }
+
+        [Fact]
+        public void ANewPlayerJoinsASingleCohortOnceOnlineThoughKeysAreLeftOutOfTheDefaults()
+        {
+            using (GameSession game = new GameSession(online: false))
+            {
+                game.Run("wait 2");
+                Assert.Empty(Player.exceptions);
+                Assert.False(PlayerPrefs.HasKey("ABTEST"));
+
+                Relaunch(game, Doc("\"interstitials_frequency\": 300,", "", "\n    \"level_up\": true,", "",
+                    "{ \"id\": \"cohort_a\", \"CohortWeight\": 50, \"values\": {} },", "", "\"CohortWeight\": 50", "\"CohortWeight\": \"99,5\""));
+                string config = game.Run("show Config");
+                Assert.Contains("config saved to file", config);
+                Assert.Contains("id cohort_b CohortWeight 99.5", config);
+                Assert.Equal("cohort_b", PlayerPrefs.GetString("ABTEST"));
+                Assert.Equal(240, Frequency());
             }
         }
 

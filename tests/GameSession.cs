@@ -35,11 +35,9 @@ namespace GameTests
         });
 
         public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        private readonly bool online;
 
         public GameSession(bool online = true)
         {
-            this.online = online;
             Environment.SetEnvironmentVariable("http_proxy", online ? "http://127.0.0.1:" + server.Value.Port : "http://127.0.0.1:9");
             Launch();
         }
@@ -93,9 +91,7 @@ namespace GameTests
         public void Dispose()
         {
             Program.Quit();
-            // Offline, a first launch has no A/B cohorts and its config coroutine stops at
-            // ABTestsManager's debug print of the second cohort, as the code says it does.
-            if (online) Assert.Empty(Player.exceptions);
+            Assert.Empty(Player.exceptions);
             Directory.Delete(DataPath, true);
         }
     }

@@ -126,16 +126,36 @@ namespace GameTests
                 Assert.InRange(Game.TotalCoins - coins, earned, earned + 200);
                 Assert.Contains("selectOfferPanel", game.Run("show SpecialOffer"));
 
+                // An ad boost left for 2 h 10 m counts no longer than the 2 hours paid: a quarter more.
+                game.Run("pause");
+                PlayerPrefs.SetString("QuitTime", DateTime.Now.AddHours(-5).ToBinary().ToString());
+                PlayerPrefs.SetString("TimeToDoubleEffectEnd", DateTime.Now.AddHours(-5).AddMinutes(130).ToBinary().ToString());
+                earned = UnityEngine.Object.FindObjectsOfType<Minion>().Sum(m => m.GetProduceCoinsValue()) / 2 * 7200 / 100 * 10 * 2;
+                string boosted = GameSession.Printed(() => shown = game.Run("resume", "wait 4", "show WelcomeBack"));
+                Assert.Contains("CoinsAmountText: \"" + (1.25 * earned).NiceCurrencyFormat(2) + "\"", shown);
+                Assert.Contains("Analytics event: WelcomeBackAB_ShowX2Panel", boosted);
+                game.Run("wait 1", "click CloseButton", "wait 2");
+
                 // Less than 3 minutes away brings no new panel.
                 Assert.Contains("TimePeriodText: \"5h ", away(0.04));
 
                 away(5);
                 earned = (double)Host.Scene.Get(GameSession.Find<WelcomeBack>(), "earnedCoins");
                 coins = Game.TotalCoins;
-                Assert.Contains("DoubleTripleText2: \"X3\"", game.Run("click WelcomeBack.OnClick_Double", "wait 1", "show WelcomeBack"));
+                Assert.Contains("Analytics event: WelcomeBackAB_X2VideoWatched", GameSession.Printed(() => shown = game.Run("click WelcomeBack.OnClick_Double", "wait 1", "show WelcomeBack")));
+                Assert.Contains("DoubleTripleText2: \"X3\"", shown);
                 Assert.DoesNotContain("DoubledPanel", game.Run("click TripleCollectButton", "wait 2", "show WelcomeBack"));
                 Assert.Throws<InvalidOperationException>(() => game.Run("click CloseButton"));
                 Assert.InRange(Game.TotalCoins - coins, 3 * earned, 3 * earned + 200);
+            }
+        }
+
+        [Fact]
+        public void TheCoinsBoxPanelOffersToTripleItsCoinsForAVideo()
+        {
+            using (GameSession game = Returning())
+            {
+                Assert.Contains("WatchButtonGO", game.Run("click CoinsBox.ShowRewardPanel", "show CoinsBox"));
             }
         }
 
@@ -259,7 +279,10 @@ namespace GameTests
         {
             using (GameSession game = GameSession.Returning())
             {
-                Assert.DoesNotContain("TimerText: ", game.Run("wait 4", "show Purchaser"));
+                string shop = game.Run("wait 4", "show Purchaser");
+                Assert.DoesNotContain("TimerText: ", shop);
+                // The store's prices reach the labels once it is initialized.
+                Assert.Contains("pack1Text: \"$0.01\"", shop);
                 Assert.DoesNotContain("GET INSTANT", game.Run("click StarterBundleButton.OnShopOpen", "show Purchaser"));
                 MinionsManager.Instance.LastUnlockedMinion = 4;
                 game.Restart();

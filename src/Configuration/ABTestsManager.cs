@@ -37,8 +37,9 @@ namespace Configuration
         public void TryJoinToTestGroup(parseJSON config)
         {
             // The presence of "ABTEST" means the choice is already made. It holds either a cohort
-            // id or NONE_REFERENCE_GROUP.
-            if (!PlayerPrefs.HasKey("ABTEST"))
+            // id or NONE_REFERENCE_GROUP. With no cohorts loaded, the choice waits for a later
+            // launch.
+            if (!PlayerPrefs.HasKey("ABTEST") && config.aBTests.Count > 0)
             {
                 debugText.text += "\ntry join to test group";
 
@@ -73,10 +74,11 @@ namespace Configuration
                     }
 
                     print("cohortsWeight" + cohortsWeight.Count);
-                    // Index 1 needs at least two cohorts in config. With fewer, this line throws
-                    // ArgumentOutOfRangeException.
                     print("cohort weight 1 " + cohortsWeight[0]);
-                    print("cohort weight 2 " + cohortsWeight[1]);
+                    if (cohortsWeight.Count > 1)
+                    {
+                        print("cohort weight 2 " + cohortsWeight[1]);
+                    }
 
                     //Random
                     float currRandomNum = UnityEngine.Random.value * 100;

@@ -41,14 +41,25 @@ namespace Configuration
             if (www.error == null)
             {
                 debugText.text += "\nconfig loaded from server:  " + url + " \n";
-                // Parsing runs before saving. If Processjson throws on a malformed reply, the
-                // coroutine stops there, so the bad text never overwrites the saved copy and the
-                // steps below do not run.
-                Processjson(www.text);
+                // Parsing runs before saving. If Processjson throws on a malformed reply, the bad
+                // text never overwrites the saved copy, which is used as when offline.
+                try
+                {
+                    Processjson(www.text);
 
-                // The raw reply text is stored rather than the parsed object, so an offline start
-                // goes back through the same Processjson path.
-                SaveConfigToFile(www.text);
+                    // The raw reply text is stored rather than the parsed object, so an offline
+                    // start goes back through the same Processjson path.
+                    SaveConfigToFile(www.text);
+                }
+                catch (System.Exception e)
+                {
+                    Debug.Log("ERROR: " + e.Message);
+
+                    if (PlayerPrefs.HasKey("ABTEST"))
+                    {
+                        LoadConfigFromFile();
+                    }
+                }
             }
             else
             {
@@ -96,236 +107,225 @@ namespace Configuration
         private void Processjson(string jsonString)
         {
             // Parses the whole text up front. Each access below indexes into this tree, so a
-            // missing DefaultValues or ABTests section, or a missing key under it, fails at that
-            // access rather than being skipped.
+            // missing DefaultValues or ABTests section fails at that access; a key missing from
+            // DefaultValues is skipped and keeps its default.
             JsonData Data = JsonMapper.ToObject(jsonString);
 
-            // These guards search the raw text for the key as a substring. They do not look only
-            // inside DefaultValues. A name that appears anywhere, including inside a test's values
-            // or inside a longer key, passes the guard. The lookup then goes to DefaultValues
-            // regardless.
-            if (jsonString.Contains("interstitials_level_up"))
+            if (Data["DefaultValues"].Keys.Contains("interstitials_level_up"))
             {
                 // Values are passed on as the JSON node's text form, so numbers, booleans and
                 // strings all reach SetParamether as strings and are interpreted later.
                 config.SetParamether("interstitials_level_up", Data["DefaultValues"]["interstitials_level_up"].ToString());
             }
-            if (jsonString.Contains("interstitials_upgrade"))
+            if (Data["DefaultValues"].Keys.Contains("interstitials_upgrade"))
             {
                 config.SetParamether("interstitials_upgrade", Data["DefaultValues"]["interstitials_upgrade"].ToString());
             }
-            if (jsonString.Contains("banner_enabled"))
+            if (Data["DefaultValues"].Keys.Contains("banner_enabled"))
             {
                 config.SetParamether("banner_enabled", Data["DefaultValues"]["banner_enabled"].ToString());
             }
-            if (jsonString.Contains("interstitials_frequency"))
+            if (Data["DefaultValues"].Keys.Contains("interstitials_frequency"))
             {
                 config.SetParamether("interstitials_frequency", Data["DefaultValues"]["interstitials_frequency"].ToString());
             }
-            if (jsonString.Contains("interstitials_first_time_delay"))
+            if (Data["DefaultValues"].Keys.Contains("interstitials_first_time_delay"))
             {
                 config.SetParamether("interstitials_first_time_delay", Data["DefaultValues"]["interstitials_first_time_delay"].ToString());
             }
-            if (jsonString.Contains("interstitials_first_level_up"))
+            if (Data["DefaultValues"].Keys.Contains("interstitials_first_level_up"))
             {
                 config.SetParamether("interstitials_first_level_up", Data["DefaultValues"]["interstitials_first_level_up"].ToString());
             }
-            if (jsonString.Contains("bonus_frequency_pinata_first"))
+            if (Data["DefaultValues"].Keys.Contains("bonus_frequency_pinata_first"))
             {
                 config.SetParamether("bonus_frequency_pinata_first", Data["DefaultValues"]["bonus_frequency_pinata_first"].ToString());
             }
-            if (jsonString.Contains("bonus_frequency_pinata_second"))
+            if (Data["DefaultValues"].Keys.Contains("bonus_frequency_pinata_second"))
             {
                 config.SetParamether("bonus_frequency_pinata_second", Data["DefaultValues"]["bonus_frequency_pinata_second"].ToString());
             }
-            if (jsonString.Contains("bonus_frequency_pinata_third"))
+            if (Data["DefaultValues"].Keys.Contains("bonus_frequency_pinata_third"))
             {
                 config.SetParamether("bonus_frequency_pinata_third", Data["DefaultValues"]["bonus_frequency_pinata_third"].ToString());
             }
-            if (jsonString.Contains("weapons_delivery_weapons_count"))
+            if (Data["DefaultValues"].Keys.Contains("weapons_delivery_weapons_count"))
             {
                 config.SetParamether("weapons_delivery_weapons_count", Data["DefaultValues"]["weapons_delivery_weapons_count"].ToString());
             }
-            if (jsonString.Contains("instant_bonus_magnet"))
+            if (Data["DefaultValues"].Keys.Contains("instant_bonus_magnet"))
             {
                 config.SetParamether("instant_bonus_magnet", Data["DefaultValues"]["instant_bonus_magnet"].ToString());
             }
-            if (jsonString.Contains("instant_bonus_fast_spawn"))
+            if (Data["DefaultValues"].Keys.Contains("instant_bonus_fast_spawn"))
             {
                 config.SetParamether("instant_bonus_fast_spawn", Data["DefaultValues"]["instant_bonus_fast_spawn"].ToString());
             }
-            if (jsonString.Contains("instant_bonus_coins"))
+            if (Data["DefaultValues"].Keys.Contains("instant_bonus_coins"))
             {
                 config.SetParamether("instant_bonus_coins", Data["DefaultValues"]["instant_bonus_coins"].ToString());
             }
-            if (jsonString.Contains("x2timeboost_bonus"))
+            if (Data["DefaultValues"].Keys.Contains("x2timeboost_bonus"))
             {
                 config.SetParamether("x2timeboost_bonus", Data["DefaultValues"]["x2timeboost_bonus"].ToString());
             }
-            // "level_up" also occurs inside "interstitials_level_up" and
-            // "interstitials_first_level_up", so this guard passes whenever either of those keys
-            // is in the text.
-            if (jsonString.Contains("level_up"))
+            if (Data["DefaultValues"].Keys.Contains("level_up"))
             {
                 config.SetParamether("level_up", Data["DefaultValues"]["level_up"].ToString());
             }
-            if (jsonString.Contains("ab_test_new_users"))
+            if (Data["DefaultValues"].Keys.Contains("ab_test_new_users"))
             {
                 config.SetParamether("ab_test_new_users", Data["DefaultValues"]["ab_test_new_users"].ToString());
             }
-            if (jsonString.Contains("BoosterBoxTimeMin"))
+            if (Data["DefaultValues"].Keys.Contains("BoosterBoxTimeMin"))
             {
                 config.SetParamether("BoosterBoxTimeMin", Data["DefaultValues"]["BoosterBoxTimeMin"].ToString());
             }
-            if (jsonString.Contains("BoosterBoxTimeMax"))
+            if (Data["DefaultValues"].Keys.Contains("BoosterBoxTimeMax"))
             {
                 config.SetParamether("BoosterBoxTimeMax", Data["DefaultValues"]["BoosterBoxTimeMax"].ToString());
             }
-            if (jsonString.Contains("not_enough_money_upgrade_for_rv"))
+            if (Data["DefaultValues"].Keys.Contains("not_enough_money_upgrade_for_rv"))
             {
                 config.SetParamether("not_enough_money_upgrade_for_rv", Data["DefaultValues"]["not_enough_money_upgrade_for_rv"].ToString());
             }
-            // This key begins with "not_enough_money_upgrade_for_rv". Whenever it is present, the
-            // guard for the shorter key above also passes.
-            if (jsonString.Contains("not_enough_money_upgrade_for_rv_frequency"))
+            if (Data["DefaultValues"].Keys.Contains("not_enough_money_upgrade_for_rv_frequency"))
             {
                 config.SetParamether("not_enough_money_upgrade_for_rv_frequency", Data["DefaultValues"]["not_enough_money_upgrade_for_rv_frequency"].ToString());
             }
-            if (jsonString.Contains("x2_boost_length"))
+            if (Data["DefaultValues"].Keys.Contains("x2_boost_length"))
             {
                 config.SetParamether("x2_boost_length", Data["DefaultValues"]["x2_boost_length"].ToString());
             }
-            if (jsonString.Contains("fast_forward_tickets_cost"))
+            if (Data["DefaultValues"].Keys.Contains("fast_forward_tickets_cost"))
             {
                 config.SetParamether("fast_forward_tickets_cost", Data["DefaultValues"]["fast_forward_tickets_cost"].ToString());
             }
-            if (jsonString.Contains("weapon_box_tickets_cost"))
+            if (Data["DefaultValues"].Keys.Contains("weapon_box_tickets_cost"))
             {
                 config.SetParamether("weapon_box_tickets_cost", Data["DefaultValues"]["weapon_box_tickets_cost"].ToString());
             }
-            if (jsonString.Contains("magnet_tickets_cost"))
+            if (Data["DefaultValues"].Keys.Contains("magnet_tickets_cost"))
             {
                 config.SetParamether("magnet_tickets_cost", Data["DefaultValues"]["magnet_tickets_cost"].ToString());
             }
-            if (jsonString.Contains("faster_weapon_drop_tickets_cost"))
+            if (Data["DefaultValues"].Keys.Contains("faster_weapon_drop_tickets_cost"))
             {
                 config.SetParamether("faster_weapon_drop_tickets_cost", Data["DefaultValues"]["faster_weapon_drop_tickets_cost"].ToString());
             }
-            if (jsonString.Contains("pinata_more_visible_rv_button"))
+            if (Data["DefaultValues"].Keys.Contains("pinata_more_visible_rv_button"))
             {
                 config.SetParamether("pinata_more_visible_rv_button", Data["DefaultValues"]["pinata_more_visible_rv_button"].ToString());
             }
-            if (jsonString.Contains("extend_bonus_for_rv"))
+            if (Data["DefaultValues"].Keys.Contains("extend_bonus_for_rv"))
             {
                 config.SetParamether("extend_bonus_for_rv", Data["DefaultValues"]["extend_bonus_for_rv"].ToString());
             }
-            if (jsonString.Contains("extend_bonus_frequency"))
+            if (Data["DefaultValues"].Keys.Contains("extend_bonus_frequency"))
             {
                 config.SetParamether("extend_bonus_frequency", Data["DefaultValues"]["extend_bonus_frequency"].ToString());
             }
-            if (jsonString.Contains("extend_bonus_seconds_left_to_display_offer"))
+            if (Data["DefaultValues"].Keys.Contains("extend_bonus_seconds_left_to_display_offer"))
             {
                 config.SetParamether("extend_bonus_seconds_left_to_display_offer", Data["DefaultValues"]["extend_bonus_seconds_left_to_display_offer"].ToString());
             }
-            if (jsonString.Contains("instant_bonus_boogiebomb"))
+            if (Data["DefaultValues"].Keys.Contains("instant_bonus_boogiebomb"))
             {
                 config.SetParamether("instant_bonus_boogiebomb", Data["DefaultValues"]["instant_bonus_boogiebomb"].ToString());
             }
-            if (jsonString.Contains("boogiebomb_multiplyspeed_factor"))
+            if (Data["DefaultValues"].Keys.Contains("boogiebomb_multiplyspeed_factor"))
             {
                 config.SetParamether("boogiebomb_multiplyspeed_factor", Data["DefaultValues"]["boogiebomb_multiplyspeed_factor"].ToString());
             }
-            if (jsonString.Contains("boogiebomb_multiplyprofit_factor"))
+            if (Data["DefaultValues"].Keys.Contains("boogiebomb_multiplyprofit_factor"))
             {
                 config.SetParamether("boogiebomb_multiplyprofit_factor", Data["DefaultValues"]["boogiebomb_multiplyprofit_factor"].ToString());
             }
-            if (jsonString.Contains("boogiebomb_frequency"))
+            if (Data["DefaultValues"].Keys.Contains("boogiebomb_frequency"))
             {
                 config.SetParamether("boogiebomb_frequency", Data["DefaultValues"]["boogiebomb_frequency"].ToString());
             }
-            if (jsonString.Contains("boogiebomb_duration"))
+            if (Data["DefaultValues"].Keys.Contains("boogiebomb_duration"))
             {
                 config.SetParamether("boogiebomb_duration", Data["DefaultValues"]["boogiebomb_duration"].ToString());
             }
-            if (jsonString.Contains("weapons_delivery_first_spawn_time"))
+            if (Data["DefaultValues"].Keys.Contains("weapons_delivery_first_spawn_time"))
             {
                 config.SetParamether("weapons_delivery_first_spawn_time", Data["DefaultValues"]["weapons_delivery_first_spawn_time"].ToString());
             }
-            if (jsonString.Contains("weapons_delivery_frequency"))
+            if (Data["DefaultValues"].Keys.Contains("weapons_delivery_frequency"))
             {
                 config.SetParamether("weapons_delivery_frequency", Data["DefaultValues"]["weapons_delivery_frequency"].ToString());
             }
-            if (jsonString.Contains("super_upgrade_frequency"))
+            if (Data["DefaultValues"].Keys.Contains("super_upgrade_frequency"))
             {
                 config.SetParamether("super_upgrade_frequency", Data["DefaultValues"]["super_upgrade_frequency"].ToString());
             }
-            if (jsonString.Contains("super_upgrade_chance"))
+            if (Data["DefaultValues"].Keys.Contains("super_upgrade_chance"))
             {
                 config.SetParamether("super_upgrade_chance", Data["DefaultValues"]["super_upgrade_chance"].ToString());
             }
-            if (jsonString.Contains("super_upgrade_power"))
+            if (Data["DefaultValues"].Keys.Contains("super_upgrade_power"))
             {
                 config.SetParamether("super_upgrade_power", Data["DefaultValues"]["super_upgrade_power"].ToString());
             }
-            if (jsonString.Contains("golden_weapons_box"))
+            if (Data["DefaultValues"].Keys.Contains("golden_weapons_box"))
             {
                 config.SetParamether("golden_weapons_box", Data["DefaultValues"]["golden_weapons_box"].ToString());
             }
-            // This key begins with "golden_weapons_box", so its presence also satisfies the guard
-            // for the shorter key above.
-            if (jsonString.Contains("golden_weapons_box_frequency"))
+            if (Data["DefaultValues"].Keys.Contains("golden_weapons_box_frequency"))
             {
                 config.SetParamether("golden_weapons_box_frequency", Data["DefaultValues"]["golden_weapons_box_frequency"].ToString());
             }
-            if (jsonString.Contains("simple_version_enabled"))
+            if (Data["DefaultValues"].Keys.Contains("simple_version_enabled"))
             {
                 config.SetParamether("simple_version_enabled", Data["DefaultValues"]["simple_version_enabled"].ToString());
             }
-            if (jsonString.Contains("round_boosters_frequency"))
+            if (Data["DefaultValues"].Keys.Contains("round_boosters_frequency"))
             {
                 config.SetParamether("round_boosters_frequency", Data["DefaultValues"]["round_boosters_frequency"].ToString());
             }
-            if (jsonString.Contains("round_booster_duration"))
+            if (Data["DefaultValues"].Keys.Contains("round_booster_duration"))
             {
                 config.SetParamether("round_booster_duration", Data["DefaultValues"]["round_booster_duration"].ToString());
             }
-            if (jsonString.Contains("speed_round_booster_enable"))
+            if (Data["DefaultValues"].Keys.Contains("speed_round_booster_enable"))
             {
                 config.SetParamether("speed_round_booster_enable", Data["DefaultValues"]["speed_round_booster_enable"].ToString());
             }
-            if (jsonString.Contains("coins_round_booster_enable"))
+            if (Data["DefaultValues"].Keys.Contains("coins_round_booster_enable"))
             {
                 config.SetParamether("coins_round_booster_enable", Data["DefaultValues"]["coins_round_booster_enable"].ToString());
             }
-            if (jsonString.Contains("magnet_round_booster_enable"))
+            if (Data["DefaultValues"].Keys.Contains("magnet_round_booster_enable"))
             {
                 config.SetParamether("magnet_round_booster_enable", Data["DefaultValues"]["magnet_round_booster_enable"].ToString());
             }
-            if (jsonString.Contains("speed_upgrade_cost_factor"))
+            if (Data["DefaultValues"].Keys.Contains("speed_upgrade_cost_factor"))
             {
                 config.SetParamether("speed_upgrade_cost_factor", Data["DefaultValues"]["speed_upgrade_cost_factor"].ToString());
             }
-            if (jsonString.Contains("weapons_upgrade_cost_factor"))
+            if (Data["DefaultValues"].Keys.Contains("weapons_upgrade_cost_factor"))
             {
                 config.SetParamether("weapons_upgrade_cost_factor", Data["DefaultValues"]["weapons_upgrade_cost_factor"].ToString());
             }
-            if (jsonString.Contains("profit_upgrade_cost_factor"))
+            if (Data["DefaultValues"].Keys.Contains("profit_upgrade_cost_factor"))
             {
                 config.SetParamether("profit_upgrade_cost_factor", Data["DefaultValues"]["profit_upgrade_cost_factor"].ToString());
             }
-            if (jsonString.Contains("flying_item_frequency"))
+            if (Data["DefaultValues"].Keys.Contains("flying_item_frequency"))
             {
                 config.SetParamether("flying_item_frequency", Data["DefaultValues"]["flying_item_frequency"].ToString());
             }
-            if (jsonString.Contains("flying_item_speed"))
+            if (Data["DefaultValues"].Keys.Contains("flying_item_speed"))
             {
                 config.SetParamether("flying_item_speed", Data["DefaultValues"]["flying_item_speed"].ToString());
             }
-            if (jsonString.Contains("xp_to_level_up_factor"))
+            if (Data["DefaultValues"].Keys.Contains("xp_to_level_up_factor"))
             {
                 config.SetParamether("xp_to_level_up_factor", Data["DefaultValues"]["xp_to_level_up_factor"].ToString());
             }
-            if (jsonString.Contains("upgrades_prestige_enabled"))
+            if (Data["DefaultValues"].Keys.Contains("upgrades_prestige_enabled"))
             {
                 config.SetParamether("upgrades_prestige_enabled", Data["DefaultValues"]["upgrades_prestige_enabled"].ToString());
             }
@@ -351,9 +351,8 @@ namespace Configuration
                     string Cohort = Data["ABTests"][i]["CohortWeight"].ToString();
                     if (Cohort.Contains(","))
                     {
-                        // With the invariant culture, a comma is a group separator, not a decimal
-                        // mark.
-                        aBTest.CohortWeight = float.Parse(Cohort, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
+                        // A decimal comma, as in "0,5", is read as the invariant culture's dot.
+                        aBTest.CohortWeight = float.Parse(Cohort.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                     }
                     else if (Cohort.Contains("."))
                     {
@@ -689,8 +688,8 @@ namespace Configuration
         }
 
         /// <summary>
-        /// Used only when the download fails. A missing file is silently skipped, and config stays
-        /// as it was.
+        /// Used only when the download fails or its reply can't be read. A missing file is
+        /// silently skipped, and config stays as it was.
         /// </summary>
         private void LoadConfigFromFile()
         {
