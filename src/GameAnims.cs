@@ -37,17 +37,18 @@ public class GameAnims {
 
         Sequence textLabelPlaySequence = DOTween.Sequence();
 
-        // Samples the lerp with this frame's deltaTime when the call is made, so the number of
-        // steps and their timing depend on the frame rate at that moment.
+        // Samples the lerp with this frame's unscaled deltaTime when the call is made (the scaled
+        // one is 0 while the game is paused), so the number of steps and their timing depend on
+        // the frame rate at that moment.
         while (i <= rate)
         {
-            i += Time.deltaTime;
+            i += Time.unscaledDeltaTime;
             
             // Each lambda gets its own val, so the steps show increasing values rather than only
             // the last one.
-            double val = lerp(oldValue, newValue, i);
+            double val = lerp(oldValue, newValue, i / rate);
 
-            textLabelPlaySequence.AppendInterval(Time.deltaTime);
+            textLabelPlaySequence.AppendInterval(Time.unscaledDeltaTime);
             textLabelPlaySequence.AppendCallback(() =>
             {
                 textLabel.text = string.Empty + Utilities.NiceCurrencyFormat(val);
@@ -55,7 +56,7 @@ public class GameAnims {
         }
 
         // Always ends exactly on newValue, since the last sampled i can pass rate.
-        textLabelPlaySequence.AppendInterval(Time.deltaTime);
+        textLabelPlaySequence.AppendInterval(Time.unscaledDeltaTime);
         textLabelPlaySequence.AppendCallback(() =>
         {
             textLabel.text = string.Empty + Utilities.NiceCurrencyFormat(newValue);
