@@ -87,8 +87,7 @@ public class Map : SingletonBehaviour<Map>
 	}
 
 	/// <summary>
-	/// Each matching pair is counted twice, as (i,j) and (j,i); three equal minions give 6, so this
-	/// is false.
+	/// Counts each minion that shares its index with another once, so three equal minions give 3.
 	/// </summary>
 	public bool HaveThreeOrLessTheSameMinionsOnMap()
 	{
@@ -103,6 +102,7 @@ public class Map : SingletonBehaviour<Map>
 				if (minions[i].Index == minions[j].Index)
 				{
 					theSameIndexesCount++;
+					break;
 				}
 			}
 		}

@@ -147,7 +147,8 @@ namespace GameTests
         {
             using (GameSession game = Start(weapons: 3f))
             {
-                game.Run("wait 5", "click GameEventObject.OnClick_Unbox", "click EventCloseButton");
+                // A third weapon of the tutorial's tier doesn't keep the box away.
+                game.Run("click CratesManager.SpawnCrate 0 False", "click Crate.OnClick_Unbox", "wait 5", "click GameEventObject.OnClick_Unbox", "click EventCloseButton");
                 Assert.DoesNotContain("  panel\n", game.Run("show GameEvents"));
                 Assert.Contains("+18 NEW WEAPONS", game.Run("show Effects"));
             }
