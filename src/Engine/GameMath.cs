@@ -28,7 +28,7 @@ namespace Engine
 			}
 
 			// Take one dps per add
-			for (int i = 11; i < 10 + 145 + 350; i++)
+			for (int i = 11; i <= 10 + 145 + 350; i++)
 			{
 				minionsProduceList[i] /= 2;
 			}

@@ -359,6 +359,13 @@ namespace Engine
             if (minion != null)
             {
                 minion.OnDrag(eventData);
+                // A second finger ends the minion's drag and clears pointerDrag, so this helper's
+                // OnEndDrag no longer comes; it goes back to the number image here instead.
+                if (eventData.pointerDrag == null)
+                {
+                    minion = null;
+                    transform.SetParent(cell.NumberImage.transform);
+                }
             }
         }
         

@@ -37,7 +37,7 @@ namespace MinionsCollection
 
             string numberWithName = MinionsManager.Instance.Names[item.GetIndex()];
             // Names are stored as "number.name", and only the text after the first dot is shown.
-            string[] strVALUE = numberWithName.Split('.');
+            string[] strVALUE = numberWithName.Split(new[] { '.' }, 2);
             
             weaponNameText.text = strVALUE[1];
 

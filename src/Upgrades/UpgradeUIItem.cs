@@ -49,9 +49,9 @@ namespace Upgrades
 
             // Clamps an out-of-range saved level so the label and price branches below stay
             // consistent.
-            if(upgrade.CurrentLevel > upgrade.MaxLevel)
+            if(upgrade.CurrentLevel > upgrade.MaxLevel - 1)
             {
-                upgrade.CurrentLevel = upgrade.MaxLevel;
+                upgrade.CurrentLevel = upgrade.MaxLevel - 1;
             }
 
             titleText.text = upgrade.Name;
@@ -392,7 +392,7 @@ namespace Upgrades
         #endregion
 
         /// <summary>
-        /// Bypasses price and the MaxLevel - 2 buy limit; UpdateUI clamps the level to MaxLevel
+        /// Bypasses price and the MaxLevel - 2 buy limit; UpdateUI clamps the level to MaxLevel - 1
         /// afterwards.
         /// </summary>
         public void ApplySuperUpgrade(int power)

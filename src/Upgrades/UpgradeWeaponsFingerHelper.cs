@@ -33,6 +33,7 @@ namespace Upgrades
             if (Configuration.SimpleVersion.Instance.Enabled && featureEnabled)
             {
                 canShowFinger = false;
+                CancelInvoke("ShowFinger");
 
                 finger.SetActive(false);
             }
