@@ -99,8 +99,11 @@ namespace GameTests
                 game.Run("click PinataHeadBox.OnClick_Unbox", "wait 1");
                 Assert.DoesNotContain("PinataHead(Clone)", game.Run("show Grid"));
                 for (int i = 0; i < 7; i++) game.Run("click Pinata.OnTap_Pinata");
-                game.Run("wait 3", "click Pinata.OnClick_WatchVideoToDoublePinata", "wait 1");
+                game.Run("wait 3");
+                double coins = GameManager.Instance.TotalCoins, reward = GameManager.Instance.CoinsSec * 300;
+                game.Run("click Pinata.OnClick_WatchVideoToDoublePinata", "wait 1");
                 Assert.Contains("\"20\"", Gems(game));
+                Assert.InRange(GameManager.Instance.TotalCoins - coins, reward, reward + GameManager.Instance.CoinsSec * 4);
                 Assert.Equal(2f, Time.timeScale);
                 Assert.Contains("Pi\u00f1ata x2: 3", game.Run("show Pinata"));
                 game.Run("wait 38");
@@ -168,6 +171,18 @@ namespace GameTests
                 Assert.True(magnet.IsActivated());
                 game.Run("wait 46");
                 Assert.False(magnet.IsActivated());
+            }
+        }
+
+        [Fact]
+        public void CoinsRoundBoosterOutsideTheSimpleVersionRunsItsTime()
+        {
+            using (GameSession game = new GameSession())
+            {
+                game.Run("click TutorialManager.OnClick_Next", "wait 3", "click BoxesSpawner.Test_ShowRoundCoins", "click RoundBoosterManager.OnClick_WatchVideo", "wait 3");
+                Assert.True(RoundBooster.RoundBoosterHandler.Instance.CoinsBoosterActivated);
+                game.Run("wait 43");
+                Assert.False(RoundBooster.RoundBoosterHandler.Instance.CoinsBoosterActivated);
             }
         }
 

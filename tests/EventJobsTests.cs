@@ -72,6 +72,16 @@ namespace GameTests
         }
 
         [Fact]
+        public void LevelUpBoxRaisesTheLevelForAVideo()
+        {
+            using (GameSession game = Start())
+            {
+                // The scene's second pool box is the level-up box.
+                Assert.Contains("\"LEVEL 2\"", game.Run("click BoxesSpawner.Test_DropMagnetBox", "click GameEventObject.OnClick_Unbox", "show Levels"));
+            }
+        }
+
+        [Fact]
         public void SpeedBoxWaitsForNormalTimeAndAnUntappedBoxExpires()
         {
             using (GameSession game = Start(boxes: EventType.SpeedBoostBox))
@@ -79,7 +89,11 @@ namespace GameTests
                 GameSession.Find<GameEvents.GameEvents>().DestroyBoxTimer = 4f;
                 game.Run("click FastGame.OnClick_IncreaseGameSpeed", "wait 20");
                 Assert.Null(Box(EventType.SpeedBoostBox));
+                // Normal time comes back on a full grid: the box waits for a cell to free.
+                while (Map.Instance.IsFreeCellAvailable()) game.Run("click CratesManager.SpawnCrate 0 False");
                 game.Run("wait 12");
+                Assert.Null(Box(EventType.SpeedBoostBox));
+                game.Run("drag 2 1", "wait 1");
                 Cell cell = Box(EventType.SpeedBoostBox).GetComponentInParent<Cell>();
                 Assert.False(cell.IsEmpty);
                 game.Run("wait 5");
@@ -177,6 +191,9 @@ namespace GameTests
                 game.Run("click VideoWatchedEffect#1.OnClick_CloseEffect", "wait 3");
                 Assert.Null(Box(EventType.WeaponBox));
                 Assert.Contains(3, Object.FindObjectsOfType<Minion>().Select(m => m.Index));
+                // Better boxes near the top tier: the golden box's weapon is the last one.
+                Upgrades.UpgradesManager.Instance.Upgrades[1].CurrentLevel = 27;
+                Assert.Contains("weaponImage: [weapon 30]", game.Run("click GoldenBoxManager.OpenPanel", "show GameEvents"));
             }
         }
 

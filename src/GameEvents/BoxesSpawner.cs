@@ -226,8 +226,10 @@ namespace GameEvents
 			}
 			else
 			{
-				// allowDropBox is already false here, so this delayed call is the only retry.
-				Invoke(nameof(SpawnBox), 2f);
+				// allowDropBox is already false here, so a 2 s countdown makes the drop pending
+				// again and Update retries it with its own checks.
+				timer = 2f;
+				activated = true;
 				return;
 			}
 			if (boxPrefabToDrop != null)

@@ -84,6 +84,9 @@ namespace GameEvents
                 case EventType.CoinsBox:
                     AdsManager.Instance.ShowRewardedVideo(VideoType.CoinsBox);
                     break;
+                case EventType.LevelUpBox:
+                    AdsManager.Instance.ShowRewardedVideo(VideoType.LevelUp);
+                    break;
                 case EventType.SpeedBoostBox:
                     AdsManager.Instance.ShowRewardedVideo(VideoType.SpeedBoostBox);
                     break;

@@ -226,7 +226,8 @@ namespace Pinata
             {
                 card1.transform.GetChild(0).gameObject.SetActive(true);
                 // The coin reward is 300 seconds of current income, e.g. 5 coins/sec gives 1500.
-                // OnCloseInterstitial grants this same formula, read again at close time.
+                // OnCloseInterstitial and OnCloseVideoWatchedEffect grant this same formula, read
+                // again at close time.
                 var a = SingletonBehaviour<GameManager>.Instance.CoinsSec * 300;
                 card1.GetComponentInChildren<Text>().text = Utilities.NiceCurrencyFormat(a, 2);
             }
@@ -393,7 +394,8 @@ namespace Pinata
 
         /// <summary>
         /// Doubled reward: 20 gems and double speed for 80 seconds. Since it replaces the standard
-        /// close, it has to take over the HideObjects and the canCloseEffect reset.
+        /// close, it has to take over the HideObjects, the canCloseEffect reset and, in
+        /// SimpleVersion, the card's coins.
         /// </summary>
         public void OnCloseVideoWatchedEffect()
         {
@@ -404,6 +406,10 @@ namespace Pinata
             SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.GotGift);
             SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Video_DoublePinata);
             canCloseEffect = false;
+            if (SimpleVersion.Instance.Enabled)
+            {
+                SingletonBehaviour<GameManager>.Instance.AddCoins(SingletonBehaviour<GameManager>.Instance.CoinsSec * 300);
+            }
         }
 
         public void SetRVButtonSize(bool moreVisibleRVButton)

@@ -104,7 +104,7 @@ namespace RoundBooster
                 }
                 speedUpTimerText.text = Utilities.FloatToTime( speedUpTimer, "#00:00");
             }
-            if(CoinsBoosterActivated)
+            if(CoinsBoosterActivated && Configuration.SimpleVersion.Instance.Enabled)
             {
                 coinsTimer -= Time.unscaledDeltaTime;
                 if (coinsTimer < 0)

@@ -21,8 +21,7 @@ namespace GameEvents.DiscoBomb {
             }
             // The background is hidden so the camera's clear colour shows through.
             background.SetActive(false);
-            // Repeats every 0.2 seconds; StopEffect does not cancel it, so colours keep changing
-            // after a stop.
+            // Repeats every 0.2 seconds until StopEffect cancels it.
             InvokeRepeating("ChangeColor", 0.2f, 0.2f);
         }
 
@@ -35,6 +34,7 @@ namespace GameEvents.DiscoBomb {
 
         public void StopEffect()
         {
+            CancelInvoke("ChangeColor");
             camera.backgroundColor = Color.white;
             background.SetActive(true);
         }

@@ -83,9 +83,9 @@ namespace GameEvents.WeaponBox.Golden
         {
             // Golden boxes spawn 3 tiers above the upgrade's normal tier.
             int minionIndex = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex() + 3;
-            // The clamp checks the tier before the +3, so the result can still go past the end of
-            // the sprite list; change this with care.
-            if (minionIndex - 3 > SingletonBehaviour<MinionsManager>.Instance.Names.Count)
+            // Near the top the result is clamped to the last tier, so it stays within the sprite
+            // list.
+            if (minionIndex >= SingletonBehaviour<MinionsManager>.Instance.Names.Count)
             {
                 minionIndex = SingletonBehaviour<MinionsManager>.Instance.Names.Count - 1;
             }
