@@ -110,7 +110,7 @@ namespace GameTests
             {
                 game.Run("click BoxesSpawner.Test_DropX2TimeBox", "click GameEventObject.OnClick_Unbox");
                 Assert.Contains("YOU GOT 120 SECONDS X2 BOOST!", game.Run("show Effects"));
-                game.Run("click VideoWatchedEffect#1.OnClick_CloseEffect", "wait 59");
+                game.Run("click VideoWatchedEffect#1.OnClick_CloseEffect", "wait 119");
                 Assert.Equal(2f, Time.timeScale);
                 game.Run("wait 2");
                 Assert.Equal(1f, Time.timeScale);
@@ -149,7 +149,7 @@ namespace GameTests
                 game.Run("click GameEvents.OnClick_GetForTickets");
                 Assert.Equal(0, Tickets());
                 Assert.DoesNotContain("  panel\n", game.Run("show GameEvents"));
-                Assert.Contains("+18 NEW WEAPONS DROPPING NOW", game.Run("show Effects"));
+                Assert.Contains("+2 NEW WEAPONS DROPPING NOW", game.Run("show Effects"));
                 game.Run("click VideoWatchedEffect#1.OnClick_CloseEffect", "wait 3");
                 Assert.Equal(3, Object.FindObjectsOfType<Minion>().Length);
                 Assert.Equal(1, PlayerPrefs.GetInt("WeaponBoxUsedBefore"));
@@ -179,7 +179,7 @@ namespace GameTests
                 Assert.DoesNotContain("  panel\n", game.Run("show GameEvents"));
                 Assert.Contains("+1 NEW WEAPONS", game.Run("show Effects"));
                 game.Run("click VideoWatchedEffect#1.OnClick_CloseEffect", "wait 6", "click GameEventObject.OnClick_Unbox");
-                Assert.Contains("+18 NEW WEAPONS", game.Run("show Effects"));
+                Assert.Contains("+1 NEW WEAPONS", game.Run("show Effects"));
                 game.Run("click VideoWatchedEffect#1.OnClick_CloseEffect", "wait 6");
                 Assert.Equal(new[] { 0, 0, 1 }, Object.FindObjectsOfType<Minion>().Select(m => m.Index).OrderBy(i => i));
                 GameEventObject golden = Box(EventType.WeaponBox);

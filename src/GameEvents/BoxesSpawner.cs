@@ -125,7 +125,7 @@ namespace GameEvents
 			{
 				if (boxPrefabs[i].EventType == ev)
 				{
-					boxPrefabs.RemoveAt(i);
+					boxPrefabs.RemoveAt(i--);
 				}
 			}
 		}

@@ -42,9 +42,10 @@ namespace GameEvents
                 else
                 {
                     GameEvents.Instance.ShowVideoByTapOnBox(gameEvent);
-                    // StartTimer is called here and again in RemoveObject below, so non-weapon
-                    // boxes restart the spawner timer twice.
-                    GameEvents.Instance.GetComponent<BoxesSpawner>().StartTimer();
+                    // StartTimer is called here and again in RemoveObject below, so boxes other
+                    // than weapon and bomb boxes restart the spawner timer twice.
+                    if (gameEvent.EventType != EventType.BoogieBomb)
+                        GameEvents.Instance.GetComponent<BoxesSpawner>().StartTimer();
                 }
                 RemoveObject();
             }

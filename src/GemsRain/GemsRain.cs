@@ -58,9 +58,9 @@ namespace GemsRain
 
         private string TimeFormatFromFloat(float value)
         {
-            // Seconds are rounded, not cut, so 59.6 shows "00:60"; minutes wrap past 60.
-            string seconds = Convert.ToInt32(value % 60).ToString("00");
-            string minutes = (Math.Floor(value / 60) % 60).ToString("00");
+            // Rounded to whole seconds first, so 59.6 shows "01:00"; minutes wrap past 60.
+            string seconds = (Convert.ToInt32(value) % 60).ToString("00");
+            string minutes = (Convert.ToInt32(value) / 60 % 60).ToString("00");
             return minutes + ":" + seconds;
         }
 

@@ -62,9 +62,9 @@ namespace Pinata
 
         private string TimeFormatFromFloat(float value)
         {
-            // The seconds are rounded, not floored, so 59.6 shows as "60", e.g. "00:60".
-            string secString = Convert.ToInt32(value % 60).ToString("00");
-            string minString = (Math.Floor(value / 60.0f) % 60).ToString("00");
+            // Rounded to whole seconds first, so 59.6 shows as "01:00".
+            string secString = (Convert.ToInt32(value) % 60).ToString("00");
+            string minString = (Convert.ToInt32(value) / 60 % 60).ToString("00");
             return minString + ":" + secString;
         }
 

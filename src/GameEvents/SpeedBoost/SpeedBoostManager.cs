@@ -16,8 +16,8 @@ namespace GameEvents.SpeedBoost
         private Sprite rewardSprite;
 
         /// <summary>
-        /// Seconds. Invoke runs on scaled time, so at 2x speed the boost ends after about 60 real
-        /// seconds.
+        /// Seconds. Invoke runs on scaled time, so the stop is scheduled at twice this to last
+        /// this many real seconds at 2x speed.
         /// </summary>
         private int speedBoostDuration = 120;
 
@@ -42,9 +42,9 @@ namespace GameEvents.SpeedBoost
         private void StartSpeedBoost()
         {
             Time.timeScale = 2f;
-            // A second boost while one is running adds another Invoke; the first one to fire
-            // resets the speed to 1.
-            Invoke("StopSpeedBoost", speedBoostDuration);
+            // A second boost while one is running replaces the scheduled stop, so it runs in full.
+            CancelInvoke("StopSpeedBoost");
+            Invoke("StopSpeedBoost", speedBoostDuration * 2);
         }
 
         private void StopSpeedBoost()

@@ -60,8 +60,7 @@ namespace GameEvents.WeaponBox
         public void ShowEffect()
         {
             spawnedWeaponCounter = 0;
-            // This text is fixed at 18 and does not follow WeaponsToSpawn.
-            VideoWatchedEffect.Instance.ShowEffect("+18 NEW WEAPONS DROPPING NOW. cool!", rewardSprite, onVideoEffectClose);
+            VideoWatchedEffect.Instance.ShowEffect("+" + WeaponsToSpawn + " NEW WEAPONS DROPPING NOW. cool!", rewardSprite, onVideoEffectClose);
         }
 
         public void OnVideoEffectClosed()
