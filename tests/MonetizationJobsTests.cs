@@ -113,10 +113,11 @@ namespace GameTests
                     PlayerPrefs.SetString("QuitTime", DateTime.Now.AddHours(-hours).ToBinary().ToString());
                     return game.Run("resume", "wait 4", "show WelcomeBack");
                 };
+                // Half the weapons' production for at most the gems upgrade's 2 hours, 10% of it at offline production level 0, doubled.
+                Func<double> twoHours = () => UnityEngine.Object.FindObjectsOfType<Minion>().Sum(m => m.GetProduceCoinsValue()) / 2 * 7200 / 100 * 10 * 2;
                 string shown = away(5);
                 Assert.Contains("TimePeriodText: \"5h ", shown);
-                // Half the weapons' production for at most the gems upgrade's 2 hours, 10% of it at offline production level 0, doubled.
-                double earned = UnityEngine.Object.FindObjectsOfType<Minion>().Sum(m => m.GetProduceCoinsValue()) / 2 * 7200 / 100 * 10 * 2;
+                double earned = twoHours();
                 Assert.Contains("CoinsAmountText: \"" + earned.NiceCurrencyFormat(2) + "\"", shown);
                 Assert.Contains("TripleCoinsAmountText: \"" + (3 * earned).NiceCurrencyFormat(2) + "\"", shown);
                 double coins = Game.TotalCoins;
@@ -127,11 +128,9 @@ namespace GameTests
                 Assert.Contains("selectOfferPanel", game.Run("show SpecialOffer"));
 
                 // An ad boost left for 2 h 10 m counts no longer than the 2 hours paid: a quarter more.
-                game.Run("pause");
-                PlayerPrefs.SetString("QuitTime", DateTime.Now.AddHours(-5).ToBinary().ToString());
                 PlayerPrefs.SetString("TimeToDoubleEffectEnd", DateTime.Now.AddHours(-5).AddMinutes(130).ToBinary().ToString());
-                earned = UnityEngine.Object.FindObjectsOfType<Minion>().Sum(m => m.GetProduceCoinsValue()) / 2 * 7200 / 100 * 10 * 2;
-                string boosted = GameSession.Printed(() => shown = game.Run("resume", "wait 4", "show WelcomeBack"));
+                string boosted = GameSession.Printed(() => shown = away(5));
+                earned = twoHours();
                 Assert.Contains("CoinsAmountText: \"" + (1.25 * earned).NiceCurrencyFormat(2) + "\"", shown);
                 Assert.Contains("Analytics event: WelcomeBackAB_ShowX2Panel", boosted);
                 game.Run("wait 1", "click CloseButton", "wait 2");
