@@ -40,14 +40,12 @@ public class GDPRManager : MonoBehaviour
 	/// </summary>
 	private static bool ShouldAskConsent()
 	{
-		int @int = PlayerPrefs.GetInt("UserAgreedWithGDPR", 0);
-		if (@int == 1)
+		if (PlayerPrefs.GetInt("UserAgreedWithGDPR", 0) == 1)
 		{
 			return false;
 		}
 		string region = PreciseLocale.GetRegion();
-		int num = System.Array.IndexOf(gdpr_zones, region);
-		return num >= 0;
+		return System.Array.IndexOf(gdpr_zones, region) >= 0;
 	}
 
 	private void Awake()
@@ -64,30 +62,30 @@ public class GDPRManager : MonoBehaviour
 		// The tutorial button stays hidden until OnClick_OK shows it again.
 		nextButtonInTutorial.SetActive(false);
 		panel.SetActive(true);
-		GDPRLanguage gDPRLanguage = GDPRLocalization.Localization["EN"];
+		GDPRLanguage language = GDPRLocalization.Localization["EN"];
 		string region = PreciseLocale.GetRegion();
 		// The first match wins in the order DE, FR, IT, ES. A French-language device in region
 		// "DE" gets German.
 		if (Application.systemLanguage == SystemLanguage.German || region.Contains("DE"))
 		{
-			gDPRLanguage = GDPRLocalization.Localization["DE"];
+			language = GDPRLocalization.Localization["DE"];
 		}
 		else if (Application.systemLanguage == SystemLanguage.French || region.Contains("FR"))
 		{
-			gDPRLanguage = GDPRLocalization.Localization["FR"];
+			language = GDPRLocalization.Localization["FR"];
 		}
 		else if (Application.systemLanguage == SystemLanguage.Italian || region.Contains("IT"))
 		{
-			gDPRLanguage = GDPRLocalization.Localization["IT"];
+			language = GDPRLocalization.Localization["IT"];
 		}
 		else if (Application.systemLanguage == SystemLanguage.Spanish || region.Contains("ES"))
 		{
-			gDPRLanguage = GDPRLocalization.Localization["ES"];
+			language = GDPRLocalization.Localization["ES"];
 		}
-		title.text = gDPRLanguage.Title;
-		description.text = gDPRLanguage.Description;
-		linkDescription.text = "<color=#6069E4>" + gDPRLanguage.LinkDescription + "</color>";
-		confirm.text = gDPRLanguage.Confirm;
+		title.text = language.Title;
+		description.text = language.Description;
+		linkDescription.text = "<color=#6069E4>" + language.LinkDescription + "</color>";
+		confirm.text = language.Confirm;
 		analyticsManager.SendEvent(AnalyticsEvent.GDPR_HUD_open);
 		// Stops time-scaled gameplay while the panel is open, and OnClick_OK sets it back to 1.
 		Time.timeScale = 0f;
