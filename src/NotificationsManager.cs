@@ -88,17 +88,16 @@ public class NotificationsManager : MonoBehaviour
 		{
 			// The stored string is read as a DateTime binary value. A non-numeric string throws
 			// FormatException.
-			long num = Convert.ToInt64(PlayerPrefs.GetString("TimeToNextDailyReward"));
-			DateTime dateTime = DateTime.FromBinary(num);
+			long nextRewardTime = Convert.ToInt64(PlayerPrefs.GetString("TimeToNextDailyReward"));
+			DateTime dateTime = DateTime.FromBinary(nextRewardTime);
 			if (dateTime > DateTime.Now)
 			{
-				TimeSpan timeSpan = DateTime.FromBinary(num) - DateTime.Now;
+				TimeSpan timeSpan = DateTime.FromBinary(nextRewardTime) - DateTime.Now;
 				NotificationManager.SendWithAppIcon(timeSpan, _title, "Your Mega-Evolution is ready", new Color(0f, 0.6f, 1f), NotificationIcon.Heart);
 				if (testDisplayNotificationsList)
 				{
-					DateTime dateTime2 = DateTime.Now + timeSpan;
-					Text text = testDebug;
-					text.text = text.text + "\n" + dateTime2.ToShortDateString() + " " + dateTime2.ToShortTimeString() + ": Your Mega-Evolution is ready";
+					DateTime notificationTime = DateTime.Now + timeSpan;
+					testDebug.text += "\n" + notificationTime.ToShortDateString() + " " + notificationTime.ToShortTimeString() + ": Your Mega-Evolution is ready";
 				}
 			}
 		}
@@ -106,16 +105,13 @@ public class NotificationsManager : MonoBehaviour
 
 	private void SendNotif(string message, int seconds)
 	{
-		string title = "A new Pinata appears!";
-		string message2 = "Open the Pinata now";
 		// The notification always shows this fixed title and text. message only goes to the test
 		// label.
-		NotificationManager.SendWithAppIcon(TimeSpan.FromSeconds(seconds), title, message2, new Color(0f, 0.6f, 1f), NotificationIcon.Star);
+		NotificationManager.SendWithAppIcon(TimeSpan.FromSeconds(seconds), "A new Pinata appears!", "Open the Pinata now", new Color(0f, 0.6f, 1f), NotificationIcon.Star);
 		if (testDisplayNotificationsList)
 		{
 			DateTime dateTime = DateTime.Now + TimeSpan.FromSeconds(seconds);
-			Text text = testDebug;
-			text.text = text.text + "\n" + dateTime.ToShortDateString() + " " + dateTime.ToShortTimeString() + ": " + message;
+			testDebug.text += "\n" + dateTime.ToShortDateString() + " " + dateTime.ToShortTimeString() + ": " + message;
 		}
 	}
 
