@@ -34,12 +34,12 @@ public class LimitedOfferTimer : SingletonBehaviour<LimitedOfferTimer>
         // preference is still 0.
         if (MinionsManager.Instance.LastUnlockedMinion >= 4 && PlayerPrefs.GetInt("LimitedOffer") == 0)
         {
-            string xzt = PlayerPrefs.GetString("LimitedOfferEndTime");
-            if (!String.IsNullOrEmpty(xzt))
+            string savedEndTime = PlayerPrefs.GetString("LimitedOfferEndTime");
+            if (!String.IsNullOrEmpty(savedEndTime))
             {
                 // The saved string is DateTime.ToBinary output written by SaveTimer; FromBinary
                 // restores the end time, local kind included.
-                long temp = Convert.ToInt64(xzt);
+                long temp = Convert.ToInt64(savedEndTime);
 
                 _timeToEnd = DateTime.FromBinary(temp);
 
@@ -80,7 +80,6 @@ public class LimitedOfferTimer : SingletonBehaviour<LimitedOfferTimer>
 
     public void OnClick_OpenLimitedOffer()
     {
-        double tt = GameManager.Instance.CoinsSec * 3700;
         SoundManager.Instance.PlaySound(Sounds.OpenStarterPack);
 
         AdsManager.Instance.HideBanner();
