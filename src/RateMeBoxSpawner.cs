@@ -52,31 +52,31 @@ public class RateMeBoxSpawner : MonoBehaviour
 					// Cleared before placement so Update stops polling. A failed placement retries
 					// after 6 s, after the 5 s reset, so the retry runs a fresh check.
 					spawnBoxIfFreeCellAvailable = false;
-					GameObject gameObject = UnityEngine.Object.Instantiate(rateMeBoxPrefab);
+					GameObject rateMeBox = UnityEngine.Object.Instantiate(rateMeBoxPrefab);
 					Transform rndFreeCellTransform = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
 					if (rndFreeCellTransform != null)
 					{
 						if (rndFreeCellTransform.GetComponent<Cell>().IsReallyEmpty())
 						{
-							gameObject.transform.SetParent(rndFreeCellTransform);
+							rateMeBox.transform.SetParent(rndFreeCellTransform);
 							// Marks the cell as taken so later drops skip it.
 							rndFreeCellTransform.GetComponent<Cell>().IsEmpty = false;
-							gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 0f);
+							rateMeBox.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 0f);
 							SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.DropBox);
 							SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Drop_Box);
 							// RateMe must sit on this same GameObject.
-							gameObject.GetComponent<Button>().onClick.AddListener(GetComponent<RateMe>().DisplayPanel);
-							gameObject.GetComponent<Animator>().SetTrigger("Bounce");
+							rateMeBox.GetComponent<Button>().onClick.AddListener(GetComponent<RateMe>().DisplayPanel);
+							rateMeBox.GetComponent<Animator>().SetTrigger("Bounce");
 						}
 						else
 						{
-							Destroy(gameObject);
+							Destroy(rateMeBox);
 							Invoke("Spawn", 6f);
 						}
 					}
 					else
 					{
-						Destroy(gameObject);
+						Destroy(rateMeBox);
 						Invoke("Spawn", 6f);
 					}
 				}

@@ -56,29 +56,29 @@ public class SharingBoxSpawner : MonoBehaviour
 					// Cleared before placement so Update stops polling. A failed placement retries
 					// after 6 s, once the throttle has reset.
 					spawnBoxIfFreeCellAvailable = false;
-					GameObject gameObject = UnityEngine.Object.Instantiate(sharingBoxPrefab);
+					GameObject sharingBox = UnityEngine.Object.Instantiate(sharingBoxPrefab);
 					Transform rndFreeCellTransform = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
 					if (rndFreeCellTransform == null)
 					{
-						Destroy(gameObject);
+						Destroy(sharingBox);
 						Invoke("Spawn", 6f);
 					}
 					else if (!rndFreeCellTransform.GetComponent<Cell>().IsReallyEmpty())
 					{
-						Destroy(gameObject);
+						Destroy(sharingBox);
 						Invoke("Spawn", 6f);
 					}
 					else
 					{
-						gameObject.transform.SetParent(rndFreeCellTransform);
+						sharingBox.transform.SetParent(rndFreeCellTransform);
 						rndFreeCellTransform.GetComponent<Cell>().IsEmpty = false;
-						gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 0f);
+						sharingBox.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 0f);
 						// This prefab is shrunk to 35% when placed on a cell.
-						gameObject.transform.localScale = new Vector3(0.35f, 0.35f, 0.35f);
+						sharingBox.transform.localScale = new Vector3(0.35f, 0.35f, 0.35f);
 						SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.DropBox);
 						SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Drop_Box);
 						// Share must sit on this same GameObject.
-						gameObject.GetComponent<Button>().onClick.AddListener(GetComponent<Share>().OpenSharePanelWithDelay);
+						sharingBox.GetComponent<Button>().onClick.AddListener(GetComponent<Share>().OpenSharePanelWithDelay);
 						// Sent in addition to the generic Drop_Box event.
 						SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.ShareBoxDrop);
 					}
