@@ -238,7 +238,7 @@ public class MyMopubManager : MonoBehaviour
         // Called every 5 s and after each show. A request is sent only when no video is loaded.
         if (!MoPubAndroid.HasRewardedVideo(_rewardedVideoAdUnits[0]))
         {
-            MoPubAndroid.RequestRewardedVideo(_rewardedVideoAdUnits[0],null,null,null, 99999.0,99999.0,null);
+            MoPubAndroid.RequestRewardedVideo(_rewardedVideoAdUnits[0],null,null,null, MoPubBase.LatLongSentinel,MoPubBase.LatLongSentinel,null);
         }
     }
 
