@@ -204,11 +204,11 @@ namespace GameTests
                 Assert.Contains("RarityProgressText: \"2/7\"", view);
                 Assert.Equal(0, PlayerPrefs.GetInt("CollectionWExp"));
                 // Rarity stops at 7/7 however often the details view upgrades.
-                MinionsCollection.ItemsCollection.Instance.AddWEpx(10);
+                MinionsCollection.ItemsCollection.Instance.AddWExp(10);
                 game.Run("click Item#4.OnClick_DetailsView");
                 for (int i = 0; i < 7; i++) game.Run("click DetailsView.OnClick_Upgrade");
                 Assert.Contains("RarityProgressText: \"7/7\"", game.Run("show Collection"));
-                Assert.Equal(5, MinionsCollection.ItemsCollection.Instance.GetWEpx());
+                Assert.Equal(5, MinionsCollection.ItemsCollection.Instance.GetWExp());
             }
         }
 

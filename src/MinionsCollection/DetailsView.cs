@@ -83,7 +83,7 @@ namespace MinionsCollection
         public void OnClick_Upgrade()
         {
             // As on the item's own button, rarity 6 (7/7) is the top.
-            if (item.GetRarityLevel() < 6 && ItemsCollection.Instance.GetWEpx() >= item.GetWEpxCost())
+            if (item.GetRarityLevel() < 6 && ItemsCollection.Instance.GetWExp() >= item.GetWExpCost())
             {
                 item.UpgradeRarity();
                 weaponImage.transform.DOScale(new Vector3(0.9f, 1.1f, 1f), 0.25f).OnComplete(() =>

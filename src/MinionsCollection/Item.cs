@@ -60,7 +60,7 @@ namespace MinionsCollection
 
         public void OnClick_Upgrade()
         {
-            if (ItemsCollection.Instance.GetWEpx() >= wExpCost)
+            if (ItemsCollection.Instance.GetWExp() >= wExpCost)
             {
                 UpgradeRarity();
             }
@@ -85,7 +85,7 @@ namespace MinionsCollection
             return rarityLevel;
         }
 
-        public double GetWEpxCost()
+        public double GetWExpCost()
         {
             return wExpCost;
         }
@@ -110,12 +110,12 @@ namespace MinionsCollection
             CoinsProduce.text = Utilities.NiceCurrencyFormat(GameMath.GetCoinsAmountMinionProduce(index), 2);
 
             ItemsCollection.Instance.UpdateRarityLevel(index, rarityLevel);
-            ItemsCollection.Instance.DecreaseWEpx(wExpCost);
+            ItemsCollection.Instance.DecreaseWExp(wExpCost);
         }
 
         public void UpdateButtonColor()
         {
-            UpgradeButton.sprite = wExpCost <= ItemsCollection.Instance.GetWEpx()
+            UpgradeButton.sprite = wExpCost <= ItemsCollection.Instance.GetWExp()
                 ? ItemsCollection.Instance.UpgradeItemGreenButton
                 : ItemsCollection.Instance.UpgradeItemGrayButton;
         }

@@ -72,7 +72,7 @@ namespace MinionsCollection
                 {
                     items[i].UpgradeRarity();
                 }
-                AddWEpx(wExpBefore - wExp);
+                AddWExp(wExpBefore - wExp);
                 unlockedCount = i + 1;
             }
         }
@@ -82,19 +82,19 @@ namespace MinionsCollection
             return raritySprites[k];
         }
 
-        public int GetWEpx()
+        public int GetWExp()
         {
             return wExp;
         }
 
-        public void AddWEpx(int amount)
+        public void AddWExp(int amount)
         {
             wExp += amount;
             PlayerPrefs.SetInt("CollectionWExp", wExp);
             UpdateButtons();
         }
 
-        public void DecreaseWEpx(int amount)
+        public void DecreaseWExp(int amount)
         {
             wExp -= amount;
             PlayerPrefs.SetInt("CollectionWExp", wExp);

@@ -14,7 +14,7 @@ namespace MinionsCollection
         {
             int reached = MinionsManager.Instance.LastUnlockedMinion + 1;
             ItemsCollection.Instance.UnlockItems(reached);
-            ItemsCollection.Instance.AddWEpx(wExpForNewMinion);
+            ItemsCollection.Instance.AddWExp(wExpForNewMinion);
         }
     }
 }
