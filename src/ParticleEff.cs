@@ -144,16 +144,16 @@ public class ParticleEff : MonoBehaviour
 
 	private GameObject createNewObject(string name)
 	{
-		GameObject gameObject = new GameObject(name, new Type[]
+		GameObject newObject = new GameObject(name, new Type[]
 		{
 			typeof(Image)
 		});
-		Transform transform = base.transform.Find(name);
-		gameObject.transform.SetParent(transform);
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.transform.GetComponent<Image>().SetNativeSize();
-		gameObject.SetActive(false);
-		return gameObject;
+		Transform parent = base.transform.Find(name);
+		newObject.transform.SetParent(parent);
+		newObject.transform.localScale = Vector3.one;
+		newObject.transform.GetComponent<Image>().SetNativeSize();
+		newObject.SetActive(false);
+		return newObject;
 	}
 
 	/// <summary>
@@ -175,9 +175,9 @@ public class ParticleEff : MonoBehaviour
 		{
 			if (this.poolListForOrangeDot.Count > 0)
 			{
-				GameObject result2 = this.poolListForOrangeDot[0];
+				GameObject result = this.poolListForOrangeDot[0];
 				this.poolListForOrangeDot.RemoveAt(0);
-				return result2;
+				return result;
 			}
 			return this.createNewObject(name);
 		}
@@ -189,9 +189,9 @@ public class ParticleEff : MonoBehaviour
 			}
 			if (this.poolListForYellowDot.Count > 0)
 			{
-				GameObject result3 = this.poolListForYellowDot[0];
+				GameObject result = this.poolListForYellowDot[0];
 				this.poolListForYellowDot.RemoveAt(0);
-				return result3;
+				return result;
 			}
 			return this.createNewObject(name);
 		}

@@ -216,11 +216,11 @@ public class Minion : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
     public void ProduceCoins()
     {
         // base parameters
-        double _disoolvedIncome = Engine.GameMath.GetCoinsAmountMinionProduce(Index);
+        double dissolvedIncome = Engine.GameMath.GetCoinsAmountMinionProduce(Index);
 		double dissolvedGold = GameManager.Instance.TotalGold;
-		double percents = _disoolvedIncome / 100;
+		double percents = dissolvedIncome / 100;
         double thatManyPercentsProducePerSecond = percents * dissolvedGold;
-		double prod = _disoolvedIncome + thatManyPercentsProducePerSecond;  // end produce
+		double prod = dissolvedIncome + thatManyPercentsProducePerSecond;  // end produce
 		
         prod = Prestige.StarsPrestige.Instance.GetXFactor() * prod;     // stars prestige factor
         

@@ -25,9 +25,9 @@ namespace Features {
 
         public void OnSimpleVersionInit() {
             for (int i = 0; i < Cells.Length; i++) {
-                string f = $"LockedCell_{i}_Videos";
+                string key = $"LockedCell_{i}_Videos";
                 // A missing key reads as 0, so a new player starts with no videos counted.
-                watchedVideos[i] = PlayerPrefs.GetInt(f);
+                watchedVideos[i] = PlayerPrefs.GetInt(key);
                 CheckCells();
             }
 

@@ -50,22 +50,22 @@ namespace MinionsCollection
 
         /// <summary>
         /// Rows hold 3 units and are 175 units high. Indices up to 6 leave the list at the top.
-        /// Example: index 10 counts rows for 6, 9 and 12, so num is 3 and the target Y is 350.
+        /// Example: index 10 counts rows for 6, 9 and 12, so rows is 3 and the target Y is 350.
         /// </summary>
         private void DOScroll(int index, RectTransform content)
         {
             //first row always visible - skip
-            int num = 0;
+            int rows = 0;
             for (int i = 6; i < 101; i += 3)
             {
-                num++;
+                rows++;
                 if (i >= index)
                 {
                     break;
                 }
             }
 
-            content.DOAnchorPosY(175 * (num - 1), 1f);
+            content.DOAnchorPosY(175 * (rows - 1), 1f);
         }
     }
 }

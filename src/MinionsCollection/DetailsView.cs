@@ -37,9 +37,9 @@ namespace MinionsCollection
 
             string numberWithName = MinionsManager.Instance.Names[item.GetIndex()];
             // Names are stored as "number.name", and only the text after the first dot is shown.
-            string[] strVALUE = numberWithName.Split(new[] { '.' }, 2);
+            string[] nameParts = numberWithName.Split(new[] { '.' }, 2);
             
-            weaponNameText.text = strVALUE[1];
+            weaponNameText.text = nameParts[1];
 
             smallRaysAnimator.SetTrigger("Forward");
             mediumRaysAnimator.SetTrigger("Medium");
@@ -68,10 +68,10 @@ namespace MinionsCollection
             
             // Gives base * (1 + gold / 100). Example: base 10 and gold 50 give 15. The stars
             // factor then multiplies this, and the result doubles while double coins is active.
-            double considerCurrentMoney = baseProd / 100f;
-            double considerCurrentMoney2 = considerCurrentMoney * totalGold;
+            double percents = baseProd / 100f;
+            double goldBonus = percents * totalGold;
 
-            double baseProdWithBonus = baseProd + considerCurrentMoney2;
+            double baseProdWithBonus = baseProd + goldBonus;
             
             double productionWithStarsBonus = StarsPrestige.Instance.GetXFactor() * baseProdWithBonus;
             

@@ -34,11 +34,11 @@ namespace Features.ScreenTap
 
 		private void AddObject(ScreenTapObject sample)
 		{
-			GameObject gameObject = Object.Instantiate(sample.gameObject);
-			gameObject.transform.SetParent(canvasTransform);
-			gameObject.name = sample.name;
-			objects.Add(gameObject.GetComponent<ScreenTapObject>());
-			gameObject.SetActive(false);
+			GameObject clone = Object.Instantiate(sample.gameObject);
+			clone.transform.SetParent(canvasTransform);
+			clone.name = sample.name;
+			objects.Add(clone.GetComponent<ScreenTapObject>());
+			clone.SetActive(false);
 		}
 
 		private ScreenTapObject GetObject()
@@ -67,13 +67,13 @@ namespace Features.ScreenTap
 			// No effect while time is stopped, as it is under the consent panel.
 			if (Input.anyKeyDown && Time.timeScale > 0f)
 			{
-				ScreenTapObject @object = GetObject();
-				@object.gameObject.SetActive(true);
-				@object.transform.position = Input.mousePosition;
-				@object.PlayAnimation();
+				ScreenTapObject tap = GetObject();
+				tap.gameObject.SetActive(true);
+				tap.transform.position = Input.mousePosition;
+				tap.PlayAnimation();
 				// WaitForSeconds uses scaled time, so each effect returns to the pool 0.15 s
 				// later.
-				StartCoroutine(HideObject(@object, 0.15f));
+				StartCoroutine(HideObject(tap, 0.15f));
 			}
 		}
 	}
