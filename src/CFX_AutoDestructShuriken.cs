@@ -29,7 +29,6 @@ public class CFX_AutoDestructShuriken : MonoBehaviour
 				break;
 			}
 		}
-		yield break;
 	}
 
 	public bool OnlyDeactivate;

@@ -23,7 +23,6 @@ public class CFX_ShurikenThreadFix : MonoBehaviour
 		{
 			particleSystem.Play(true);
 		}
-		yield break;
 	}
 
 	private ParticleSystem[] systems;

@@ -9,7 +9,7 @@ public class GameAnims {
     {
         // Starts at zero scale so the label pops in; localPosition is set again because startPos
         // is meant in parent space.
-        GameObject moveLabel = UnityEngine.Object.Instantiate(prefab, startPos, Quaternion.identity, parent.transform) as GameObject;
+        GameObject moveLabel = UnityEngine.Object.Instantiate(prefab, startPos, Quaternion.identity, parent.transform);
         moveLabel.transform.localScale = Vector3.zero;
         moveLabel.transform.localPosition = startPos;
         moveLabel.SetActive(true);

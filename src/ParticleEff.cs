@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
@@ -27,7 +26,6 @@ public class ParticleEff : MonoBehaviour
 		// A later sibling index draws over lower-indexed UI siblings under the same parent.
 		base.transform.SetSiblingIndex(20);
 		yield return new WaitForSeconds(0.5f);
-		yield break;
 	}
 
 	private IEnumerator spwanParticle(List<Vector2> linePoints, float totalDuration)
@@ -35,7 +33,7 @@ public class ParticleEff : MonoBehaviour
 		float waitPerLoop = 0.01f;
 		float totalIterationsCanPerform = totalDuration / waitPerLoop;
 		// Example: 0.5 s gives 50 waits; 58 points gives ceil(1.16) = 2 points per wait.
-		int noOfParticlesSpwanPerLoop = Mathf.CeilToInt((float)linePoints.Count / totalIterationsCanPerform);
+		int noOfParticlesSpwanPerLoop = Mathf.CeilToInt(linePoints.Count / totalIterationsCanPerform);
 		for (int i = 0; i < linePoints.Count; i++)
 		{
 			float x = UnityEngine.Random.Range(-10f, 10f);
@@ -55,7 +53,6 @@ public class ParticleEff : MonoBehaviour
 				yield return new WaitForSeconds(waitPerLoop);
 			}
 		}
-		yield break;
 	}
 
 	private void spwanParticle(string name, Sprite sp, Vector3 position, Vector3 moveByPos, float time)
@@ -123,31 +120,22 @@ public class ParticleEff : MonoBehaviour
 		int starPoolSize = 10;
 		for (int i = 0; i < starPoolSize; i++)
 		{
-			string starName = "star";
-			GameObject starObject = this.createNewObject(starName);
-			this.poolListForStar.Add(starObject);
+			this.poolListForStar.Add(this.createNewObject("star"));
 		}
 		int dotPoolSize = 50;
 		for (int j = 0; j < dotPoolSize; j++)
 		{
-			string orangeName = "orange";
-			GameObject orangeObject = this.createNewObject(orangeName);
-			this.poolListForOrangeDot.Add(orangeObject);
+			this.poolListForOrangeDot.Add(this.createNewObject("orange"));
 		}
 		for (int k = 0; k < dotPoolSize; k++)
 		{
-			string yellowName = "yellow";
-			GameObject yellowObject = this.createNewObject(yellowName);
-			this.poolListForYellowDot.Add(yellowObject);
+			this.poolListForYellowDot.Add(this.createNewObject("yellow"));
 		}
 	}
 
 	private GameObject createNewObject(string name)
 	{
-		GameObject newObject = new GameObject(name, new Type[]
-		{
-			typeof(Image)
-		});
+		GameObject newObject = new GameObject(name, typeof(Image));
 		Transform parent = base.transform.Find(name);
 		newObject.transform.SetParent(parent);
 		newObject.transform.localScale = Vector3.one;
@@ -183,7 +171,7 @@ public class ParticleEff : MonoBehaviour
 		}
 		else
 		{
-			if (!(name == "yellow"))
+			if (name != "yellow")
 			{
 				return null;
 			}

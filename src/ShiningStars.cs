@@ -28,7 +28,7 @@ public class ShiningStars : MonoBehaviour
 		GameObject star = Object.Instantiate(starPrefab);
 		star.transform.SetParent(parent);
 		// The star gets a random offset of up to ±rangeX and ±rangeY from the parent's anchor.
-		star.GetComponent<RectTransform>().anchoredPosition = new Vector2(Random.Range(0f - rangeX, rangeX), Random.Range(0f - rangeY, rangeY));
+		star.GetComponent<RectTransform>().anchoredPosition = new Vector2(Random.Range(-rangeX, rangeX), Random.Range(-rangeY, rangeY));
 		star.SetActive(true);
 		// It grows to 2 in 0.25 s, then shrinks to 0.5 in 0.25 s. The total matches the 0.5 s
 		// Destroy.
