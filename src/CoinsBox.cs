@@ -80,7 +80,7 @@ public class CoinsBox : SingletonBehaviour<CoinsBox>
 
         if (rnd < _chanceToDrop && Map.Instance.IsFreeCellAvailable())
         {
-            GameObject box = (GameObject)Instantiate(CoinsBoxPrefab);
+            GameObject box = Instantiate(CoinsBoxPrefab);
             Transform t = Map.Instance.GetRndFreeCellTransform();
             box.transform.SetParent(t);
             // The cell is marked used before the next drop, so no two boxes share one cell.

@@ -48,7 +48,7 @@ public class DiscoBombManager : MonoBehaviour
 
     public void OnVideoWatched()
     {
-        var tmp = "x" + MultiplySpeedFactor + " TIME BOOST \nx" + MulpliplyProfitFactor + " PROFIT BOOST \nfor " + (int)(Duration) + " seconds!";
+        var tmp = "x" + MultiplySpeedFactor + " TIME BOOST \nx" + MulpliplyProfitFactor + " PROFIT BOOST \nfor " + (int)Duration + " seconds!";
         VideoWatchedEffect.Instance.ShowEffect(tmp, rewardSprite, onVideoEffectClose);
         FacebookAnalyticsManager.TrackEvent("boogiebomb_shown");
     }

@@ -146,7 +146,7 @@ public class GiftBox : SingletonBehaviour<GiftBox>
 
     void DropGift()
     {
-        GameObject go = Instantiate(GiftPrefab) as GameObject;
+        GameObject go = Instantiate(GiftPrefab);
         Transform crateTransform = Map.Instance.GetRndFreeCellTransform();
         go.transform.SetParent(crateTransform);
         // Marks the cell as taken so later free-cell lookups skip it.

@@ -68,7 +68,7 @@ namespace RoundBooster
         {
             // Speed-up scales the whole game clock by 2.5, so every scaled timer runs faster while
             // it is on.
-            Time.timeScale = (float)2.5;
+            Time.timeScale = 2.5f;
             FrenzyActivated = true;
            if(Configuration.SimpleVersion.Instance.Enabled)
             {
@@ -120,7 +120,7 @@ namespace RoundBooster
         {
             // Resets to 1 rather than a saved value, so any other timeScale change made meanwhile
             // is lost.
-            Time.timeScale = (float)1;
+            Time.timeScale = 1f;
             FrenzyActivated = false;
             if (Configuration.SimpleVersion.Instance.Enabled)
             {
