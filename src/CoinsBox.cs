@@ -81,10 +81,10 @@ public class CoinsBox : SingletonBehaviour<CoinsBox>
         if (rnd < _chanceToDrop && Map.Instance.IsFreeCellAvailable())
         {
             GameObject box = Instantiate(CoinsBoxPrefab);
-            Transform t = Map.Instance.GetRndFreeCellTransform();
-            box.transform.SetParent(t);
+            Transform cellTransform = Map.Instance.GetRndFreeCellTransform();
+            box.transform.SetParent(cellTransform);
             // The cell is marked used before the next drop, so no two boxes share one cell.
-            t.GetComponent<Cell>().IsEmpty = false;
+            cellTransform.GetComponent<Cell>().IsEmpty = false;
             box.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 10);
             box.transform.localScale = new Vector2(MapSettings.Instance.GetCrateScale(LevelSystem.Instance.CurrentLevel), MapSettings.Instance.GetCrateScale(LevelSystem.Instance.CurrentLevel));
 

@@ -48,8 +48,8 @@ public class DiscoBombManager : MonoBehaviour
 
     public void OnVideoWatched()
     {
-        var tmp = "x" + MultiplySpeedFactor + " TIME BOOST \nx" + MulpliplyProfitFactor + " PROFIT BOOST \nfor " + (int)Duration + " seconds!";
-        VideoWatchedEffect.Instance.ShowEffect(tmp, rewardSprite, onVideoEffectClose);
+        var rewardText = "x" + MultiplySpeedFactor + " TIME BOOST \nx" + MulpliplyProfitFactor + " PROFIT BOOST \nfor " + (int)Duration + " seconds!";
+        VideoWatchedEffect.Instance.ShowEffect(rewardText, rewardSprite, onVideoEffectClose);
         FacebookAnalyticsManager.TrackEvent("boogiebomb_shown");
     }
 

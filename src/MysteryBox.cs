@@ -94,21 +94,21 @@ public class MysteryBox : SingletonBehaviour<MysteryBox>
             _chanceToDrop = 100;
         }
 
-        // The int overload excludes the upper bound, so test is 0..99 and a chance of 100 always
+        // The int overload excludes the upper bound, so rnd is 0..99 and a chance of 100 always
         // drops.
-        int test = Random.Range(0, 100);
+        int rnd = Random.Range(0, 100);
 
-        if (test < _chanceToDrop)
+        if (rnd < _chanceToDrop)
         {
-            GameObject _tempColectable = Instantiate(MystebyBoxPrefab);
+            GameObject box = Instantiate(MystebyBoxPrefab);
 
-            Transform _tempTransform = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
-            _tempColectable.transform.SetParent(_tempTransform);
+            Transform cellTransform = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
+            box.transform.SetParent(cellTransform);
             // Marks the cell as taken so later free-cell lookups skip it.
-            _tempTransform.GetComponent<Cell>().IsEmpty = false;
+            cellTransform.GetComponent<Cell>().IsEmpty = false;
 
-            _tempColectable.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 10);
-            _tempColectable.transform.localScale = new Vector2(MapSettings.Instance.GetCrateScale(SingletonBehaviour<LevelSystem>.Instance.CurrentLevel),
+            box.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 10);
+            box.transform.localScale = new Vector2(MapSettings.Instance.GetCrateScale(SingletonBehaviour<LevelSystem>.Instance.CurrentLevel),
                                                                      MapSettings.Instance.GetCrateScale(SingletonBehaviour<LevelSystem>.Instance.CurrentLevel));
 
             _currTimer = _timer;

@@ -475,8 +475,7 @@ namespace GameEvents
 			{
 				allowDropBox = false;
 
-				GameObject boxPrefabToDrop = null;
-				boxPrefabToDrop = boxPrefabs[0].gameObject;
+				GameObject boxPrefabToDrop = boxPrefabs[0].gameObject;
 
 				var cellTransform = Map.Instance.GetRndFreeCellTransform();
 				cellTransform.GetComponent<Cell>().IsEmpty = false;
@@ -500,8 +499,7 @@ namespace GameEvents
 			{
 				allowDropBox = false;
 
-				GameObject boxPrefabToDrop = null;
-				boxPrefabToDrop = boxPrefabs[1].gameObject;
+				GameObject boxPrefabToDrop = boxPrefabs[1].gameObject;
 
 				var cellTransform = Map.Instance.GetRndFreeCellTransform();
 				cellTransform.GetComponent<Cell>().IsEmpty = false;
@@ -525,8 +523,7 @@ namespace GameEvents
 			{
 				allowDropBox = false;
 
-				GameObject boxPrefabToDrop = null;
-				boxPrefabToDrop = boxPrefabs[2].gameObject;
+				GameObject boxPrefabToDrop = boxPrefabs[2].gameObject;
 
 				var cellTransform = Map.Instance.GetRndFreeCellTransform();
 				cellTransform.GetComponent<Cell>().IsEmpty = false;
@@ -550,8 +547,7 @@ namespace GameEvents
 			{
 				allowDropBox = false;
 
-				GameObject boxPrefabToDrop = null;
-				boxPrefabToDrop = speedBoostBox.gameObject;
+				GameObject boxPrefabToDrop = speedBoostBox.gameObject;
 
 				var cellTransform = Map.Instance.GetRndFreeCellTransform();
 				cellTransform.GetComponent<Cell>().IsEmpty = false;

@@ -228,8 +228,8 @@ namespace Pinata
                 // The coin reward is 300 seconds of current income, e.g. 5 coins/sec gives 1500.
                 // OnCloseInterstitial and OnCloseVideoWatchedEffect grant this same formula, read
                 // again at close time.
-                var a = SingletonBehaviour<GameManager>.Instance.CoinsSec * 300;
-                card1.GetComponentInChildren<Text>().text = Utilities.NiceCurrencyFormat(a, 2);
+                var coinsReward = SingletonBehaviour<GameManager>.Instance.CoinsSec * 300;
+                card1.GetComponentInChildren<Text>().text = Utilities.NiceCurrencyFormat(coinsReward, 2);
             }
             card1.GetComponent<Animator>().SetTrigger("Floating");
             card2.GetComponent<Animator>().SetTrigger("Floating");
