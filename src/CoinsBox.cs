@@ -54,12 +54,12 @@ public class CoinsBox : SingletonBehaviour<CoinsBox>
             else
             {
                 // Reached when the timer is done; the drop routine resets the timer itself.
-                DropCoinsBoxIsAvailable();
+                DropCoinsBoxIfAvailable();
             }
         }
     }
 
-    public void DropCoinsBoxIsAvailable()
+    public void DropCoinsBoxIfAvailable()
     {
         if(Enable)
         {
