@@ -30,7 +30,7 @@ public class CoinsBox : SingletonBehaviour<CoinsBox>
         {
             // Starts only after minion 5 is unlocked, and _activated makes repeat calls do
             // nothing.
-            if(_activated == false && SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion >= 5)
+            if(_activated == false && MinionsManager.Instance.LastUnlockedMinion >= 5)
             {
                 _activated = true;
                 _currTimer = _timer;

@@ -52,6 +52,6 @@ public class CoinsBoxManager : MonoBehaviour
         // shows zero.
         coinsRewardEffectText.text = Utilities.NiceCurrencyFormat(rewardValue, 2);
         coinsRewardEffect.PlayRewardEffect(rewardValue);
-        SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.coinBoxBoosterVideoClicked);
+        AnalyticsManager.Instance.SendEvent(AnalyticsEvent.coinBoxBoosterVideoClicked);
     }
 }

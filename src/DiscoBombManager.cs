@@ -55,7 +55,7 @@ public class DiscoBombManager : MonoBehaviour
 
     public void OnVideoEffectClosed()
     {
-        SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Video_BoogieBomb);
+        AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Video_BoogieBomb);
         StartEffect();
     }
 

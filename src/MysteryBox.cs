@@ -40,7 +40,7 @@ public class MysteryBox : SingletonBehaviour<MysteryBox>
         {
             // The countdown is armed only once and only after minion 3 is unlocked. Calling this
             // while it is already running leaves _currTimer untouched.
-            if (!_activated && SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion > 2)
+            if (!_activated && MinionsManager.Instance.LastUnlockedMinion > 2)
             {
                 if (_timer == 280) _timer = 100;
 
@@ -75,7 +75,7 @@ public class MysteryBox : SingletonBehaviour<MysteryBox>
     public void DropMysteryBoxIfAvailable()
     {
         if(Enable)
-            if (_activated && _currTimer <= 0 && SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+            if (_activated && _currTimer <= 0 && Map.Instance.IsFreeCellAvailable())
             {
                 // DropBox resets _currTimer. StartTimer only re-arms a countdown that is not
                 // already active.
@@ -102,20 +102,20 @@ public class MysteryBox : SingletonBehaviour<MysteryBox>
         {
             GameObject box = Instantiate(MystebyBoxPrefab);
 
-            Transform cellTransform = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
+            Transform cellTransform = Map.Instance.GetRndFreeCellTransform();
             box.transform.SetParent(cellTransform);
             // Marks the cell as taken so later free-cell lookups skip it.
             cellTransform.GetComponent<Cell>().IsEmpty = false;
 
             box.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 10);
-            box.transform.localScale = new Vector2(MapSettings.Instance.GetCrateScale(SingletonBehaviour<LevelSystem>.Instance.CurrentLevel),
-                                                                     MapSettings.Instance.GetCrateScale(SingletonBehaviour<LevelSystem>.Instance.CurrentLevel));
+            box.transform.localScale = new Vector2(MapSettings.Instance.GetCrateScale(LevelSystem.Instance.CurrentLevel),
+                                                                     MapSettings.Instance.GetCrateScale(LevelSystem.Instance.CurrentLevel));
 
             _currTimer = _timer;
 
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.DropBox);
+            SoundManager.Instance.PlaySound(Sounds.DropBox);
 
-            SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Drop_MysteryBox);
+            AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Drop_MysteryBox);
         }
         else
         {
@@ -127,7 +127,7 @@ public class MysteryBox : SingletonBehaviour<MysteryBox>
 
     public void ShowRewardPanel(string titleText)
     {
-        SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.OpenPanel);
+        SoundManager.Instance.PlaySound(Sounds.OpenPanel);
 
         PanelGO.SetActive(true);
         PanelGO.GetComponentInChildren<Animator>().SetTrigger("Open");
@@ -135,10 +135,10 @@ public class MysteryBox : SingletonBehaviour<MysteryBox>
 
         // The reward range sits below the last unlocked minion. With LastUnlockedMinion 10 the
         // range is 4..6, and the exclusive max makes the pick 4 or 5.
-        int minimumMinionIndex = SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion - 6;
+        int minimumMinionIndex = MinionsManager.Instance.LastUnlockedMinion - 6;
         if (minimumMinionIndex < 0) minimumMinionIndex = 0;
 
-        _maximumMinionIndex = SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion - 4;
+        _maximumMinionIndex = MinionsManager.Instance.LastUnlockedMinion - 4;
         if (_maximumMinionIndex < 0) _maximumMinionIndex = 0;
 
         // When min equals max (both clamped to 0 for low unlocks), Random.Range returns min.
@@ -147,14 +147,14 @@ public class MysteryBox : SingletonBehaviour<MysteryBox>
         // 1.
         if (_currMinionIndex == 0) _currMinionIndex = 1;
 
-        MinionNameText.text = SingletonBehaviour<MinionsManager>.Instance.Names[_currMinionIndex];
-        MinionImg.sprite = SingletonBehaviour<MinionsManager>.Instance.Sprites[_currMinionIndex];
+        MinionNameText.text = MinionsManager.Instance.Names[_currMinionIndex];
+        MinionImg.sprite = MinionsManager.Instance.Sprites[_currMinionIndex];
 
         UpgradedSuccesfulGO.SetActive(false);
         UpgradeButtonGO.SetActive(true);
         WatchAdTextGO.SetActive(true);
 
-        SingletonBehaviour<DeactivateGOWithDelay>.Instance.OnClick_Activate(CloseButtonGO);
+        DeactivateGOWithDelay.Instance.OnClick_Activate(CloseButtonGO);
 
         // Starting animation
         TitleAnimator.SetTrigger("Start");
@@ -171,7 +171,7 @@ public class MysteryBox : SingletonBehaviour<MysteryBox>
 
     public void VideoWatchedCallback()
     {
-        SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Video_MysteryBox);
+        AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Video_MysteryBox);
 
         _currMinionIndex++;
         // Once the index reaches _maximumMinionIndex the upgrade button is hidden, so no further
@@ -181,21 +181,21 @@ public class MysteryBox : SingletonBehaviour<MysteryBox>
             UpgradeButtonGO.SetActive(false);
             WatchAdTextGO.SetActive(false);
             UpgradedSuccesfulGO.SetActive(true);
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.OpenPanel);
+            SoundManager.Instance.PlaySound(Sounds.OpenPanel);
         }
 
-        MinionNameText.text = SingletonBehaviour<MinionsManager>.Instance.Names[_currMinionIndex];
-        MinionImg.sprite = SingletonBehaviour<MinionsManager>.Instance.Sprites[_currMinionIndex];
+        MinionNameText.text = MinionsManager.Instance.Names[_currMinionIndex];
+        MinionImg.sprite = MinionsManager.Instance.Sprites[_currMinionIndex];
     }
 
     public void OnClick_Close()
     {
         PanelGO.GetComponentInChildren<Animator>().SetTrigger("Close");
-        SingletonBehaviour<DeactivateGOWithDelay>.Instance.OnClick_Deactivate(PanelGO);
+        DeactivateGOWithDelay.Instance.OnClick_Deactivate(PanelGO);
 
         // Spawns the crate with whatever index is current, upgraded or not.
-        SingletonBehaviour<CratesManager>.Instance.SpawnCrate(_currMinionIndex, false);
-        SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ClosePanel);
+        CratesManager.Instance.SpawnCrate(_currMinionIndex, false);
+        SoundManager.Instance.PlaySound(Sounds.ClosePanel);
     }
 
     public void ActivateMysterySherlock()

@@ -81,7 +81,7 @@ namespace GameEvents
             GetComponent<Image>().raycastTarget = false;
             transform.DOScale(0f, 0.5f);
             Invoke("MakeCellEmpty", 0.4f);
-            GetComponentInParent<Cell>().GetComponent<Image>().sprite = SingletonBehaviour<Map>.Instance.NormalCellSprite;
+            GetComponentInParent<Cell>().GetComponent<Image>().sprite = Map.Instance.NormalCellSprite;
             Destroy(gameObject, 0.5f);
         }
 

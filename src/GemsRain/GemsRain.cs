@@ -37,7 +37,7 @@ namespace GemsRain
 
         private void SetTimer()
         {
-            timer = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[10].GetComponent<Upgrades.For_Gems.MoreStorms>().GetTimeBetweenStorms();
+            timer = Upgrades.UpgradesManager.Instance.Upgrades[10].GetComponent<Upgrades.For_Gems.MoreStorms>().GetTimeBetweenStorms();
         }
 
         private void Update()

@@ -89,7 +89,7 @@ namespace Pinata
         /// </summary>
         private void StartEffect()
         {
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.AchievementUnlocked);
+            SoundManager.Instance.PlaySound(Sounds.AchievementUnlocked);
             pinataParent.SetActive(true);
             darkBackground.SetActive(true);
             imageAnimator.gameObject.SetActive(true);
@@ -110,7 +110,7 @@ namespace Pinata
             // Counts the openings in this session only; the field is never persisted, so the
             // analytics value starts again at 1 on each launch.
             gameSessionsPinataCount++;
-            SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.PinataOpen, gameSessionsPinataCount);
+            AnalyticsManager.Instance.SendEvent(AnalyticsEvent.PinataOpen, gameSessionsPinataCount);
 
             // In SimpleVersion, card1's child stays hidden until the flip coroutine has filled in
             // its coin amount.
@@ -139,7 +139,7 @@ namespace Pinata
                     imageAnimator.SetTrigger("SmoothEnd");
                     pinataTextAnimator.gameObject.SetActive(false);
                     tapTextAnimator.gameObject.SetActive(false);
-                    SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.OnLevelUp);
+                    SoundManager.Instance.PlaySound(Sounds.OnLevelUp);
                     explosion.SetActive(true);
                     explosion.GetComponent<Animator>().SetTrigger("Start");
                     finger.SetActive(false);
@@ -161,7 +161,7 @@ namespace Pinata
                     imageAnimator.GetComponent<Animator>().enabled = false;
                     pinataImage.sprite = pinataSprites[tapCounter];
                     finger.SetActive(false);
-                    SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.Clicker);
+                    SoundManager.Instance.PlaySound(Sounds.Clicker);
                     pinataParentRectTransform.DOScale(1.1f, 0.1f).OnComplete(() => { pinataParentRectTransform.DOScale(1f, 0.1f); });
                     StartCoroutine(SpawnConfetti());
                 }
@@ -202,7 +202,7 @@ namespace Pinata
             tapToContinue.SetActive(true);
             card1.GetComponent<Animator>().SetTrigger("Start");
             card2.GetComponent<Animator>().SetTrigger("Start");
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.SuccesfulPurchase);
+            SoundManager.Instance.PlaySound(Sounds.SuccesfulPurchase);
             StartCoroutine(Flip2DefaultCardsCoroutine());
         }
 
@@ -228,7 +228,7 @@ namespace Pinata
                 // The coin reward is 300 seconds of current income, e.g. 5 coins/sec gives 1500.
                 // OnCloseInterstitial and OnCloseVideoWatchedEffect grant this same formula, read
                 // again at close time.
-                var coinsReward = SingletonBehaviour<GameManager>.Instance.CoinsSec * 300;
+                var coinsReward = GameManager.Instance.CoinsSec * 300;
                 card1.GetComponentInChildren<Text>().text = Utilities.NiceCurrencyFormat(coinsReward, 2);
             }
             card1.GetComponent<Animator>().SetTrigger("Floating");
@@ -251,7 +251,7 @@ namespace Pinata
         /// </summary>
         private void Update()
         {
-            if (allowToStartEffect && SingletonBehaviour<UIManager>.Instance.AllPanelsClosed())
+            if (allowToStartEffect && UIManager.Instance.AllPanelsClosed())
             {
                 allowToStartEffect = false;
                 if (SimpleVersion.Instance.Enabled)
@@ -289,9 +289,9 @@ namespace Pinata
             HideObjects();
             StartTimeSpeed(20);
             Invoke("EndTimeSpeed", 40);
-            SingletonBehaviour<GameManager>.Instance.AddGems(10);
+            GameManager.Instance.AddGems(10);
             pinataParent.SetActive(false);
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.GotGift);
+            SoundManager.Instance.PlaySound(Sounds.GotGift);
             canCloseEffect = false;
             eventStartedAnimator.gameObject.SetActive(true);
 
@@ -301,7 +301,7 @@ namespace Pinata
             }
             else
             {
-                SingletonBehaviour<GameManager>.Instance.AddCoins(SingletonBehaviour<GameManager>.Instance.CoinsSec * 300);
+                GameManager.Instance.AddCoins(GameManager.Instance.CoinsSec * 300);
             }
 
             Invoke("HideEventStartedObjectWithDelay", 3f);
@@ -402,13 +402,13 @@ namespace Pinata
             HideObjects();
             StartTimeSpeed(40);
             Invoke("EndTimeSpeed", 80);
-            SingletonBehaviour<GameManager>.Instance.AddGems(20);
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.GotGift);
-            SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Video_DoublePinata);
+            GameManager.Instance.AddGems(20);
+            SoundManager.Instance.PlaySound(Sounds.GotGift);
+            AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Video_DoublePinata);
             canCloseEffect = false;
             if (SimpleVersion.Instance.Enabled)
             {
-                SingletonBehaviour<GameManager>.Instance.AddCoins(SingletonBehaviour<GameManager>.Instance.CoinsSec * 300);
+                GameManager.Instance.AddCoins(GameManager.Instance.CoinsSec * 300);
             }
         }
 
@@ -423,7 +423,7 @@ namespace Pinata
         /// </summary>
         private void DropPinataHead()
         {
-            Transform cellTransform = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
+            Transform cellTransform = Map.Instance.GetRndFreeCellTransform();
             if (cellTransform != null)
             {
                 // Nothing in this method sets IsEmpty back to true when the IsReallyEmpty check
@@ -433,7 +433,7 @@ namespace Pinata
                 {
                     spawnedPinataHead = Instantiate(pinataHeadPrefab);
                     spawnedPinataHead.transform.SetParent(cellTransform);
-                    SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.DropEventBox);
+                    SoundManager.Instance.PlaySound(Sounds.DropEventBox);
                     // The offsets and scale are tuned for each device class; any other DeviceType
                     // keeps the prefab's own defaults.
                     if (MapSettings.Instance.DeviceType == DeviceType.Phone || MapSettings.Instance.DeviceType == DeviceType.iPhone)

@@ -33,7 +33,7 @@ namespace Pinata
 
         private void DestroyBox()
         {
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.BoxOpen);
+            SoundManager.Instance.PlaySound(Sounds.BoxOpen);
             // The cell is freed at 0.4 s, just before the 0.5 s destroy, so that `parent` is still
             // valid when it is read.
             Invoke("MakeCellEmpty", 0.4f);

@@ -26,10 +26,10 @@ namespace GameEvents.DiscoBomb {
             {
                 // Players past the third minion, or with any gold or stars, get the timer; a brand
                 // new save does not.
-                if(SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion > 2)
+                if(MinionsManager.Instance.LastUnlockedMinion > 2)
                 {
                     StartTimer();
-                }else if(SingletonBehaviour<GameManager>.Instance.TotalGold > 0 || SingletonBehaviour<GameManager>.Instance.TotalStars > 0)
+                }else if(GameManager.Instance.TotalGold > 0 || GameManager.Instance.TotalStars > 0)
                 {
                     StartTimer();
                 }
@@ -64,7 +64,7 @@ namespace GameEvents.DiscoBomb {
 
         private void TryToDrop()
         {
-            if(SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+            if(Map.Instance.IsFreeCellAvailable())
             {
                 // At most one boogie bomb is on the map at a time, and only while a video can be
                 // offered.
@@ -95,9 +95,9 @@ namespace GameEvents.DiscoBomb {
 
             // The map is asked for a random free cell twice, so the checked cell and the used cell
             // can differ.
-            if (SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform() != null)
+            if (Map.Instance.GetRndFreeCellTransform() != null)
             {
-                Transform cell = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
+                Transform cell = Map.Instance.GetRndFreeCellTransform();
                 // The cell is marked taken before the check, so an occupied cell is also left
                 // marked.
                 cell.GetComponent<Cell>().IsEmpty = false;
@@ -105,7 +105,7 @@ namespace GameEvents.DiscoBomb {
                 {
                     var box = Instantiate(boxPrefab);
                     box.transform.SetParent(cell);
-                    SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.DropEventBox);
+                    SoundManager.Instance.PlaySound(Sounds.DropEventBox);
                     GetComponent<BoxesSpawner>().SetBoxPosition(box);
                     // Sibling index 1 keeps the box just above the cell's first child.
                     box.transform.SetSiblingIndex(1);
@@ -117,7 +117,7 @@ namespace GameEvents.DiscoBomb {
         [ContextMenu("Test_Force_Spawn")]
         public void Test_ForceSpawn()
         {
-            if (SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+            if (Map.Instance.IsFreeCellAvailable())
             {
                 Drop(boxPrefab);
             }

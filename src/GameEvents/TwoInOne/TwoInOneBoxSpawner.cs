@@ -35,7 +35,7 @@ namespace GameEvents.TwoInOne
         private void Init()
         {
             // Unlocks after minion index 5.
-            if (SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion > 5)
+            if (MinionsManager.Instance.LastUnlockedMinion > 5)
             {
                 StartTimer();
             }
@@ -70,7 +70,7 @@ namespace GameEvents.TwoInOne
             }
             // allowedDropBox stays true until a drop begins, so the box waits for both a free cell
             // and zero tickets.
-            if (allowedDropBox && SingletonBehaviour<Map>.Instance.IsFreeCellAvailable() && tickets.GetTicketsCount() == 0)
+            if (allowedDropBox && Map.Instance.IsFreeCellAvailable() && tickets.GetTicketsCount() == 0)
             {
                 StartCoroutine(DropBox());
             }
@@ -81,7 +81,7 @@ namespace GameEvents.TwoInOne
             print("drop box");
             // Cleared first so that Update does not start a second coroutine while this one waits.
             allowedDropBox = false;
-            Transform cellTransform = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
+            Transform cellTransform = Map.Instance.GetRndFreeCellTransform();
             // Reserves the cell during the 0.5 s wait so other spawners skip it.
             cellTransform.GetComponent<Cell>().IsEmpty = false;
             yield return new WaitForSeconds(0.5f);
@@ -92,7 +92,7 @@ namespace GameEvents.TwoInOne
             {
                 GameObject weaponBox = Instantiate(weaponBoxPrefab);
                 weaponBox.transform.SetParent(cellTransform);
-                SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.DropBox);
+                SoundManager.Instance.PlaySound(Sounds.DropBox);
                 // The offset is in cell-local UI units; sibling index 1 places the box just above
                 // the cell's first child.
                 weaponBox.GetComponent<RectTransform>().anchoredPosition = new Vector2(65f, -65f);

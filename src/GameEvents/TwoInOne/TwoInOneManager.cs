@@ -41,7 +41,7 @@ namespace GameEvents.TwoInOne
         private IEnumerator GiveTicketsCoroutine(float delay)
         {
             yield return new WaitForSeconds(delay);
-            if (SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+            if (Map.Instance.IsFreeCellAvailable())
             {
                 tickets.AddTickets(2);
                 GetComponent<TwoInOneBoxSpawner>().StartTimer();

@@ -75,12 +75,12 @@ namespace GameEvents.WeaponBox
             // boxes to ads.
             PlayerPrefs.SetInt("WeaponBoxUsedBefore", 1);
             yield return new WaitForSeconds(delay);
-            if (SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+            if (Map.Instance.IsFreeCellAvailable())
             {
                 if (spawnedWeaponCounter < WeaponsToSpawn)
                 {
-                    int minionIndex = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex();
-                    SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform().GetComponent<Cell>(), null, minionIndex, 0.25f, false);
+                    int minionIndex = Upgrades.UpgradesManager.Instance.Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex();
+                    MinionsManager.Instance.SpawnMinionExecute(Map.Instance.GetRndFreeCellTransform().GetComponent<Cell>(), null, minionIndex, 0.25f, false);
                     yield return new WaitForSeconds(0.3f);
                     spawnedWeaponCounter += 1;
                     StartCoroutine(SpawnWeaponsCoroutine(0.1f));

@@ -36,11 +36,11 @@ namespace GameEvents.WeaponBox
         private void Init()
         {
             // Starts only for players past minion index 2 or who have earned any gold or stars.
-            if (SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion > 2)
+            if (MinionsManager.Instance.LastUnlockedMinion > 2)
             {
                 StartTimer();
             }
-            else if (SingletonBehaviour<GameManager>.Instance.TotalGold > 0 || SingletonBehaviour<GameManager>.Instance.TotalStars > 0)
+            else if (GameManager.Instance.TotalGold > 0 || GameManager.Instance.TotalStars > 0)
             {
                 StartTimer();
             }
@@ -86,7 +86,7 @@ namespace GameEvents.WeaponBox
         {
             // At most one weapon box on the grid; also waits for an ad and for a map with few
             // repeated minions.
-            if (SingletonBehaviour<Map>.Instance.IsFreeCellAvailable() && SingletonBehaviour<Map>.Instance.HaveThreeOrLessTheSameMinionsOnMap() && IsSpawnedWeaponBoxExist() == false && AdsManager.Instance.IsVideoAvailable())
+            if (Map.Instance.IsFreeCellAvailable() && Map.Instance.HaveThreeOrLessTheSameMinionsOnMap() && IsSpawnedWeaponBoxExist() == false && AdsManager.Instance.IsVideoAvailable())
             {
                 // Checks != 0 here, where GameEventObject checks == 1; the two agree only while
                 // the key holds 0 or 1.
@@ -119,7 +119,7 @@ namespace GameEvents.WeaponBox
         private void Drop(GameObject prefab)
         {
             CancelInvoke("TryToDrop");
-            Transform target = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
+            Transform target = Map.Instance.GetRndFreeCellTransform();
             // The retry loop is already cancelled, so if the random cell turns out to be occupied
             // nothing drops until StartTimer runs again.
             target.GetComponent<Cell>().IsEmpty = false;
@@ -127,7 +127,7 @@ namespace GameEvents.WeaponBox
             {
                 GameObject drop = Instantiate(prefab);
                 drop.transform.SetParent(target);
-                SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.DropEventBox);
+                SoundManager.Instance.PlaySound(Sounds.DropEventBox);
                 // Phones and tablets use different offsets and scales; any other device type gets
                 // neither.
                 if (MapSettings.Instance.DeviceType == DeviceType.Phone || MapSettings.Instance.DeviceType == DeviceType.iPhone)
@@ -167,7 +167,7 @@ namespace GameEvents.WeaponBox
         [ContextMenu("Test_Force_Spawn")]
         public void Test_ForceSpawn()
         {
-            if (SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+            if (Map.Instance.IsFreeCellAvailable())
             {
                 bool weaponBoxUsedBefore = (PlayerPrefs.GetInt("WeaponBoxUsedBefore") != 0);
                 if (weaponBoxUsedBefore)

@@ -74,7 +74,7 @@ namespace GameEvents.WeaponBox.Golden
         public void OpenPanel()
         {
             panel.SetActive(true);
-            weaponImage.sprite = SingletonBehaviour<MinionsManager>.Instance.Sprites[GetMinionIndex()];
+            weaponImage.sprite = MinionsManager.Instance.Sprites[GetMinionIndex()];
             descriptionText.text = "OPEN THIS WEAPON BOX TO GET INSTANT <color=#FCC62E>+" + WeaponBoxManager.Instance.WeaponsToSpawn + " EPIC</color> WEAPONS!";
             watchedVideosCounterText.text = watchedVideosCounter + "/2";
         }
@@ -82,12 +82,12 @@ namespace GameEvents.WeaponBox.Golden
         private int GetMinionIndex()
         {
             // Golden boxes spawn 3 tiers above the upgrade's normal tier.
-            int minionIndex = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex() + 3;
+            int minionIndex = Upgrades.UpgradesManager.Instance.Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex() + 3;
             // Near the top the result is clamped to the last tier, so it stays within the sprite
             // list.
-            if (minionIndex >= SingletonBehaviour<MinionsManager>.Instance.Names.Count)
+            if (minionIndex >= MinionsManager.Instance.Names.Count)
             {
-                minionIndex = SingletonBehaviour<MinionsManager>.Instance.Names.Count - 1;
+                minionIndex = MinionsManager.Instance.Names.Count - 1;
             }
             return minionIndex;
         }
@@ -124,7 +124,7 @@ namespace GameEvents.WeaponBox.Golden
         public void ShowEffect()
         {
             spawnedWeaponCounter = 0;
-            VideoWatchedEffect.Instance.ShowEffect("+" + WeaponBoxManager.Instance.WeaponsToSpawn + " NEW EPIC WEAPONS DROPPING NOW. cool!", SingletonBehaviour<MinionsManager>.Instance.Sprites[GetMinionIndex()], OnVideoEffectClosed);
+            VideoWatchedEffect.Instance.ShowEffect("+" + WeaponBoxManager.Instance.WeaponsToSpawn + " NEW EPIC WEAPONS DROPPING NOW. cool!", MinionsManager.Instance.Sprites[GetMinionIndex()], OnVideoEffectClosed);
         }
 
         public void OnVideoEffectClosed()
@@ -144,11 +144,11 @@ namespace GameEvents.WeaponBox.Golden
             // Marks weapon boxes as used, so later drops need an ad.
             PlayerPrefs.SetInt("WeaponBoxUsedBefore", 1);
             yield return new WaitForSeconds(delay);
-            if (SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+            if (Map.Instance.IsFreeCellAvailable())
             {
                 if (spawnedWeaponCounter < WeaponBoxManager.Instance.WeaponsToSpawn)
                 {
-                    SingletonBehaviour<MinionsManager>.Instance.SpawnMinionExecute(SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform().GetComponent<Cell>(), null, GetMinionIndex(), 0.25f, false);
+                    MinionsManager.Instance.SpawnMinionExecute(Map.Instance.GetRndFreeCellTransform().GetComponent<Cell>(), null, GetMinionIndex(), 0.25f, false);
                     // One minion roughly every 0.4 s; when the map is full it waits 1 s per retry,
                     // and it ends once WeaponsToSpawn is reached.
                     yield return new WaitForSeconds(0.3f);
