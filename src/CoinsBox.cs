@@ -30,7 +30,7 @@ public class CoinsBox : SingletonBehaviour<CoinsBox>
         {
             // Starts only after minion 5 is unlocked, and _activated makes repeat calls do
             // nothing.
-            if(_activated == false && SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion >= 5)
+            if(_activated == false && MinionsManager.Instance.LastUnlockedMinion >= 5)
             {
                 _activated = true;
                 _currTimer = _timer;
@@ -54,12 +54,12 @@ public class CoinsBox : SingletonBehaviour<CoinsBox>
             else
             {
                 // Reached when the timer is done; the drop routine resets the timer itself.
-                DropCoinsBoxIsAvailable();
+                DropCoinsBoxIfAvailable();
             }
         }
     }
 
-    public void DropCoinsBoxIsAvailable()
+    public void DropCoinsBoxIfAvailable()
     {
         if(Enable)
         {
@@ -80,11 +80,11 @@ public class CoinsBox : SingletonBehaviour<CoinsBox>
 
         if (rnd < _chanceToDrop && Map.Instance.IsFreeCellAvailable())
         {
-            GameObject box = (GameObject)Instantiate(CoinsBoxPrefab);
-            Transform t = Map.Instance.GetRndFreeCellTransform();
-            box.transform.SetParent(t);
+            GameObject box = Instantiate(CoinsBoxPrefab);
+            Transform cellTransform = Map.Instance.GetRndFreeCellTransform();
+            box.transform.SetParent(cellTransform);
             // The cell is marked used before the next drop, so no two boxes share one cell.
-            t.GetComponent<Cell>().IsEmpty = false;
+            cellTransform.GetComponent<Cell>().IsEmpty = false;
             box.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 10);
             box.transform.localScale = new Vector2(MapSettings.Instance.GetCrateScale(LevelSystem.Instance.CurrentLevel), MapSettings.Instance.GetCrateScale(LevelSystem.Instance.CurrentLevel));
 

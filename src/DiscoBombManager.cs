@@ -48,14 +48,14 @@ public class DiscoBombManager : MonoBehaviour
 
     public void OnVideoWatched()
     {
-        var tmp = "x" + MultiplySpeedFactor + " TIME BOOST \nx" + MulpliplyProfitFactor + " PROFIT BOOST \nfor " + (int)(Duration) + " seconds!";
-        VideoWatchedEffect.Instance.ShowEffect(tmp, rewardSprite, onVideoEffectClose);
+        var rewardText = "x" + MultiplySpeedFactor + " TIME BOOST \nx" + MulpliplyProfitFactor + " PROFIT BOOST \nfor " + (int)Duration + " seconds!";
+        VideoWatchedEffect.Instance.ShowEffect(rewardText, rewardSprite, onVideoEffectClose);
         FacebookAnalyticsManager.TrackEvent("boogiebomb_shown");
     }
 
     public void OnVideoEffectClosed()
     {
-        SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Video_BoogieBomb);
+        AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Video_BoogieBomb);
         StartEffect();
     }
 
