@@ -40,7 +40,7 @@ public class Achievements : SingletonBehaviour<Achievements>
         Achievement item = AchievementsLst[(int)achievement];
         if (progress == item.Goal)
         {
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.AchievementUnlocked);
+            SoundManager.Instance.PlaySound(Sounds.AchievementUnlocked);
             unlockedDescriptionText.text = item.DescriptionStart + " " + item.Goal + " " + item.DescriptionEnd;
             unlockedPanel.SetActive(true);
         }

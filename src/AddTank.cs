@@ -11,16 +11,16 @@ public class AddTank : MonoBehaviour
     {
         debugText.text = "TANK ADDED!";
         // No lower bound: decreasing can push TotalStars below zero.
-        SingletonBehaviour<GameManager>.Instance.TotalStars = SingletonBehaviour<GameManager>.Instance.TotalStars + 1;
-        debugText.text += "\n TOTAL: " + SingletonBehaviour<GameManager>.Instance.TotalStars;
+        GameManager.Instance.TotalStars = GameManager.Instance.TotalStars + 1;
+        debugText.text += "\n TOTAL: " + GameManager.Instance.TotalStars;
     }
 
     public void OnClick_DecreaseTank()
     {
         debugText.text = "TANK DECREASED!";
 
-        SingletonBehaviour<GameManager>.Instance.TotalStars = SingletonBehaviour<GameManager>.Instance.TotalStars - 1;
-        debugText.text += "\n TOTAL: " + SingletonBehaviour<GameManager>.Instance.TotalStars;
+        GameManager.Instance.TotalStars = GameManager.Instance.TotalStars - 1;
+        debugText.text += "\n TOTAL: " + GameManager.Instance.TotalStars;
     }
 
     public void OnClick_Add1000GunsParts()
@@ -28,28 +28,28 @@ public class AddTank : MonoBehaviour
         debugText.text = "1000 GUNS PARTS ADDED!";
         // TotalGold is read and written back, so the totals shown right after include the added
         // amount.
-        SingletonBehaviour<GameManager>.Instance.TotalGold = SingletonBehaviour<GameManager>.Instance.TotalGold + 1000;
-        debugText.text += "\n TOTAL: " + SingletonBehaviour<GameManager>.Instance.TotalGold;
+        GameManager.Instance.TotalGold = GameManager.Instance.TotalGold + 1000;
+        debugText.text += "\n TOTAL: " + GameManager.Instance.TotalGold;
     }
 
     public void OnClick_Add100KGunsParts()
     {
         debugText.text = "100K GUNS PARTS ADDED!";
-        SingletonBehaviour<GameManager>.Instance.TotalGold = SingletonBehaviour<GameManager>.Instance.TotalGold + 100000;
-        debugText.text += "\n TOTAL: " + SingletonBehaviour<GameManager>.Instance.TotalGold;
+        GameManager.Instance.TotalGold = GameManager.Instance.TotalGold + 100000;
+        debugText.text += "\n TOTAL: " + GameManager.Instance.TotalGold;
     }
 
     public void OnClick_Add1MilGunsParts()
     {
         debugText.text = "1 MIL GUNS PARTS ADDED!";
-        SingletonBehaviour<GameManager>.Instance.TotalGold = SingletonBehaviour<GameManager>.Instance.TotalGold + 1000000;
-        debugText.text += "\n TOTAL: " + SingletonBehaviour<GameManager>.Instance.TotalGold;
+        GameManager.Instance.TotalGold = GameManager.Instance.TotalGold + 1000000;
+        debugText.text += "\n TOTAL: " + GameManager.Instance.TotalGold;
     }
 
     public void OnClick_Add50MilGunsParts()
     {
         debugText.text = "50 MIL GUNS PARTS ADDED!";
-        SingletonBehaviour<GameManager>.Instance.TotalGold = SingletonBehaviour<GameManager>.Instance.TotalGold + 50000000;
-        debugText.text += "\n TOTAL: " + SingletonBehaviour<GameManager>.Instance.TotalGold;
+        GameManager.Instance.TotalGold = GameManager.Instance.TotalGold + 50000000;
+        debugText.text += "\n TOTAL: " + GameManager.Instance.TotalGold;
     }
 }

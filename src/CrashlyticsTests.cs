@@ -23,7 +23,7 @@ public class CrashlyticsTests : MonoBehaviour
 
     public void SetKeyValue()
     {
-        Crashlytics.SetKeyValue("latestMinion", SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion.ToString());
+        Crashlytics.SetKeyValue("latestMinion", MinionsManager.Instance.LastUnlockedMinion.ToString());
     }
 
     public void Log()

@@ -43,39 +43,39 @@ public class MinionItem : MonoBehaviour
     /// </summary>
     public void OnClick_Buy()
     {
-        if (SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+        if (Map.Instance.IsFreeCellAvailable())
         {
-            if (SingletonBehaviour<GameManager>.Instance.TotalCoins >= _price)
+            if (GameManager.Instance.TotalCoins >= _price)
             {
-                SingletonBehaviour<GameManager>.Instance.AddCoins(-_price);
-                SingletonBehaviour<CratesManager>.Instance.SpawnCrate(Index);
+                GameManager.Instance.AddCoins(-_price);
+                CratesManager.Instance.SpawnCrate(Index);
 
-                if (SingletonBehaviour<TutorialManager>.Instance.currentStep == TutorialStep.UseYourCoins)
+                if (TutorialManager.Instance.currentStep == TutorialStep.UseYourCoins)
                 {
-                    SingletonBehaviour<TutorialManager>.Instance.OnMinionBuy();
+                    TutorialManager.Instance.OnMinionBuy();
                 }
 
-                SingletonBehaviour<WatchToGetMinionFromShop>.Instance.CheckIfFreeCellAvailable();
-                SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.OnMinionBuy);
+                WatchToGetMinionFromShop.Instance.CheckIfFreeCellAvailable();
+                SoundManager.Instance.PlaySound(Sounds.OnMinionBuy);
                 HowManyBought++;
 
                 // Prices is indexed from zero while Index starts at 1, hence Index-1.
-                UpdatePrice(SingletonBehaviour<Shop>.Instance.Prices[Index-1]);
+                UpdatePrice(Shop.Instance.Prices[Index-1]);
                 
                 Animator.SetTrigger("Start");
 
-                SingletonBehaviour<Achievements>.Instance.Increase(AchievementsEnum.TinySpender);
+                Achievements.Instance.Increase(AchievementsEnum.TinySpender);
             }
         }
         else
         {
-            if (SingletonBehaviour<TutorialManager>.Instance.currentStep != TutorialStep.UseYourCoins)
+            if (TutorialManager.Instance.currentStep != TutorialStep.UseYourCoins)
             {
-                SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.NotEnough);
+                SoundManager.Instance.PlaySound(Sounds.NotEnough);
             }
             else
             {
-                SingletonBehaviour<TutorialManager>.Instance.OnMinionBuy();
+                TutorialManager.Instance.OnMinionBuy();
             }
 
         }
@@ -111,7 +111,7 @@ public class MinionItem : MonoBehaviour
 
     public void OnClick_WatchVideo()
     {
-        SingletonBehaviour<WatchToGetMinionFromShop>.Instance.WatchVideoForMinion(Index);
+        WatchToGetMinionFromShop.Instance.WatchVideoForMinion(Index);
     }
 
     public void CheckBuyButtonTransparancy(double totalCoins)
@@ -119,7 +119,7 @@ public class MinionItem : MonoBehaviour
         // A zero price means Unlock never ran, so it is set from the shop list before comparing.
         if (_price == 0)
         {
-             UpdatePrice(SingletonBehaviour<Shop>.Instance.Prices[Index-1]);
+             UpdatePrice(Shop.Instance.Prices[Index-1]);
         }
 
         if (_price > totalCoins)

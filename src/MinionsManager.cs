@@ -181,7 +181,7 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
     {
         // Reaches the upgrade through a fixed slot. The MoreGems upgrade has to sit in slot 2 of
         // the Upgrades list.
-        moreGemsUpgrade = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[(int)BoostNames.MoreGems].GetComponent<Upgrades.For_Coins.MoreGems>();
+        moreGemsUpgrade = Upgrades.UpgradesManager.Instance.Upgrades[(int)BoostNames.MoreGems].GetComponent<Upgrades.For_Coins.MoreGems>();
         // Every 2 s, every minion produces coins.
         InvokeRepeating("ProduceCoins", 2f, 2f);
     }
@@ -217,7 +217,7 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
         // for not first minion --> chance for an extra tier box
         if (TutorialManager.Instance.currentStep == TutorialStep.Finished && onStart == false && index < (Sprites.Count - 1))
         {
-            var extraTierBoxUpgrade = SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[(int)BoostNames.ExtraTierBox].GetComponent<Upgrades.ExtraTierBox>();
+            var extraTierBoxUpgrade = Upgrades.UpgradesManager.Instance.Upgrades[(int)BoostNames.ExtraTierBox].GetComponent<Upgrades.ExtraTierBox>();
 
             if (extraTierBoxUpgrade.CanSpawnExtraTierBox())
             {
@@ -290,7 +290,7 @@ public class MinionsManager : SingletonBehaviour<MinionsManager>
 
         if (Map.Instance.IsFreeCellAvailable() &&
             TutorialManager.Instance.currentStep == TutorialStep.Finished &&
-            SingletonBehaviour<Upgrades.UpgradesManager>.Instance.Upgrades[(int)BoostNames.DoubleBox]
+            Upgrades.UpgradesManager.Instance.Upgrades[(int)BoostNames.DoubleBox]
                 .GetComponent<Upgrades.DoubledBoxes>().CanSpawnDoubleBox())
         {
             var c = Map.Instance.GetRndFreeCellTransform().GetComponent<Cell>();

@@ -32,8 +32,8 @@ public class NotificationsManager : MonoBehaviour
 	{
 		// Clears reminders left from the previous session, so none fire while the game is open.
 		NotificationManager.CancelAll();
-		_title = SingletonBehaviour<RescinsManager>.Instance.productName;
-		if (SingletonBehaviour<Settings>.Instance.IsNotificationsEnable())
+		_title = RescinsManager.Instance.productName;
+		if (Settings.Instance.IsNotificationsEnable())
 		{
 		}
 	}
@@ -59,7 +59,7 @@ public class NotificationsManager : MonoBehaviour
 		}
 		// Cancelling first keeps repeated pause and quit events from stacking duplicate reminders.
 		NotificationManager.CancelAll();
-		if (SingletonBehaviour<Settings>.Instance.IsNotificationsEnable())
+		if (Settings.Instance.IsNotificationsEnable())
 		{
 			// Only the messages are shuffled, so the delays keep their listed order. hoursLst
 			// needs at least messagesLst.Count - 1 entries, or indexing throws.

@@ -228,7 +228,7 @@ public class Purchaser : MonoBehaviour , IStoreListener
 
 	public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
 	{
-		SingletonBehaviour<SoundManager>.Instance.PlaySound (Sounds.SuccesfulPurchase);
+		SoundManager.Instance.PlaySound (Sounds.SuccesfulPurchase);
 
 		successHUD.SetActive (true);
 
@@ -381,11 +381,11 @@ public class Purchaser : MonoBehaviour , IStoreListener
 
 			LimitedOfferHUDAnimator.SetTrigger ("Open");
 
-			SingletonBehaviour<SoundManager>.Instance.PlaySound (Sounds.OpenGiftPanel);
+			SoundManager.Instance.PlaySound (Sounds.OpenGiftPanel);
 
 			UpdateLocalizedPrices ();
 
-			SingletonBehaviour<LimitedOfferTimer>.Instance.OnClick_OpenLimitedOffer ();
+			LimitedOfferTimer.Instance.OnClick_OpenLimitedOffer ();
 
 			GetComponent<BundlesBuyBtnsAnimations> ().OnClick_PlayBuyButtonsAnimations ();
 
@@ -419,7 +419,7 @@ public class Purchaser : MonoBehaviour , IStoreListener
 	// Admin Texts
 	public void UpdateCoinsBoostText()
 	{
-		double coinsEarned = SingletonBehaviour<GameManager>.Instance.CoinsSec * 3700;
+		double coinsEarned = GameManager.Instance.CoinsSec * 3700;
 
 		CoinsBoostText.text = Utilities.NiceFormatCPS (coinsEarned) ;
 	}
@@ -439,17 +439,17 @@ public class Purchaser : MonoBehaviour , IStoreListener
 
 	public double StarterBundleCoins()
 	{
-		return SingletonBehaviour<GameManager>.Instance.CoinsSec * 80000;
+		return GameManager.Instance.CoinsSec * 80000;
 	}
 
 	double GamerBundleCoins()
 	{
-		return SingletonBehaviour<GameManager>.Instance.CoinsSec * 320000;
+		return GameManager.Instance.CoinsSec * 320000;
 	}
 
 	double MasterBundleCoins()
 	{
-		return SingletonBehaviour<GameManager>.Instance.CoinsSec * 1200000;
+		return GameManager.Instance.CoinsSec * 1200000;
 	}
 
 
@@ -461,7 +461,7 @@ public class Purchaser : MonoBehaviour , IStoreListener
 
 		CloudShoesBought = true;
 		PlayerPrefs.SetInt ("FasterCrates", 1);
-		SingletonBehaviour<Clicker>.Instance.OnBuyFasterCrates ();
+		Clicker.Instance.OnBuyFasterCrates ();
 	}
 
 	void MysterySherlock()
@@ -472,7 +472,7 @@ public class Purchaser : MonoBehaviour , IStoreListener
 
 		MysteryCherlockBought = true;
 		PlayerPrefs.SetInt ("MoreMystery", 1);
-		SingletonBehaviour<MysteryBox>.Instance.ActivateMysterySherlock ();
+		MysteryBox.Instance.ActivateMysterySherlock ();
 
 	}
 
@@ -593,7 +593,7 @@ public class Purchaser : MonoBehaviour , IStoreListener
 
 		PlayerPrefs.SetInt ("Hacker", 1);
 
-		SingletonBehaviour<Shop>.Instance.DecreaseAllPrices();
+		Shop.Instance.DecreaseAllPrices();
 	
 	}
 
@@ -601,16 +601,16 @@ public class Purchaser : MonoBehaviour , IStoreListener
 	{
 		RemoveAds ();
 
-		double coinsEarned = SingletonBehaviour<GameManager>.Instance.CoinsSec * 3700;
+		double coinsEarned = GameManager.Instance.CoinsSec * 3700;
 
-		SingletonBehaviour<GameManager>.Instance.AddCoins (coinsEarned);
+		GameManager.Instance.AddCoins (coinsEarned);
 
 		successDescriptionText.text = "Congratulations! Your instant coins: "+ Utilities.NiceFormatCPS(coinsEarned); 
 	}
 
 	void StarterBundle()
 	{
-		SingletonBehaviour<GameManager>.Instance.AddCoins (StarterBundleCoins());
+		GameManager.Instance.AddCoins (StarterBundleCoins());
 
 		RemoveAds ();
 
@@ -623,7 +623,7 @@ public class Purchaser : MonoBehaviour , IStoreListener
 
 	void GamerBundle()
 	{
-		SingletonBehaviour<GameManager>.Instance.AddCoins (GamerBundleCoins());
+		GameManager.Instance.AddCoins (GamerBundleCoins());
 
 		RemoveAds ();
 
@@ -636,7 +636,7 @@ public class Purchaser : MonoBehaviour , IStoreListener
 
 	void MasterBundle()
 	{
-		SingletonBehaviour<GameManager>.Instance.AddCoins (MasterBundleCoins());
+		GameManager.Instance.AddCoins (MasterBundleCoins());
 
 		RemoveAds ();
 

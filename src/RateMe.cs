@@ -24,12 +24,12 @@ public class RateMe : SingletonBehaviour<RateMe>
 	{
 		Panel.SetActive(true);
 		Panel.GetComponentInChildren<Animator>().SetTrigger("Open");
-		SingletonBehaviour<DeactivateGOWithDelay>.Instance.OnClick_Activate(CloseButton);
+		DeactivateGOWithDelay.Instance.OnClick_Activate(CloseButton);
 	}
 
 	public void OnClick_Rate()
 	{
-		SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ButtonClick);
+		SoundManager.Instance.PlaySound(Sounds.ButtonClick);
 		PlayerPrefs.SetInt("RatePressed", 1);
 		rateButtonPressed = true;
 		// Opens the Play Store page for this app's own identifier.
@@ -38,7 +38,7 @@ public class RateMe : SingletonBehaviour<RateMe>
 
 	public void OnClick_Never()
 	{
-		SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ButtonClick);
+		SoundManager.Instance.PlaySound(Sounds.ButtonClick);
 		PlayerPrefs.SetInt("RatePressed", 1);
 		rateButtonPressed = true;
 	}

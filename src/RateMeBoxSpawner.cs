@@ -29,7 +29,7 @@ public class RateMeBoxSpawner : MonoBehaviour
 
 	private void Update()
 	{
-		if (spawnBoxIfFreeCellAvailable && SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+		if (spawnBoxIfFreeCellAvailable && Map.Instance.IsFreeCellAvailable())
 		{
 			Spawn();
 		}
@@ -39,7 +39,7 @@ public class RateMeBoxSpawner : MonoBehaviour
 	{
 		// Once rated or declined, Spawn does nothing, but Update keeps calling it while the flag
 		// stays set.
-		if (!SingletonBehaviour<RateMe>.Instance.IsRateButtonPressedBefore() && canCheckConnection)
+		if (!RateMe.Instance.IsRateButtonPressedBefore() && canCheckConnection)
 		{
 			// Update calls Spawn every frame, but this flag lets at most one connectivity check
 			// start every 5 s.
@@ -53,7 +53,7 @@ public class RateMeBoxSpawner : MonoBehaviour
 					// after 6 s, after the 5 s reset, so the retry runs a fresh check.
 					spawnBoxIfFreeCellAvailable = false;
 					GameObject rateMeBox = UnityEngine.Object.Instantiate(rateMeBoxPrefab);
-					Transform rndFreeCellTransform = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
+					Transform rndFreeCellTransform = Map.Instance.GetRndFreeCellTransform();
 					if (rndFreeCellTransform != null)
 					{
 						if (rndFreeCellTransform.GetComponent<Cell>().IsReallyEmpty())
@@ -62,8 +62,8 @@ public class RateMeBoxSpawner : MonoBehaviour
 							// Marks the cell as taken so later drops skip it.
 							rndFreeCellTransform.GetComponent<Cell>().IsEmpty = false;
 							rateMeBox.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 0f);
-							SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.DropBox);
-							SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Drop_Box);
+							SoundManager.Instance.PlaySound(Sounds.DropBox);
+							AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Drop_Box);
 							// RateMe must sit on this same GameObject.
 							rateMeBox.GetComponent<Button>().onClick.AddListener(GetComponent<RateMe>().DisplayPanel);
 							rateMeBox.GetComponent<Animator>().SetTrigger("Bounce");

@@ -22,7 +22,7 @@ public class Settings : SingletonBehaviour<Settings>
 
 	public void OnClick_Notifications()
 	{
-		SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ButtonClick);
+		SoundManager.Instance.PlaySound(Sounds.ButtonClick);
 		PlayerPrefs.SetInt("NotificationsDisabled", IsNotificationsEnable() ? 1 : 0);
 		UpdateNotificationsText();
 	}

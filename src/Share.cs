@@ -26,6 +26,6 @@ public class Share : MonoBehaviour
 	{
 		Application.OpenURL("sms:?body=" + Uri.EscapeDataString(MessageToShare));
 		// Five minutes of the current income, as a pinata pays; ShareReward shows it 5 s later.
-		shareReward.ShowRewardPanelWithDelay(SingletonBehaviour<GameManager>.Instance.CoinsSec * 300);
+		shareReward.ShowRewardPanelWithDelay(GameManager.Instance.CoinsSec * 300);
 	}
 }

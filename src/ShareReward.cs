@@ -35,8 +35,8 @@ public class ShareReward : MonoBehaviour
 
 	public void OnClick_GetReward()
 	{
-		SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.AchievementGetReward);
-		SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.ShareSuccessful);
+		SoundManager.Instance.PlaySound(Sounds.AchievementGetReward);
+		AnalyticsManager.Instance.SendEvent(AnalyticsEvent.ShareSuccessful);
 		// The coin is hidden before the effect plays, and the panel itself stays active.
 		rewardCoin.SetActive(false);
 		rewardEffect.PlayRewardEffect(shareReward);

@@ -35,7 +35,7 @@ public class SharingBoxSpawner : MonoBehaviour
 
 	private void Update()
 	{
-		if (spawnBoxIfFreeCellAvailable && SingletonBehaviour<Map>.Instance.IsFreeCellAvailable())
+		if (spawnBoxIfFreeCellAvailable && Map.Instance.IsFreeCellAvailable())
 		{
 			Spawn();
 		}
@@ -57,7 +57,7 @@ public class SharingBoxSpawner : MonoBehaviour
 					// after 6 s, once the throttle has reset.
 					spawnBoxIfFreeCellAvailable = false;
 					GameObject sharingBox = UnityEngine.Object.Instantiate(sharingBoxPrefab);
-					Transform rndFreeCellTransform = SingletonBehaviour<Map>.Instance.GetRndFreeCellTransform();
+					Transform rndFreeCellTransform = Map.Instance.GetRndFreeCellTransform();
 					if (rndFreeCellTransform == null)
 					{
 						Destroy(sharingBox);
@@ -75,12 +75,12 @@ public class SharingBoxSpawner : MonoBehaviour
 						sharingBox.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 0f);
 						// This prefab is shrunk to 35% when placed on a cell.
 						sharingBox.transform.localScale = new Vector3(0.35f, 0.35f, 0.35f);
-						SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.DropBox);
-						SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Drop_Box);
+						SoundManager.Instance.PlaySound(Sounds.DropBox);
+						AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Drop_Box);
 						// Share must sit on this same GameObject.
 						sharingBox.GetComponent<Button>().onClick.AddListener(GetComponent<Share>().OpenSharePanelWithDelay);
 						// Sent in addition to the generic Drop_Box event.
-						SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.ShareBoxDrop);
+						AnalyticsManager.Instance.SendEvent(AnalyticsEvent.ShareBoxDrop);
 					}
 				}
 				else

@@ -29,13 +29,13 @@ public class Shop : SingletonBehaviour<Shop>
         ShopHUD.SetActive(true);
 
         HideExclamation();
-        SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.OpenPanel);
+        SoundManager.Instance.PlaySound(Sounds.OpenPanel);
     }
 
     public void OnClick_Back()
     {
         Invoke("DeactivateShopWithDelay", 0.5f);
-        SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.ClosePanel);
+        SoundManager.Instance.PlaySound(Sounds.ClosePanel);
     }
 
     private void DeactivateShopWithDelay()
@@ -57,9 +57,9 @@ public class Shop : SingletonBehaviour<Shop>
 	{
         for (int i = 0; i < MinionItemsLst.Count; i++)
 	    {
-	        if (SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion > 4)
+	        if (MinionsManager.Instance.LastUnlockedMinion > 4)
 	        {
-	            if (i < SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion - 5)
+	            if (i < MinionsManager.Instance.LastUnlockedMinion - 5)
 	            {
 	                if (i == 0)
 	                {
@@ -80,15 +80,15 @@ public class Shop : SingletonBehaviour<Shop>
 	        }
 	    }
 	   
-	    if (SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion > 4)
+	    if (MinionsManager.Instance.LastUnlockedMinion > 4)
 	    {
-            SetupItem(MinionItemsLst[SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion - 5], SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion - 4);
+            SetupItem(MinionItemsLst[MinionsManager.Instance.LastUnlockedMinion - 5], MinionsManager.Instance.LastUnlockedMinion - 4);
 	    }
 	}
 
     private void SetupItem(MinionItem item, int index)
     {
-        item.Unlock(index, SingletonBehaviour<MinionsManager>.Instance.Names[index - 1], SingletonBehaviour<MinionsManager>.Instance.Sprites[index - 1], Prices[index - 1]);
+        item.Unlock(index, MinionsManager.Instance.Names[index - 1], MinionsManager.Instance.Sprites[index - 1], Prices[index - 1]);
     }
 
     public void UnlockItem(int index)
@@ -151,7 +151,7 @@ public class Shop : SingletonBehaviour<Shop>
     {
         for (int i = 0; i < Prices.Count; i++)
         {
-            if (SingletonBehaviour<GameManager>.Instance.TotalCoins > Prices[i])
+            if (GameManager.Instance.TotalCoins > Prices[i])
             {
                 return true;
             }

@@ -9,8 +9,8 @@ public class WatchToGetMinionFromShop : SingletonBehaviour<WatchToGetMinionFromS
 
     public void CheckIfFreeCellAvailable()
     {
-        bool canWatch = SingletonBehaviour<Map>.Instance.IsFreeCellAvailable() && AdsManager.Instance.IsVideoAvailable();
-        var items = SingletonBehaviour<Shop>.Instance.MinionItemsLst;
+        bool canWatch = Map.Instance.IsFreeCellAvailable() && AdsManager.Instance.IsVideoAvailable();
+        var items = Shop.Instance.MinionItemsLst;
 
         for (int i = 0; i < items.Count; i++)
         {
@@ -39,7 +39,7 @@ public class WatchToGetMinionFromShop : SingletonBehaviour<WatchToGetMinionFromS
     /// </summary>
     public void OnVideoWatched()
     {
-        SingletonBehaviour<CratesManager>.Instance.SpawnCrate(minionIndex, true);
+        CratesManager.Instance.SpawnCrate(minionIndex, true);
         AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Video_GetMinionFromShop);
         CheckIfFreeCellAvailable();
     }

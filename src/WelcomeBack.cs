@@ -69,7 +69,7 @@ public class WelcomeBack : SingletonBehaviour<WelcomeBack>
     void LoadWithDelay()
     {
         // Offline rewards are skipped entirely until the tutorial has finished.
-        if (SingletonBehaviour<TutorialManager>.Instance.currentStep == TutorialStep.Finished)
+        if (TutorialManager.Instance.currentStep == TutorialStep.Finished)
         {
             string tempString = PlayerPrefs.GetString("QuitTime");
 
@@ -128,7 +128,7 @@ public class WelcomeBack : SingletonBehaviour<WelcomeBack>
             emptyCellsFilled = true;
             Invoke("ResetFillEmptyCellsFlag", 3);
 
-            SingletonBehaviour<CratesManager>.Instance.FillEmptyCells();
+            CratesManager.Instance.FillEmptyCells();
         }
     }
 
@@ -146,14 +146,14 @@ public class WelcomeBack : SingletonBehaviour<WelcomeBack>
         TimePeriodText.text = Utilities.NiceReadableDaysHoursMinutesSeconds(TimeSpan.FromSeconds((double)welcomeBackTimeSec));
         AdBoostTimeText.text = Utilities.NiceReadableDaysHoursMinutesSeconds(TimeSpan.FromSeconds((double)doubleProdTimeSec));
 
-        float maxOfflinePeriodSec = SingletonBehaviour<UpgradesManager>.Instance.Upgrades[9].GetComponent<Upgrades.For_Gems.OfflineProduction>().GetCurrentOfflinePeriod();
+        float maxOfflinePeriodSec = UpgradesManager.Instance.Upgrades[9].GetComponent<Upgrades.For_Gems.OfflineProduction>().GetCurrentOfflinePeriod();
         if (welcomeBackTimeSec > maxOfflinePeriodSec) welcomeBackTimeSec = (int)maxOfflinePeriodSec;
         if (doubleProdTimeSec > welcomeBackTimeSec) doubleProdTimeSec = welcomeBackTimeSec;
 
         Panel.GetComponentInChildren<Animator>().SetTrigger("Open");
 
         // Calculating earnes rewards
-        int multip = SingletonBehaviour<UpgradesManager>.Instance.Upgrades[5].GetComponent<Upgrades.For_Coins.OfflineProduction>().GetCurrentOfflineProductionMultiplier();
+        int multip = UpgradesManager.Instance.Upgrades[5].GetComponent<Upgrades.For_Coins.OfflineProduction>().GetCurrentOfflineProductionMultiplier();
         // Example: 200 CPS over 3600 s gives 200 / 2 * 3600 / 100 = 3600 per multiplier point. The
         // result is then doubled.
         double earnedPerSecond = (WeaponProduceCPS() / 2) * welcomeBackTimeSec / 100;
@@ -184,8 +184,8 @@ public class WelcomeBack : SingletonBehaviour<WelcomeBack>
         coinsMultiplier = GetComponent<WelcomeBackABTestEarnings>().GetCoinsMultiplier();
 
 
-        SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.OpenGiftPanel);
-        SingletonBehaviour<DeactivateGOWithDelay>.Instance.OnClick_Activate(CloseButton);
+        SoundManager.Instance.PlaySound(Sounds.OpenGiftPanel);
+        DeactivateGOWithDelay.Instance.OnClick_Activate(CloseButton);
 
         GetComponent<WelcomeBackABTestEarnings>().OnShowPanel();
     }
@@ -208,7 +208,7 @@ public class WelcomeBack : SingletonBehaviour<WelcomeBack>
 
     public void OnVideoWatched()
     {
-        SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.Video_WelcomeBack);
+        AnalyticsManager.Instance.SendEvent(AnalyticsEvent.Video_WelcomeBack);
         Panel.SetActive(false);
         DoubledPanel.SetActive(true);
         // Only a multiplier of 2 shows X2; every other value shows X3.
@@ -220,7 +220,7 @@ public class WelcomeBack : SingletonBehaviour<WelcomeBack>
         // amount.
         tripleRewardEffect.SetStartPositionAndDisplayCoinWithDelay(0.3f);
 
-        SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.OpenPanel);
+        SoundManager.Instance.PlaySound(Sounds.OpenPanel);
 
         GetComponent<WelcomeBackABTestEarnings>().OnVideoWatched();
 

@@ -33,11 +33,11 @@ public class WelcomeBackABTestEarnings : MonoBehaviour
             // value sends nothing.
             if (currentMultiplier == 3)
             {
-                SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_ShowX2Panel);
+                AnalyticsManager.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_ShowX2Panel);
             }
             else if (currentMultiplier == 4)
             {
-                SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_ShowX3Panel);
+                AnalyticsManager.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_ShowX3Panel);
             }
         }
     }
@@ -48,11 +48,11 @@ public class WelcomeBackABTestEarnings : MonoBehaviour
         {
             if (currentMultiplier == 3)
             {
-                SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_X2VideoWatched);
+                AnalyticsManager.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_X2VideoWatched);
             }
             else if (currentMultiplier == 4)
             {
-                SingletonBehaviour<AnalyticsManager>.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_X3VideoWatched);
+                AnalyticsManager.Instance.SendEvent(AnalyticsEvent.WelcomeBackAB_X3VideoWatched);
             }
         }
     }

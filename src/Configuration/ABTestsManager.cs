@@ -113,7 +113,7 @@ namespace Configuration
                     // The saved index is read back on later launches.
                     PlayerPrefs.SetInt("ABTestCurrentCohort", currentCohort);
                     Facebook.FacebookAnalyticsManager.SendJoinToABTestEvent(GetComponent<Config>().config.aBTests[currentCohort].id);
-                    SingletonBehaviour<AnalyticsManager>.Instance.SendJoinToABTestPanel(GetComponent<Config>().config.aBTests[currentCohort].id);
+                    AnalyticsManager.Instance.SendJoinToABTestPanel(GetComponent<Config>().config.aBTests[currentCohort].id);
                     debugText.text += "\nSend Facebook event JoinABTestPanel with paramether " + GetComponent<Config>().config.aBTests[currentCohort].id;
                     // Later launches match cohorts by this saved id, not by index.
                     SaveABTest(abTests[currentCohort].id);

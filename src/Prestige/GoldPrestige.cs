@@ -98,7 +98,7 @@ namespace Prestige
             GameManager.Instance.ResetCoinsSec();
             Upgrades.UpgradesManager.Instance.ResetAllCoinsUpgrades();
             Upgrades.UpgradesManager.Instance.UpdateUpgradesUI();
-            SingletonBehaviour<Clicker>.Instance.ResetTimerAfterPrestige();
+            Clicker.Instance.ResetTimerAfterPrestige();
 
             prestigeButton.SetActive(false);
             AnalyticsManager.Instance.SendEvent(AnalyticsEvent.ApplyPrestige);

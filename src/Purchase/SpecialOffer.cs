@@ -49,7 +49,7 @@ namespace Purchase
         {
             // The button appears once the player has unlocked minion 6 or owns any gold or stars;
             // nothing here hides it again.
-            if (SingletonBehaviour<MinionsManager>.Instance.LastUnlockedMinion >= 6 || SingletonBehaviour<GameManager>.Instance.TotalGold > 0 ||  SingletonBehaviour<GameManager>.Instance.TotalStars > 0)
+            if (MinionsManager.Instance.LastUnlockedMinion >= 6 || GameManager.Instance.TotalGold > 0 ||  GameManager.Instance.TotalStars > 0)
             {
                 ButtonOnScene.SetActive(true);
             }
@@ -140,7 +140,7 @@ namespace Purchase
         private double GetMasterBundleGunsParts()
         {
             double gunsParts = 0;
-            gunsParts = SingletonBehaviour<GameManager>.Instance.TotalGold <= 100000 ? 100000 : SingletonBehaviour<GameManager>.Instance.TotalGold * 2;
+            gunsParts = GameManager.Instance.TotalGold <= 100000 ? 100000 : GameManager.Instance.TotalGold * 2;
             return gunsParts;
         }
 
@@ -148,7 +148,7 @@ namespace Purchase
         {
 
             double gunsParts = 0;
-            gunsParts = SingletonBehaviour<GameManager>.Instance.TotalGold <= 100000 ? 100000 : SingletonBehaviour<GameManager>.Instance.TotalGold * 2;
+            gunsParts = GameManager.Instance.TotalGold <= 100000 ? 100000 : GameManager.Instance.TotalGold * 2;
             // Values of 100,000 or less always show the fixed "100k" text.
             return (gunsParts > 100000) ? Utilities.NiceCurrencyFormat(gunsParts) : "100k";
         }
@@ -161,7 +161,7 @@ namespace Purchase
             titleText.text = "GAMER BUNDLE PURCHASED SUCCESSFULLY!";
             Invoke("HideGamerPanelWithDelay", 1f);
 
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.GotGift);
+            SoundManager.Instance.PlaySound(Sounds.GotGift);
 
             successXCoinsText.text = GamerBundle.XCoins + " X-Coins";
             successCoinsText.text = Utilities.NiceCurrencyFormat(GetGamerBundleCoins()) + " Coins";
@@ -172,11 +172,11 @@ namespace Purchase
             // the shared success panel must be reset per bundle.
             successTanksText.transform.parent.gameObject.SetActive(false);
 
-            SingletonBehaviour<GameManager>.Instance.AddGems(GamerBundle.XCoins);
-            SingletonBehaviour<GameManager>.Instance.AddCoins(GetGamerBundleCoins());
+            GameManager.Instance.AddGems(GamerBundle.XCoins);
+            GameManager.Instance.AddCoins(GetGamerBundleCoins());
             tickets.AddTickets(GamerBundle.Tickets);
             // The double is cast to int before it is added to TotalGold.
-            SingletonBehaviour<GameManager>.Instance.TotalGold += (int)GetGamerBundleGunsParts();
+            GameManager.Instance.TotalGold += (int)GetGamerBundleGunsParts();
             // Any bundle purchase also removes ads; SetButtonSprite then reads the RemoveAds pref
             // to pick the button sprite.
             AdsManager.Instance.RemoveAdsOnAnyPurchase();
@@ -197,7 +197,7 @@ namespace Purchase
             titleText.text = "MASTER BUNDLE PURCHASED SUCCESSFULLY!";
             Invoke("HideMasterPanelWithDelay", 1f);
 
-            SingletonBehaviour<SoundManager>.Instance.PlaySound(Sounds.GotGift);
+            SoundManager.Instance.PlaySound(Sounds.GotGift);
 
             successXCoinsText.text = MasterBundle.XCoins + " X-Coins";
             successCoinsText.text = Utilities.NiceCurrencyFormat(GetMasterBundleCoins()) + " Coins";
@@ -207,22 +207,22 @@ namespace Purchase
             successTanksText.transform.parent.gameObject.SetActive(true);
             successTanksText.text = MasterBundle.Tanks + " Tank";
 
-            SingletonBehaviour<GameManager>.Instance.AddGems(MasterBundle.XCoins);
-            SingletonBehaviour<GameManager>.Instance.AddCoins(GetMasterBundleCoins());
+            GameManager.Instance.AddGems(MasterBundle.XCoins);
+            GameManager.Instance.AddCoins(GetMasterBundleCoins());
             tickets.AddTickets(MasterBundle.Tickets);
-            SingletonBehaviour<GameManager>.Instance.TotalGold += (int)GetMasterBundleGunsParts();
+            GameManager.Instance.TotalGold += (int)GetMasterBundleGunsParts();
 
             // Tanks are added as stars in full while TotalStars is below the tank-list count minus
             // 2; otherwise TotalStars is raised exactly to the list count, e.g. 10 tanks and 9
             // stars gives 1.
-            if (SingletonBehaviour<GameManager>.Instance.TotalStars < StarsPrestige.Instance.GetTanksListCount() - 2)
+            if (GameManager.Instance.TotalStars < StarsPrestige.Instance.GetTanksListCount() - 2)
             {
-                SingletonBehaviour<GameManager>.Instance.TotalStars += MasterBundle.Tanks;
+                GameManager.Instance.TotalStars += MasterBundle.Tanks;
             }
             else
             {
-                int howMuchToGive = StarsPrestige.Instance.GetTanksListCount() - SingletonBehaviour<GameManager>.Instance.TotalStars;
-                SingletonBehaviour<GameManager>.Instance.TotalStars += howMuchToGive;
+                int howMuchToGive = StarsPrestige.Instance.GetTanksListCount() - GameManager.Instance.TotalStars;
+                GameManager.Instance.TotalStars += howMuchToGive;
             }
 
             AdsManager.Instance.RemoveAdsOnAnyPurchase();

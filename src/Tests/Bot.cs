@@ -38,7 +38,7 @@ namespace Tests
                 pinataTimer.StopTimerFromBot();
                 // Play runs at four times speed until OnClick_EndBot sets timeScale back to 1.
                 Time.timeScale = 4.0f;
-                SingletonBehaviour<Clicker>.Instance.DropWeaponFasterFromBot();
+                Clicker.Instance.DropWeaponFasterFromBot();
                 // These prefs are written but never restored by OnClick_EndBot.
                 PlayerPrefs.SetInt("RatePressed",1);
                 PlayerPrefs.SetInt("GoldPrestigeWasActivated", 1);
@@ -55,14 +55,14 @@ namespace Tests
                 CancelInvoke("OpenUpgradesPanelIfEnoughCoinsToLevelUpWeapons");
                 pinataTimer.StartTimerFromBot();
                 Time.timeScale = 1f;
-                SingletonBehaviour<Clicker>.Instance.ResetTimerAfterPrestige();
+                Clicker.Instance.ResetTimerAfterPrestige();
             }
             
         }
 
         private void ClickCloseNewMinionDiscoveredEach2Seconds()
         {
-            SingletonBehaviour<MinionsManager>.Instance.OnClick_NewMinionDiscovered();
+            MinionsManager.Instance.OnClick_NewMinionDiscovered();
         }
 
         private void OpenUpgradesPanelIfEnoughCoinsToLevelUpWeapons()
@@ -76,13 +76,13 @@ namespace Tests
                 betterWeaponLVLCost *= betterWeaponUpgrade.PriceMultiplier;
             }
 
-            if (SingletonBehaviour<GameManager>.Instance.TotalCoins > betterWeaponLVLCost)
+            if (GameManager.Instance.TotalCoins > betterWeaponLVLCost)
             {
                 upgradesPanel.SetActive(true);
-                SingletonBehaviour<UpgradesManager>.Instance.UpdateUpgradesUI();
-                SingletonBehaviour<UpgradesManager>.Instance.BuyingFactor.SetBuyFactor(BuyFactor.Max);
+                UpgradesManager.Instance.UpdateUpgradesUI();
+                UpgradesManager.Instance.BuyingFactor.SetBuyFactor(BuyFactor.Max);
                 // Upgrades[1] is assumed to be the weapon upgrade whose cost was just checked.
-                SingletonBehaviour<UpgradesManager>.Instance.Upgrades[1].UIItem.OnClick_Upgrade();
+                UpgradesManager.Instance.Upgrades[1].UIItem.OnClick_Upgrade();
                 Invoke("HideUpgradesPanel", 1f);
             }
         }
