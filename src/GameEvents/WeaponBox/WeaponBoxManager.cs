@@ -79,7 +79,7 @@ namespace GameEvents.WeaponBox
             {
                 if (spawnedWeaponCounter < WeaponsToSpawn)
                 {
-                    int minionIndex = Upgrades.UpgradesManager.Instance.Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex();
+                    int minionIndex = Upgrades.UpgradesManager.Instance.Upgrades[(int)BoostNames.BetterBoxes].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex();
                     MinionsManager.Instance.SpawnMinionExecute(Map.Instance.GetRndFreeCellTransform().GetComponent<Cell>(), null, minionIndex, 0.25f, false);
                     yield return new WaitForSeconds(0.3f);
                     spawnedWeaponCounter += 1;

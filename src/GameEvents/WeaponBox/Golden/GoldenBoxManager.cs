@@ -82,7 +82,7 @@ namespace GameEvents.WeaponBox.Golden
         private int GetMinionIndex()
         {
             // Golden boxes spawn 3 tiers above the upgrade's normal tier.
-            int minionIndex = Upgrades.UpgradesManager.Instance.Upgrades[1].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex() + 3;
+            int minionIndex = Upgrades.UpgradesManager.Instance.Upgrades[(int)BoostNames.BetterBoxes].GetComponent<Upgrades.BetterBoxes>().GetMinionIndex() + 3;
             // Near the top the result is clamped to the last tier, so it stays within the sprite
             // list.
             if (minionIndex >= MinionsManager.Instance.Names.Count)
