@@ -109,7 +109,7 @@ public class MysteryBox : SingletonBehaviour<MysteryBox>
 
             box.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 10);
             box.transform.localScale = new Vector2(MapSettings.Instance.GetCrateScale(LevelSystem.Instance.CurrentLevel),
-                                                                     MapSettings.Instance.GetCrateScale(LevelSystem.Instance.CurrentLevel));
+                                                   MapSettings.Instance.GetCrateScale(LevelSystem.Instance.CurrentLevel));
 
             _currTimer = _timer;
 
