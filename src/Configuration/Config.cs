@@ -38,7 +38,8 @@ namespace Configuration
 
             // A null error is the only success test here. The reply body is not otherwise checked
             // before it is parsed and saved.
-            if (www.error == null)
+            string error = www.error;
+            if (error == null)
             {
                 debugText.text += "\nconfig loaded from server:  " + url + " \n";
                 // Parsing runs before saving. If Processjson throws on a malformed reply, the bad
@@ -53,17 +54,12 @@ namespace Configuration
                 }
                 catch (System.Exception e)
                 {
-                    Debug.Log("ERROR: " + e.Message);
-
-                    if (PlayerPrefs.HasKey("ABTEST"))
-                    {
-                        LoadConfigFromFile();
-                    }
+                    error = e.Message;
                 }
             }
-            else
+            if (error != null)
             {
-                Debug.Log("ERROR: " + www.error);
+                Debug.Log("ERROR: " + error);
 
                 // The saved copy is read only when the ABTEST preference exists. On a first launch
                 // with no network, the code skips the file even if one exists, and config keeps
